@@ -1,0 +1,176 @@
+using DataTables.AspNet.Core;
+using DataTables.AspNet.Mvc5;
+using GS1Mx.Framework.Generic.Attributes;
+using GS1Mx.Framework.Generic.Exceptions;
+using System;
+using System.Linq;
+using System.Threading.Tasks;
+using System.Web;
+using System.Web.Mvc;
+using System.IO;
+using lorvaVex.Facade.UI.Web.SS.Models.DataTables_ViewModels;
+using lorvaVex.Facade.UI.Web.SS.Models.Models;
+using lorvaVex.Facade.UI.Web.SS.Models.ViewModels;
+using System.Drawing.Imaging;
+using System.Data.Entity;
+using System.Data;
+using lorvaVex.Facade.UI.Web.SS.Models.DBContext;
+using lorvaVex.Facade.UI.Web.SS.Framework;
+using lorvaVex.Facade.UI.Web.SS.Framework.Util;
+using GS1Mx.Framework.Generic;
+using System.Web.Hosting;
+
+namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Controllers
+{
+    public class TypePriceController : Controller
+    {
+        private readonly TypePrice_Framework _productprice;
+        private readonly SortDataTable _sortDataTable;
+        private readonly Logger _Logger;
+        private readonly ServerDbContext _context;
+
+        public TypePriceController()
+        {
+            _context = new ServerDbContext();
+            _productprice = new TypePrice_Framework();
+            _sortDataTable = new SortDataTable();
+
+            var _logPath = HostingEnvironment.MapPath("~/Logs/Log.txt");
+            _Logger = new Logger(_logPath);
+        }
+
+        public async Task<JsonResult> GetDataTable(IDataTablesRequest request)
+        {
+            var data = await _productprice.GetListBoxConditionsDataTable();
+            var filteredData = data.Where(_item => ((_item.Name ?? "").ToLower().Contains(request.Search.Value.ToLower())
+                                                        || (_item.Description ?? "").ToLower().Contains(request.Search.Value.ToLower())
+                                                        || _item.Register.ToString().ToLower().Contains(request.Search.Value.ToLower())
+                                                        || _item.LastUpdate.ToString().ToLower().Contains(request.Search.Value.ToLower())
+                                                        || _item.Enable.ToString().ToLower().Contains(request.Search.Value.ToLower()))
+                                                     );
+            var dataResults = await _sortDataTable.SortDataByColumn(filteredData, request);
+            var dataPage = dataResults.Skip(request.Start).Take(request.Length);
+            var response = DataTablesResponse.Create(request, data.Count(), filteredData.Count(), dataPage);
+            return new DataTablesJsonResult(response, JsonRequestBehavior.AllowGet);
+        }
+
+        public ActionResult Index()
+        {
+            return View();
+        }
+
+        [HttpPost]
+        public async Task<ActionResult> BulkLoad(System.Web.HttpPostedFileBase file)
+        {
+            try
+            {
+                if (file != null && file.ContentLength > 0)
+                {
+                    var validFileTypes = new string[]{
+                        "csv", "xlsx", "xls",
+                        "application/vnd.ms-excel",
+                        "application/vnd.openxmlformats-officedocument.spreadsheetml.sheet"
+                    };
+
+                    if (!validFileTypes.Contains(file.ContentType))
+                        return Json(new { success = false, message = "El formato del archivo no es válido." }, JsonRequestBehavior.DenyGet);
+
+                    var response = await _productprice.BulkLoadAsync(file);
+                    if (response.Success)
+                        return Json(new { response.Success, response.Message }, JsonRequestBehavior.DenyGet);
+                    else
+                        return Json(new { success = response.Success, message = response.Message }, JsonRequestBehavior.DenyGet);
+                }
+                return Json(new { success = false, message = "No se ha seleccionado ningún archivo." }, JsonRequestBehavior.DenyGet);
+            }
+            catch (Exception ex)
+            {
+                return Json(new { success = false, message = ex.Message }, JsonRequestBehavior.DenyGet);
+            }
+        }
+
+        public ActionResult Create()
+        {
+            return PartialView("_Create");
+        }
+
+        [HttpPost]
+        [ValidateAntiForgeryToken]
+        public async Task<ActionResult> Create(TypePrice_ViewModel viewModel)
+        {
+            try
+            {
+                if (ModelState.IsValid)
+                {
+                    TypePrice productprice = new TypePrice();
+                    viewModelBoxConditionsCreateUpdate(productprice, viewModel);
+                    await _productprice.Create(productprice);
+                    return Json(new { success = true, message = "Tipo de Precio ha sido creado correctamente!", JsonRequestBehavior.AllowGet });
+                }
+                else
+                    return Json(new { success = false, message = "Asegúrese de completar los datos.", JsonRequestBehavior.DenyGet });
+            }
+            catch (Exception ex)
+            {
+                _Logger.LogTexto("BoxContitionsController : Create => " + ex.Message + " : " + ex.Source + " : " + ex.StackTrace);
+                return Json(new { success = false, message = ex.Message, JsonRequestBehavior.DenyGet });
+            }
+        }
+
+        public async Task<ActionResult> Edit(int id)
+        {
+            TypePrice productprice = await _productprice.Details(id);
+
+            if (productprice == null)
+                return Json(new { success = false, message = "El contenido no está disponible." }, JsonRequestBehavior.AllowGet);
+            else
+                return PartialView("_Edit", viewModelBoxConditions(productprice));
+        }
+
+        [HttpPost]
+        [ValidateAntiForgeryToken]
+        public async Task<ActionResult> Edit(TypePrice_ViewModel viewModel)
+        {
+
+            try
+            {
+                if (ModelState.IsValid)
+                {
+                    TypePrice productprice = await _productprice.Details(viewModel.TypePrice_Id);
+                    viewModelBoxConditionsCreateUpdate(productprice, viewModel);
+                    await _productprice.Edit(productprice);
+                    return Json(new { success = true, message = "¡Tipo de Precio ha sido actualizadas correctamente!", JsonRequestBehavior.AllowGet });
+                }
+                else
+                    return Json(new { success = false, message = "Asegúrese de completar los datos.", JsonRequestBehavior.DenyGet });
+            }
+            catch (Exception ex)
+            {
+                _Logger.LogTexto("BoxConditionsController : Edit => " + ex.Message + " : " + ex.Source + " : " + ex.StackTrace);
+                return Json(new { success = false, message = ex.Message, JsonRequestBehavior.DenyGet });
+            }
+        }
+
+        private TypePrice_ViewModel viewModelBoxConditions(TypePrice productprice)
+        {
+
+            TypePrice_ViewModel viewModel = new TypePrice_ViewModel
+            {
+                TypePrice_Id = productprice.Id,
+                Name = productprice.Name,
+                Description = productprice.Description,
+                Register = productprice.SystemFields.CreationDate,
+                LastUpdate = productprice.SystemFields.ModificationDate,
+                Enable = productprice.Enable
+            };
+            return viewModel;
+        }
+
+        private void viewModelBoxConditionsCreateUpdate(TypePrice productprice, TypePrice_ViewModel viewModel)
+        {
+            productprice.Name = viewModel.Name;
+            productprice.Description = viewModel.Description;
+            productprice.Enable = viewModel.Enable;
+        }
+    }
+}
