@@ -1,0 +1,18 @@
+using lorvaVex.Facade.UI.Web.SS.Models.Auditable;
+using System;
+using System.Collections.Generic;
+using System.ComponentModel.DataAnnotations;
+using System.ComponentModel.DataAnnotations.Schema;
+
+namespace lorvaVex.Facade.UI.Web.SS.Models.Models
+{
+    public class OrderType : IAuditable
+    {
+        [Key]
+        [DatabaseGenerated(DatabaseGeneratedOption.Identity)]
+        public int Id { get; set; }
+        public string Name { get; set; }
+        public string Description { get; set; }
+        public SystemFields SystemFields { get; set; }
+    }
+}

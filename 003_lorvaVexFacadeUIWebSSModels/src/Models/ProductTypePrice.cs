@@ -1,0 +1,19 @@
+using lorvaVex.Facade.UI.Web.SS.Models.Auditable;
+using System;
+using System.Collections.Generic;
+using System.ComponentModel.DataAnnotations;
+using System.ComponentModel.DataAnnotations.Schema;
+
+namespace lorvaVex.Facade.UI.Web.SS.Models.Models
+{
+    public class ProductTypePrice : IAuditable
+    {
+        [Key]
+        [DatabaseGenerated(DatabaseGeneratedOption.Identity)]
+        public int Id { get; set; }
+        public int Value { get; set; }
+        public virtual Product Product { get; set; }
+        public virtual TypePrice TypePrice { get; set; }
+        public SystemFields SystemFields { get; set; }
+    }
+}

@@ -1,0 +1,99 @@
+// Stand-in for SQL Server under Entity Framework 6: SQLite's EF6 provider services, wrapped so that
+// the model's "DateTime2" column type (a SQL Server type) is accepted and stored as SQLite's datetime.
+using System;
+using System.Data.Common;
+using System.Data.Entity.Core.Common;
+using System.Data.Entity.Core.Common.CommandTrees;
+using System.Data.Entity.Core.Metadata.Edm;
+using System.Data.SQLite.EF6;
+using System.IO;
+using System.Linq;
+using System.Xml;
+using System.Xml.Linq;
+
+namespace Stubs.SqlServer
+{
+    /// <summary>
+    /// Provider services registered for the invariant names System.Data.SQLite and System.Data.SQLite.EF6.
+    /// </summary>
+    public sealed class SqliteDateTime2ProviderServices : DbProviderServices
+    {
+        public static readonly SqliteDateTime2ProviderServices Instance = new SqliteDateTime2ProviderServices();
+
+        internal static readonly DbProviderServices Inner =
+            (DbProviderServices)((IServiceProvider)SQLiteProviderFactory.Instance).GetService(typeof(DbProviderServices));
+
+        protected override DbCommandDefinition CreateDbCommandDefinition(DbProviderManifest providerManifest, DbCommandTree commandTree)
+        {
+            var manifest = providerManifest as DateTime2Manifest;
+            return Inner.CreateCommandDefinition(manifest != null ? manifest.InnerManifest : providerManifest, commandTree);
+        }
+
+        protected override string GetDbProviderManifestToken(DbConnection connection)
+        {
+            return Inner.GetProviderManifestToken(connection);
+        }
+
+        protected override DbProviderManifest GetDbProviderManifest(string manifestToken)
+        {
+            return new DateTime2Manifest(Inner.GetProviderManifest(manifestToken));
+        }
+
+        public override DbCommandDefinition CreateCommandDefinition(DbCommand prototype)
+        {
+            return Inner.CreateCommandDefinition(prototype);
+        }
+    }
+
+    /// <summary>
+    /// SQLite's own manifest plus a store type "datetime2", a copy of "datetime".
+    /// </summary>
+    internal sealed class DateTime2Manifest : DbXmlEnabledProviderManifest
+    {
+        public DbProviderManifest InnerManifest { get; }
+
+        public DateTime2Manifest(DbProviderManifest inner) : base(ManifestXml())
+        {
+            InnerManifest = inner;
+        }
+
+        private static XmlReader ManifestXml()
+        {
+            using (var stream = typeof(SQLiteProviderFactory).Assembly
+                .GetManifestResourceStream("System.Data.SQLite.SQLiteProviderServices.ProviderManifest.xml"))
+            {
+                var document = XDocument.Load(stream);
+                var ns = document.Root.Name.Namespace;
+                var datetime = document.Root.Element(ns + "Types").Elements(ns + "Type")
+                    .First(t => (string)t.Attribute("Name") == "datetime");
+                var copy = new XElement(datetime);
+                copy.SetAttributeValue("Name", "datetime2");
+                datetime.AddAfterSelf(copy);
+                return XmlReader.Create(new StringReader(document.ToString()));
+            }
+        }
+
+        public override TypeUsage GetEdmType(TypeUsage storeType)
+        {
+            if (storeType.EdmType.Name == "datetime2")
+            {
+                var datetime = InnerManifest.GetStoreTypes().First(t => t.Name == "datetime");
+                return InnerManifest.GetEdmType(TypeUsage.CreateDefaultTypeUsage(datetime));
+            }
+            return InnerManifest.GetEdmType(storeType);
+        }
+
+        public override TypeUsage GetStoreType(TypeUsage edmType)
+        {
+            var answer = InnerManifest.GetStoreType(edmType);
+            var mine = GetStoreTypes().FirstOrDefault(t => t.Name == answer.EdmType.Name);
+            if (mine == null) return answer;
+            return TypeUsage.Create(mine, answer.Facets);
+        }
+
+        protected override XmlReader GetDbInformation(string informationType)
+        {
+            return InnerManifest.GetInformation(informationType);
+        }
+    }
+}
