@@ -6,7 +6,6 @@ using System.Web;
 using System.Threading.Tasks;
 using lorvaVex.Facade.UI.Web.SS.Models.ViewModels;
 using System.Data.Entity;
-using lorvaVex.Facade.UI.Web.SS.Models.Catalogs;
 using lorvaVex.Facade.UI.Web.SS.Models.Models;
 using System.Web.Mvc;
 

@@ -52,15 +52,15 @@ namespace lorvaVex.Facade.UI.Web.SS.Framework
                     join employee in _context.Employee on 1 equals 1 into empG
                     group new { entryG, salesG, empG } by new
                     {
-                        // Status ids 1 and 5 are counted together here, while the canceled counts
-                        // below use id 1 alone.
+                        // Status ids 1 (pending) and 5 (confirmed) are counted together here; the
+                        // pending counts below use id 1 and the canceled counts id 3.
                         NumOrdersIn = entryG.Where(x => x.OrderStatus.Id == 1 || x.OrderStatus.Id == 5).Count(),
                         NumOrdersOut = salesG.Where(x => x.OrderStatus.Id == 1 || x.OrderStatus.Id == 5).Count(),
                         NumEmployes = empG.Count(),
-                        OrdersInPending = entryG.Where(x => x.OrderStatus.Id == 3).Count(),
-                        OrdersInCanceled = entryG.Where(x => x.OrderStatus.Id == 1).Count(),
-                        OrdersOutPending = salesG.Where(x => x.OrderStatus.Id == 3).Count(),
-                        OrdersOutCanceled = salesG.Where(x => x.OrderStatus.Id == 1).Count()
+                        OrdersInPending = entryG.Where(x => x.OrderStatus.Id == 1).Count(),
+                        OrdersInCanceled = entryG.Where(x => x.OrderStatus.Id == 3).Count(),
+                        OrdersOutPending = salesG.Where(x => x.OrderStatus.Id == 1).Count(),
+                        OrdersOutCanceled = salesG.Where(x => x.OrderStatus.Id == 3).Count()
                     } into g
                     select g;
 

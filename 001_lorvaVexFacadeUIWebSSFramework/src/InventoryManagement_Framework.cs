@@ -55,9 +55,8 @@ namespace lorvaVex.Facade.UI.Web.SS.Framework
 
         public async Task AddQtyToStock(OrderDetails orderDetails)
         {
-            // This lookup has no default-warehouse filter, so it uses whichever row for the
-            // product comes first.
-            ProductWarehouse productWarehouse = await _context.ProductWarehouse.Where(x => x.Product.Id == orderDetails.Product.Id).FirstOrDefaultAsync();
+            // Stock goes to the product's default warehouse row, the one RemoveQtyToStock takes from.
+            ProductWarehouse productWarehouse = await _context.ProductWarehouse.Where(x => x.Product.Id == orderDetails.Product.Id && x.IsDefaultWarehouse == true).FirstOrDefaultAsync();
             if (orderDetails.OrderType.Id == 1)
             {
                 productWarehouse.Qty += orderDetails.ReceivedAmount ?? 0;
@@ -84,8 +83,8 @@ namespace lorvaVex.Facade.UI.Web.SS.Framework
         public async Task RemoveDifferenceQuantityToStockItems(int product_Id, int oldQty, int newQty, int orderType_Id, int warehouse)
         {
             int differenceQty = orderType_Id == 1 ? oldQty - newQty : newQty - oldQty;
-            // This matches the ProductWarehouse row by its own Id, not by the warehouse's Id.
-            ProductWarehouse productWarehouse = await _context.ProductWarehouse.Where(x => x.Product.Id == product_Id && x.Id == warehouse).FirstOrDefaultAsync();
+            // warehouse is a Warehouse id: the product's row in that warehouse is changed.
+            ProductWarehouse productWarehouse = await _context.ProductWarehouse.Where(x => x.Product.Id == product_Id && x.Warehouse.Id == warehouse).FirstOrDefaultAsync();
             productWarehouse.Qty -= differenceQty;
             _context.Entry(productWarehouse).State = EntityState.Modified;
             await _context.SaveChangesAsync();
@@ -118,7 +117,7 @@ namespace lorvaVex.Facade.UI.Web.SS.Framework
         }
         public async Task RemoveQtyToStockmulti(OrderDetails orderDetails,int warehouse)
         {
-            ProductWarehouse productWarehouse = await _context.ProductWarehouse.Where(x => x.Product.Id == orderDetails.Product.Id && x.Id == warehouse ).FirstOrDefaultAsync();
+            ProductWarehouse productWarehouse = await _context.ProductWarehouse.Where(x => x.Product.Id == orderDetails.Product.Id && x.Warehouse.Id == warehouse).FirstOrDefaultAsync();
             if (orderDetails.OrderType.Id == 1)
             {
                 productWarehouse.Qty -= orderDetails.ReceivedAmount ?? 0;

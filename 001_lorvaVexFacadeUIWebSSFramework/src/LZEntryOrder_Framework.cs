@@ -79,11 +79,18 @@ namespace lorvaVex.Facade.UI.Web.SS.Framework
                 // One row per remaining order line, not grouped by order.
                 return query.Select(a => new Reports_ViewModel()
                 {
-                    OrderNumber = a.order.ReferenceNumber,
-                    Customer = a.order.Supplier.Company,
-                    PackingListNumber = a.order.ReferenceNumber,
-                    QuantityFulfilled = a.details.QtyFilfill,
-                    InventoryGoodsId = a.details.InventoryGoodReference.Id
+                    DateAdded = a.order.Date,
+                    Order_Id = a.order.Id,
+                    Item = a.details.Product.Item,
+                    Serial = a.details.Product.BarCode,
+                    Description = a.details.Product.Description,
+                    ReferenceNumber = a.order.ReferenceNumber,
+                    Qty = a.details.Qty,
+                    PurchasePrice = a.details.Product.Price ?? 0,
+                    Total = (a.details.Product.Price ?? 0) * a.details.Qty,
+                    Employee_Name = a.order.Employee.Name + " " + a.order.Employee.LastName,
+                    Supplier_Name = a.order.Supplier.Company,
+                    Deliver = a.order.Deliver.CompanyName
                 });
             });
         }

@@ -56,12 +56,23 @@ namespace lorvaVex.Facade.UI.Web.SS.Framework
 
         public async Task<IEnumerable<Reports_ViewModel>> ListOrdersForDataTable()
         {
-            return await Task.Run(() => _context.LZShippingOrder.Select(order => new Reports_ViewModel
-            {
-                Id = order.Id,
-                DateOrder = order.Date,
-                Reference = order.Reference
-            }));
+            // One row per line of each shipping order that is neither canceled nor removed.
+            return await Task.Run(() => _context.LZShippingOrder.SelectMany(order => order.LZOrderDetails, (order, details) => new { order, details })
+                .Where(a => a.details.OrderDetailsStatus.Id != 3 && a.details.OrderDetailsStatus.Id != 4)
+                .Select(a => new Reports_ViewModel
+                {
+                    DateAdded = a.order.Date,
+                    Order_Id = a.order.Id,
+                    Item = a.details.Product.Item,
+                    Serial = a.details.Product.BarCode,
+                    Description = a.details.Product.Description,
+                    ReferenceNumber = a.order.Reference,
+                    Qty = a.details.Qty,
+                    PurchasePrice = a.details.Product.Price ?? 0,
+                    Total = (a.details.Product.Price ?? 0) * a.details.Qty,
+                    Employee_Name = a.order.Employee.Name + " " + a.order.Employee.LastName,
+                    Deliver = a.order.Deliver.CompanyName
+                }));
         }
 
         public async Task Create(LZShippingOrder shippingOrder)

@@ -99,7 +99,7 @@ namespace lorvaVex.Facade.UI.Web.SS.Framework
         }
         public async Task<IEnumerable<Reports_ViewModel>> ListOrdersForDataTable()
         {
-            return await Task.Run(bbn);
+            return await ListOrdersForPrintReport(null);
         }
 
         public async Task<IEnumerable<ProductInandOut_DataTable>> ProductsIn(int Id)
@@ -170,7 +170,7 @@ namespace lorvaVex.Facade.UI.Web.SS.Framework
                     SalePrice = h.orderDetails.SalePrice ?? 0,
                     SubTotal = (((h.orderDetails.AmountSent) ?? 0) * (h.orderDetails.SalePrice ?? 0)),
                     Discount = (double)h.orderDetails.Descuento_Id,
-                    Total = ((((h.orderDetails.AmountSent) ?? 0) * (h.orderDetails.SalePrice ?? 0)) - ((((((h.orderDetails.AmountSent) ?? 0) * (h.orderDetails.SalePrice ?? 0))) * 0) / 100))
+                    Total = ((((h.orderDetails.AmountSent) ?? 0) * (h.orderDetails.SalePrice ?? 0)) - ((((((h.orderDetails.AmountSent) ?? 0) * (h.orderDetails.SalePrice ?? 0))) * h.orderDetails.Descuento_Id) / 100))
                 });
             });
         }
@@ -196,7 +196,7 @@ namespace lorvaVex.Facade.UI.Web.SS.Framework
                     Date = x.Date,
                     Seller = (x.Seller.Name + " " + x.Seller.LastName),
                     Customer = (x.Cliente.FirstName + " " + x.Cliente.LastName),
-                    TotalProducts = x.OrderDetail.Count
+                    TotalProducts = x.OrderDetails.Count
                 });
             });
         }
@@ -205,7 +205,9 @@ namespace lorvaVex.Facade.UI.Web.SS.Framework
         {
             return await Task.Run(() =>
             {
-                var orderDetails = _context.OrderOutPayment.Where(order => order.ReceiptStatus.Id == 1).Where(order => Id_seller != 0 ? order.Employee.Id == Id_seller : order != null);
+                var orderDetails = _context.OrderOutPayment.Where(order => order.ReceiptStatus.Id == 1)
+                    .Where(order => (Id_seller ?? 0) != 0 ? order.OrderOut.Seller.Id == Id_seller : order != null)
+                    .Where(order => (id_cliente ?? 0) != 0 ? order.OrderOut.Cliente.Id == id_cliente : order != null);
                 return orderDetails.Select(order => new Pagos_DataTable
                 {
                     Order = order.OrderOut.Id,
@@ -235,8 +237,8 @@ namespace lorvaVex.Facade.UI.Web.SS.Framework
                                                       OrderConsignacion_Id = (details.consig.Id),
                                                       SalePrice = details.details.SalePrice,
                                                       ReceivedAmount = (details.details.ReceivedAmount ?? 0),
-                                                      RequestedAmount = (details.details.AmountSent ?? 0),
-                                                      AmountSent = (details.details.RequestedAmount),
+                                                      RequestedAmount = (details.details.RequestedAmount),
+                                                      AmountSent = (details.details.AmountSent ?? 0),
                                                       Product_Id = (details.details.Product.Id),
                                                       Item = (details.details.Product.Nombre) ?? "---",
                                                       Employee = ((details.details.Employee.Name) + " " + (details.details.Employee.LastName)),
@@ -282,38 +284,36 @@ namespace lorvaVex.Facade.UI.Web.SS.Framework
                     Employee = (x.Employee.Name + " " + x.Employee.LastName),
                     Seller = (x.Seller.Name + " " + x.Seller.LastName),
                     Customer = (x.Cliente.FirstName + " " + x.Cliente.LastName),
-                    TotalProducts = x.OrderDetail.Count
+                    TotalProducts = x.OrderDetails.Count
                 }).OrderByDescending(x => x.Invoice);
             });
         }
 
-        public async Task<IEnumerable<BestSellingProducts_DataTable>> ListBestSeellingProducts(DateTime? startDate, DateTime? endDate)
+        /// <summary>
+        /// Products by quantity sold on pending or confirmed sales orders, the best first; with dates,
+        /// only orders dated within them (whole days).
+        /// </summary>
+        public async Task<IEnumerable<BestSellingProducts_DataTable>> ListBestSeellingProducts(DateTime? startDate = null, DateTime? endDate = null)
         {
-            return await Task.Run(() =>
-            {
-                return _context.OrderDetails
+            var from = startDate?.Date ?? DateTime.MinValue;
+            var to = endDate?.Date.AddDays(1) ?? DateTime.MaxValue;
+            return await _context.OrderDetails
                     .Where(details => details.OrderDetailsStatus.Id == 1 || details.OrderDetailsStatus.Id == 2)
                     .Where(detatils => detatils.OrderOut != null)
                     .Where(details => details.OrderOut.OrderStatus.Id == 1 || details.OrderOut.OrderStatus.Id == 5)
-                    .Select(details => new
-                    {
-                        ItemId = details.Product.Id,
-                        SalesPrice = details.SalePrice,
-                        Qty = details.AmountSent ?? 0,
-                        Subtotal = (details.AmountSent ?? 0) * (details.SalePrice ?? 0),
-                        Markup = 0,
-                        Customer = details.OrderOut.Cliente.FirstName
-                    })
-                    .GroupBy(details => details.ItemId)
+                    .Where(details => details.OrderOut.Date >= from && details.OrderOut.Date < to)
+                    .GroupBy(details => details.Product)
                     .Select(details => new BestSellingProducts_DataTable
                     {
-                        ItemId = details.Key,
-                        SalesPrice = details.FirstOrDefault().SalesPrice,
-                        Qty = details.Sum(id => id.Qty),
-                        Subtotal = details.Sum(id => id.Subtotal),
-                        Markup = 0
-                    }).OrderByDescending(orderBy => orderBy.Qty);
-            }).ConfigureAwait(false);
+                        Product_Id = details.Key.Id,
+                        Barcode = details.Key.BarCode,
+                        Name = details.Key.Nombre,
+                        Item = details.Key.Item,
+                        Sku = details.Key.Sku,
+                        Category = details.Key.Category.Name,
+                        AveragePrice = details.Key.AveragePrice ?? 0,
+                        QtySold = details.Sum(id => id.AmountSent) ?? 0
+                    }).OrderByDescending(orderBy => orderBy.QtySold).ToListAsync().ConfigureAwait(false);
         }
         #endregion
 

@@ -147,8 +147,8 @@ namespace lorvaVex.Facade.UI.Web.SS.Framework
 
             item.Warehouse = await _context.Warehouse
                 .FirstOrDefaultAsync(x => x.Id == product_Warehouse.Warehouse.Id);
+            _context.Entry(item).CurrentValues.SetValues(product_Warehouse);
 
-            _context.Entry(product_Warehouse).State = EntityState.Modified;
             await _context.SaveChangesAsync();
         }
 

@@ -10,7 +10,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using lorvaVex.Facade.UI.Web.SS.Models.DataTables_ViewModels;
 using lorvaVex.Facade.UI.Web.SS.Models.DBContext;
-using lorvaVex.Facade.UI.Web.SS.Models.Interface;
 using lorvaVex.Facade.UI.Web.SS.Models.Models;
 using lorvaVex.Facade.UI.Web.SS.Models.ViewModels;
 using AlignmentPositions = BarcodeLib.AlignmentPositions;
@@ -169,20 +168,22 @@ namespace lorvaVex.Facade.UI.Web.SS.Framework
                 select new InventoryProducts_DataTable
                 {
                     Id = products.Id,
+                    Product_Id = products.Id,
                     Quantity = prodWare.Qty,
                     Item = products.Item,
-                    Purchases = products.AmountBought,
-                    Sales = products.AmountSold,
+                    Codebar = products.BarCode,
+                    Description = products.Description,
+                    AveragePrice = products.AveragePrice ?? 0,
+                    Warehouse = prodWare.Warehouse.Name,
+                    SubLocation = prodWare.SubLocation,
                     Sku = products.Sku,
                     Enable = products.Enable,
-                    Units = products.UnitType.UnitName,
-                    BasePrice = products.BasePrice,
+                    BasePrice = products.Price ?? 0,
                     LowBalance = products.LowBalance,
                     TargetStockLevel = products.TargetStockLevel,
                     ProductName = products.Nombre,
                     Nombre = products.Nombre,
-	                MainImage = products.ProductImage.Where(x=>x.MainImage == true).Select(x=> ApiUrl + PathImages + DirectoryProductsImages +x.FileName).Count() > 0
-		                ? products.ProductImage.Where(x => x.MainImage == true).Select(x => ApiUrl + PathImages + DirectoryProductsImages + x.FileName).First().ToString(): ApiUrl + PathImages + DirectoryProductsImages + ProductImageName,
+	                MainImage = products.UrlImage ?? ApiUrl + PathImages + DirectoryProductsImages + ProductImageName,
                 });
         }
 
@@ -198,16 +199,14 @@ namespace lorvaVex.Facade.UI.Web.SS.Framework
                       product.Enable
                 select new ReportInventory_DataTable
                 {
-                    Id = product.Id,
+                    Product_Id = product.Id,
+                    Barcode = product.BarCode,
                     Item = product.Item,
-                    Sku = product.Sku,
-                    Enable = product.Enable,
-                    LowBalance = product.LowBalance,
-                    Nombre = product.Nombre,
-                    TargetStockLevel = product.TargetStockLevel,
-                    CantTotalStock = prodWare.Qty,
-                    AveragePrice = product.AveragePrice,
-	                NameWarehouse = prodWare.Warehouse.Name
+                    Category = product.Category.Name,
+                    Name = product.Nombre,
+                    Description = product.Description,
+                    LevelStock = prodWare.Qty,
+                    AveragePrice = product.AveragePrice ?? 0,
                 });
         }
 
@@ -256,28 +255,40 @@ namespace lorvaVex.Facade.UI.Web.SS.Framework
         /// <returns></returns>
         public async Task<IQueryable<LZProductReport_ViewModel>> GetListForDataTableVelvoNo()
         {
-            return await Task.Run(() => (from products in _context.Product
+            // One row per product held in the VelvoNo warehouse (id 2); a product whose stock there
+            // is gone reads as sold.
+            var rows = await (from products in _context.Product
                 from prodWare in products.ProductWarehouse
-                where prodWare.IsInWarehouse == true && prodWare.IsDefaultWarehouse == true
+                where prodWare.Warehouse.Id == 2
                 orderby products.Enable descending
-                select new LZProductReport_ViewModel
+                select new
                 {
-                    Id = products.Id,
-                    Quantity = prodWare.Qty,
-                    Item = products.Item,
-                    Purchases = products.AmountBought,
-                    Sales = products.AmountSold,
-                    Sku = products.Sku,
-                    Enable = products.Enable,
-                    Units = products.UnitType.UnitName,
-                    BasePrice = products.BasePrice,
-                    LowBalance = products.LowBalance,
-                    TargetStockLevel = products.TargetStockLevel,
-                    ProductName = products.Nombre,
-                    Nombre = products.Nombre,
-                    NameWarehouse = prodWare.Warehouse.Name,
-                })
-                .OrderByDescending(x=>x.Enable));
+                    products.Id,
+                    products.SystemFields.CreationDate,
+                    ModelNumber = products.Prefix.Name,
+                    Location = prodWare.Warehouse.Name,
+                    prodWare.SubLocation,
+                    products.BarCode,
+                    products.Meter,
+                    prodWare.Qty,
+                    ProductConditions = products.ProductConditions.Name,
+                    products.Price
+                }).ToListAsync();
+            return rows.Select(x => new LZProductReport_ViewModel
+            {
+                Product_Id = x.Id,
+                Date = x.CreationDate ?? DateTime.Now,
+                ModelNumber = x.ModelNumber,
+                Location = x.Location,
+                SubLocation = x.SubLocation,
+                Serial = x.BarCode,
+                Meter = x.Meter?.ToString(),
+                DaysOnWarehouse = (DateTime.Now - (x.CreationDate ?? DateTime.Now)).Days,
+                Qty = x.Qty,
+                ProductConditions = x.ProductConditions,
+                ProductStatus = x.Qty > 0 ? "InStock" : "Sold",
+                Price = x.Price
+            }).AsQueryable();
         }
 
         /// <summary>
@@ -424,7 +435,7 @@ namespace lorvaVex.Facade.UI.Web.SS.Framework
         ///     Get specific product avoiding the search occurrence of a Entity
         /// </summary>
         /// <returns></returns>
-        public async Task<IEnumerable<Product>> GetList(int? id)
+        public async Task<IEnumerable<Product>> GetList(int? id = 0)
         {
             // Id 0 gives enabled, in-warehouse products. Any other value, null included, gives
             // every product except that Id, with no Enable filter.
@@ -492,9 +503,9 @@ namespace lorvaVex.Facade.UI.Web.SS.Framework
         public async Task<bool> ValidateStockitem(int productId, int qty, int warehouseid)
         {
             // True means the stock is short. This is the opposite sense from ValidateStocks.
-            // warehouseid is compared with ProductWarehouse.Id, not with Warehouse.Id.
+            // warehouseid is a Warehouse id: the product's row in that warehouse is checked.
             var product = await Details(productId);
-            var wharehouse = product.ProductWarehouse.FirstOrDefault(w => w.Id == warehouseid);
+            var wharehouse = product.ProductWarehouse.FirstOrDefault(w => w.Warehouse.Id == warehouseid);
             if (wharehouse.Qty < qty)
                 return true;
             else return false;
@@ -732,7 +743,7 @@ namespace lorvaVex.Facade.UI.Web.SS.Framework
 				                            where order.Date >= startCurrentMont && order.Date <= endCurrentMont &&
 				                            (order.OrderStatus.Id == 1 || order.OrderStatus.Id == 5)  &&
 				                            details.Product.Id == product_Id &&
-				                            (details.OrderDetailsStatus.Id != 3 || details.OrderDetailsStatus.Id != 4)
+				                            (details.OrderDetailsStatus.Id != 3 && details.OrderDetailsStatus.Id != 4)
 				                            group details by new { Date = DbFunctions.TruncateTime(order.Date) }
 				                            into g
 				                            select new ProductChartListOrders
@@ -756,7 +767,7 @@ namespace lorvaVex.Facade.UI.Web.SS.Framework
                    where order.Date >= startCurrentMont && order.Date <= endCurrentMont &&
                    (order.OrderStatus.Id == 1 || order.OrderStatus.Id == 5) && 
                    details.Product.Id == product_Id &&
-				   (details.OrderDetailsStatus.Id != 3 || details.OrderDetailsStatus.Id != 4)
+				   (details.OrderDetailsStatus.Id != 3 && details.OrderDetailsStatus.Id != 4)
                    group details by new { Date = DbFunctions.TruncateTime(order.Date) }
                        into g
                    select new ProductChartListOrders

@@ -121,13 +121,9 @@ namespace lorvaVex.Facade.UI.Web.SS.Framework
                            products.Expiration,
                            products.Expiration_Days } into g
                        select new LZProductReport_ViewModel {
-                           ProductId = g.Key.Id,
-                           Item = g.Key.Id,
+                           Product_Id = g.Key.Id,
                            Qty = g.Select(entr => entr.products.Amount).FirstOrDefault() ?? 0,
-                           OrderDetailsStatus = g.Key.Status,
-                           OrderType = g.Key.Name,
-                           Expiration = g.Key.Expiration,
-                           Expiration_Days = g.Key.Expiration_Days
+                           ProductStatus = g.Key.Status
                        };
             });
         }

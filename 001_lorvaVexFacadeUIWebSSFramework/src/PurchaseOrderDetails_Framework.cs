@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Data.Entity;
 using System.Linq;
 using System.Threading.Tasks;
 using lorvaVex.Facade.UI.Web.SS.Models.DBContext;
@@ -21,10 +22,29 @@ namespace lorvaVex.Facade.UI.Web.SS.Framework
 
     public async Task<IQueryable<OrderTempItems>> ListItemsPendingPurchaseOrderDetails(string userId, string supplierId, int? orderId)
     {
-      return await Task.Run(() =>
+      // Without an order: the user's staged lines (status 1); with one: the order's accepted lines
+      // (status 2). A new product not yet in the catalogue reads from its temporary product.
+      var list = orderId == 0 || orderId == null
+        ? await _context.PurchaseOrderDetails.Where(x => x.Employee.AspNetUserId == userId && x.OrderDetailsStatus.Id == 1).ToListAsync()
+        : await _context.PurchaseOrderDetails.Where(x => x.PurchaseOrder.Id == orderId && x.OrderDetailsStatus.Id == 2).ToListAsync();
+      return list.Select(x => new OrderTempItems
       {
-        return _context.TempConferenceItem.Where(x => x.Id == orderId).Where(x => x.UserId == userId && x.SupId == supplierId && x.TConference.Id == orderId);
-      });
+        TempItem_Id = x.Id,
+        Product_Id = x.Product?.Id ?? 0,
+        Barcode = x.Product?.BarCode ?? x.ProductTemp?.BarCode,
+        Item = x.Product?.Item ?? x.ProductTemp?.Item,
+        Description = x.Product?.Description ?? x.ProductTemp?.Description,
+        SubLocation = x.ProductWarehouse?.SubLocation ?? x.ProductTemp?.SubLocation,
+        Warehouse = x.ProductWarehouse?.Warehouse?.Name,
+        QtyRequested = x.RequestedAmount,
+        QtyReceived = x.ReceivedAmount,
+        Balance = x.RequestedAmount - x.ReceivedAmount,
+        Price = x.PurchasePrice,
+        Total = x.PurchasePrice * x.RequestedAmount,
+        Notes = x.Notes,
+        IsNewProduct = x.IsNewProduct,
+        ProductIsMatched = x.ProductIsMatched
+      }).AsQueryable();
     }
 
     public async Task AddItem(PurchaseOrderDetails purchaseOrderDetails)

@@ -40,37 +40,67 @@ namespace lorvaVex.Facade.UI.Web.SS.Framework
         /// must not be disposed before then.
         /// </summary>
         public async Task<IEnumerable<PurchaseOrder_DataTable>>
-            GetListPurchaseOrdersDataTable() => await Task.Run(()
-                => from g in _context.PurchaseOrder
-                   select new PurchaseOrder_DataTable
+            GetListPurchaseOrdersDataTable() => (await (from g in _context.PurchaseOrder
+                   select new
                    {
-                       Id = g.Id,
-                       Status = g.OrderStatus.Status,
-                       ShipToLocationCode = g.ShipToLocation_Code,
-                       DeliverName = g.Deliver.DeliverName,
-                       OrderNumber = g.OrderNumber,
-                       InvoiceNumber = g.PoNumber,
-                       OrderDate = g.Issue_date.ToString(),
-                       Employee = g.Employee.LastName + " " + g.Employee.FirstName
+                       g.Id,
+                       Status = g.OrderStatus.Name,
+                       DeliverName = g.Deliver.CompanyName,
+                       g.PONumber,
+                       g.InvoiceNumber,
+                       Employee = g.Employee.Name + " " + g.Employee.LastName,
+                       Supplier = g.Supplier.Company,
+                       g.BarcodeOrder,
+                       g.Date,
+                       g.EstimatedDate,
+                       g.IsCreatedByGW,
+                       Lines = g.PurchaseOrderDetails.Where(d => d.OrderDetailsStatus.Id != 3 && d.OrderDetailsStatus.Id != 4)
+                           .Select(d => new { d.RequestedAmount, d.PurchasePrice })
+                   }).ToListAsync())
+                .Select(g => new PurchaseOrder_DataTable
+                {
+                    Id = g.Id,
+                    PurchaseOrder_Id = g.Id,
+                    Status = g.Status,
+                    DeliverName = g.DeliverName,
+                    OrderNumber = g.PONumber,
+                    InvoiceNumber = g.InvoiceNumber,
+                    OrderDate = g.Date.ToString("MM/dd/yyyy"),
+                    Employee = g.Employee,
+                    Supplier = g.Supplier,
+                    BarcodeOrder = g.BarcodeOrder,
+                    Date = g.Date,
+                    EstimatedDate = g.EstimatedDate,
+                    IsCreatedByGW = g.IsCreatedByGW,
+                    Qty = g.Lines.Sum(d => d.RequestedAmount),
+                    Total = g.Lines.Sum(d => d.RequestedAmount * d.PurchasePrice)
+                });
 
-                   });
-
+        /// <summary>
+        /// One row per line of every purchase order, with what was requested, received and is still
+        /// owed.
+        /// </summary>
         public async Task<IEnumerable<ReportPurchaseOrder_DataTable>>
-            ReportPurchaseOrderDataTables() => await Task.Run(() =>
-            from g in _context.PurchaseOrder
+            ReportPurchaseOrderDataTables() => await (from d in _context.PurchaseOrderDetails
+            where d.PurchaseOrder != null
             select new ReportPurchaseOrder_DataTable
             {
-                DeliverName = g.Deliver.DeliverName,
-                OrderNumber = g.OrderNumber,
-                InvoiceNumber = g.PoNumber,
-                OrderDateStart = g.Issue_date.ToString(),
-                OrderDateEnd = g.Issue_date.ToString(),
-                Employee = g.Employee.LastName + " " + g.Employee.FirstName,
-                Status = g.OrderStatus.Status
-
-
-            }
-        );
+                OrderId = d.PurchaseOrder.Id,
+                Item = d.Product != null ? d.Product.Item : d.ProductTemp.Item,
+                Employee = d.PurchaseOrder.Employee.Name + " " + d.PurchaseOrder.Employee.LastName,
+                Supplier = d.PurchaseOrder.Supplier.Company,
+                QtyRequested = d.RequestedAmount,
+                QtyReceived = d.ReceivedAmount,
+                Balance = d.RequestedAmount - d.ReceivedAmount,
+                PurchasePrice = d.PurchasePrice,
+                Total = d.RequestedAmount * d.PurchasePrice,
+                StatusName = d.PurchaseOrder.OrderStatus.Name,
+                Status = d.OrderDetailsStatus.Name,
+                EstimatedDate = d.PurchaseOrder.EstimatedDate,
+                DeliverName = d.PurchaseOrder.Deliver.CompanyName,
+                OrderNumber = d.PurchaseOrder.PONumber,
+                InvoiceNumber = d.PurchaseOrder.InvoiceNumber
+            }).ToListAsync();
 
         #endregion
 

@@ -24,10 +24,10 @@ namespace lorvaVex.Facade.UI.Web.SS.Framework
         {
             // Task.Run only builds the query; it runs when the caller enumerates the result, so
             // this must happen before Dispose. With orderId 0 or null it lists the user's status-1
-            // (pending) lines; any other orderId lists status-2 (accepted) lines. Each group key
+            // (pending) lines; any other orderId lists that order's status-2 (accepted) lines. Each group key
             // includes Id, so every group is one line.
             var temp = await Task.Run(() => _context.ReturnOrderDetails
-                .Where(details => (orderId == 0 || orderId == null) ? details.Employee.AspNetUserId == userId && details.OrderDetailsStatus.Id == 1 : details.OrderDetailsStatus.Id == 2)
+                .Where(details => (orderId == 0 || orderId == null) ? details.Employee.AspNetUserId == userId && details.OrderDetailsStatus.Id == 1 : details.ReturnOrder.Id == orderId && details.OrderDetailsStatus.Id == 2)
                 .GroupBy(details => new { details.Id, Product_Id = details.Product.Id, details.Product.Item, details.Product.Description, details.InvoiceNumber, QtyRequested = details.RequestedAmount, QtyReceived = details.ReceivedAmount, BoxCond = details.BoxConditions.Name, details.Notes, details.IsAnExternalProduct }, details => new { details = details })
                 .Select(g => new OrderTempItems()
                 {

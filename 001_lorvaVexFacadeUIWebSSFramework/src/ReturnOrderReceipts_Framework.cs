@@ -69,11 +69,11 @@ namespace lorvaVex.Facade.UI.Web.SS.Framework
             return await Task.Run(() =>
               from returnOrderDetails in _context.ReturnOrderDetails
               from receipt in returnOrderDetails.ReturnOrderReceipts
-              where returnOrderDetails.ReturnOrders.Id == orderId
+              where returnOrderDetails.ReturnOrder.Id == orderId
               select new OrderReceiptsByOrder_DataTable()
               {
                   OrderDetailsId = returnOrderDetails.Id,
-                  SKU = returnOrderDetails.SKU,
+                  SKU = returnOrderDetails.Product.Sku,
                   ReceiptId = receipt.Id,
                   Date = receipt.Date,
                   Employee = receipt.Employee != null ? receipt.Employee.Name + " " + receipt.Employee.LastName + "" : "",

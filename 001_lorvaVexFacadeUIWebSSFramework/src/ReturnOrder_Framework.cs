@@ -20,7 +20,17 @@ namespace lorvaVex.Facade.UI.Web.SS.Framework
 
         public async Task<System.Collections.Generic.IEnumerable<ReturnOrder_DataTable>> GetListReturnOrdersDataTable()
         {
-            return await Task.Run(bdb);
+            return await Task.Run(() => _context.ReturnOrder.Select(order => new ReturnOrder_DataTable
+            {
+                ReturnOrder_Id = order.Id,
+                Employee = order.Employee.Name + " " + order.Employee.LastName,
+                Refund = order.Refund,
+                SalesChannel = order.SalesChannel.Name,
+                Date = order.Date,
+                EstimatedDate = order.EstimatedDate,
+                Qty = order.ReturnOrderDetails.Where(d => d.OrderDetailsStatus.Id != 3 && d.OrderDetailsStatus.Id != 4).Sum(d => (int?)d.RequestedAmount) ?? 0,
+                StatusName = order.OrderStatus.Name
+            }));
         }
 
         /// <summary>

@@ -1,10 +1,14 @@
 using lorvaVex.Facade.UI.Web.SS.Models.DataTables_ViewModels;
 using lorvaVex.Facade.UI.Web.SS.Models.DBContext;
 using lorvaVex.Facade.UI.Web.SS.Models.Models;
+using lorvaVex.Facade.UI.Web.SS.Framework.Excel;
+using lorvaVex.Facade.UI.Web.SS.Models.Generic;
 using System;
+using System.Data;
 using System.Data.Entity;
 using System.Linq;
 using System.Threading.Tasks;
+using System.Web;
 
 namespace lorvaVex.Facade.UI.Web.SS.Framework
 {
@@ -15,6 +19,7 @@ namespace lorvaVex.Facade.UI.Web.SS.Framework
     public class Seller_Framework : IDisposable
     {
         private readonly ServerDbContext _context;
+        private readonly GenericExcelDataReader _excelData = new GenericExcelDataReader();
 
         public Seller_Framework()
         {
@@ -43,6 +48,52 @@ namespace lorvaVex.Facade.UI.Web.SS.Framework
             return await Task.Run(() => from seller in _context.Seller
                                         where seller.Enable == true
                                         select seller);
+        }
+
+        /// <summary>
+        /// Loads sellers from the first sheet of an Excel file with the columns Nombre, Apellido,
+        /// Email, Telefono, Celular, Direccion, Ciudad, Estado, CP, Pais and Activo, as
+        /// Supplier_Framework does for suppliers; a blank CP is stored as null and a blank Activo as true.
+        /// </summary>
+        public async Task<JsonResponse> BulkLoadAsync(HttpPostedFileBase postedFileBase)
+        {
+            var fullFilePath = string.Empty;
+            try
+            {
+                fullFilePath = _excelData.SaveFile(postedFileBase);
+                if (string.IsNullOrEmpty(fullFilePath)) return new JsonResponse { Success = false, Message = "Error al procesar el archivo." };
+
+                var sellers = _excelData.ExcelToDataTable(fullFilePath).Select(dataRow => new Seller()
+                {
+                    Name = Convert.ToString(dataRow["Nombre"]),
+                    LastName = Convert.ToString(dataRow["Apellido"]),
+                    Email = Convert.ToString(dataRow["Email"]),
+                    Phone = Convert.ToString(dataRow["Telefono"]),
+                    MobilePhone = Convert.ToString(dataRow["Celular"]),
+                    Address = Convert.ToString(dataRow["Direccion"]),
+                    City = Convert.ToString(dataRow["Ciudad"]),
+                    State_Province = Convert.ToString(dataRow["Estado"]),
+                    PostalCode = dataRow["CP"] is DBNull ? (int?)null : Convert.ToInt32(dataRow["CP"]),
+                    Country_Region = Convert.ToString(dataRow["Pais"]),
+                    Enable = Convert.ToBoolean((dataRow["Activo"] is DBNull) ? true : dataRow["Activo"])
+                }).ToList();
+
+                if (sellers.Count <= 0)
+                {
+                    _excelData.DeleteFile(fullFilePath);
+                    return new JsonResponse { Success = false, Message = "El archivo no contiene información." };
+                }
+
+                _context.Seller.AddRange(sellers);
+                await _context.SaveChangesAsync();
+                _excelData.DeleteFile(fullFilePath);
+                return new JsonResponse { Success = true, Message = "Carga completada correctamente." };
+            }
+            catch (Exception ex)
+            {
+                _excelData.DeleteFile(fullFilePath);
+                return new JsonResponse { Success = false, Exception = ex, Message = ex.Message };
+            }
         }
 
         public async Task<IQueryable<Seller>> GetList()

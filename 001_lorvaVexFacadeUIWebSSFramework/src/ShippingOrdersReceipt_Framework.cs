@@ -26,45 +26,55 @@ namespace lorvaVex.Facade.UI.Web.SS.Framework
         {
             // Lists receipts of one order whose status id is 2, the same status CancelReceipt
             // assigns. Returns ("Devolución") are excluded. Rows come ordered by id.
-            return await Task.Run(() => from orderpayment in _context.OrderOutPayment
+            return await ToDataTable(from orderpayment in _context.OrderOutPayment
                                         where orderpayment.ReceiptStatus.Id == 2 && orderpayment.OrderOut.Id == detailsId && orderpayment.ReceiptType != "Devolución"
                                         orderby orderpayment.Id ascending
-                                        select new OrderPayment_DataTable
-                                        {
-                                            Id = orderpayment.Id,
-                                            ReceiptId = orderpayment.ReceiptId,
-                                            Picture = orderpayment.Picture,
-                                            User = orderpayment.Employee.User,
-                                            Register = orderpayment.CreationDateReg.ToString("dd/MM/yyyy h:mm:ss tt"),
-                                            Register_Update = orderpayment.CreationDateReg.ToString("dd/MM/yyyy") + " "+ orderpayment.CreationDateReg.ToString("hh:m:s tt"),
-                                            ReceiptType = orderpayment.ReceiptType.ToString(),
-                                            PaymentType = orderpayment.PaymentTypes.Name,
-                                            AmountPaid = orderpayment.AmountPaid,
-                                            ReceiptStatus = orderpayment.ReceiptStatus.Name,
-                                            StatusColor = orderpayment.ReceiptStatus.Color
-                                        });
+                                        select orderpayment);
         }
         public async Task<IEnumerable<OrderPayment_DataTable>> GetListReceipts(int detailsId)
         {
             // Same rows and ordering as GetListReceiptsOff, but receipts of every status are
             // included.
-            return await Task.Run(() => from orderpayment in _context.OrderOutPayment
+            return await ToDataTable(from orderpayment in _context.OrderOutPayment
                                         where orderpayment.OrderOut.Id == detailsId && orderpayment.ReceiptType != "Devolución"
                                         orderby orderpayment.Id ascending
-                                        select new OrderPayment_DataTable
-                                        {
-                                            Id = orderpayment.Id,
-                                            ReceiptId = orderpayment.ReceiptId,
-                                            Picture = orderpayment.Picture,
-                                            User = orderpayment.Employee.User,
-                                            Register = orderpayment.CreationDateReg.ToString("dd/MM/yyyy h:mm:ss tt"),
-                                            Register_Update = orderpayment.CreationDateReg.ToString("dd/MM/yyyy") + " " + orderpayment.CreationDateReg.ToString("hh:m:s tt"),
-                                            ReceiptType = orderpayment.ReceiptType.ToString(),
-                                            PaymentType = orderpayment.PaymentTypes.Name,
-                                            AmountPaid = orderpayment.AmountPaid,
-                                            ReceiptStatus = orderpayment.ReceiptStatus.Name,
-                                            StatusColor = orderpayment.ReceiptStatus.Color
-                                        });
+                                        select orderpayment);
+        }
+
+        /// <summary>
+        /// Runs the query and formats its rows; Qyt carries the amount of an accepted receipt (status 1)
+        /// and 0 for any other, so that summing it gives what was paid.
+        /// </summary>
+        private static async Task<IEnumerable<OrderPayment_DataTable>> ToDataTable(IQueryable<OrderOutPayment> query)
+        {
+            var rows = await query.Select(orderpayment => new
+            {
+                orderpayment.Id,
+                orderpayment.ReceiptId,
+                orderpayment.Picture,
+                User = orderpayment.Employee.Name + " " + orderpayment.Employee.LastName,
+                orderpayment.CreationDateReg,
+                orderpayment.ReceiptType,
+                PaymentType = orderpayment.PaymentTypes.Name,
+                orderpayment.AmountPaid,
+                ReceiptStatus_Id = orderpayment.ReceiptStatus.Id,
+                ReceiptStatus = orderpayment.ReceiptStatus.Name,
+                orderpayment.Qty
+            }).ToListAsync();
+            return rows.Select(orderpayment => new OrderPayment_DataTable
+            {
+                Id = orderpayment.Id,
+                ReceiptId = orderpayment.ReceiptId,
+                Picture = orderpayment.Picture,
+                User = orderpayment.User,
+                Register = orderpayment.CreationDateReg.ToString("dd/MM/yyyy h:mm:ss tt"),
+                Register_Update = orderpayment.CreationDateReg.ToString("dd/MM/yyyy h:mm:ss tt"),
+                ReceiptType = orderpayment.ReceiptType,
+                PaymentType = orderpayment.PaymentType,
+                AmountPaid = orderpayment.AmountPaid,
+                ReceiptStatus = orderpayment.ReceiptStatus,
+                Qyt = orderpayment.ReceiptStatus_Id == 1 ? orderpayment.Qty ?? 0 : 0
+            }).ToList();
         }
 
         public async Task Create(OrderOutPayment orderoutpayment)
