@@ -965,3 +965,30 @@ INSERT INTO "Roles" ("Id", "Name") VALUES
 INSERT INTO "TypePrice" ("Id", "Name", "Description", "Enable") VALUES
  (1, 'Precio 1', 'Precio 1', 1), (2, 'Precio 2', 'Precio 2', 1), (3, 'Precio 3', 'Precio 3', 1),
  (4, 'Precio 4', 'Precio 4', 1), (5, 'Precio 5', 'Precio 5', 1);
+
+-- Users and roles of the sign-in stand-in, and the first user (admin / Admin.2026, README) with its
+-- Employee row.
+CREATE TABLE "AspNetUsers" (
+    "Id" nvarchar(128) PRIMARY KEY NOT NULL,
+    "UserName" nvarchar(256) NOT NULL UNIQUE,
+    "Email" nvarchar(256),
+    "PasswordHash" nvarchar,
+    "SecurityStamp" nvarchar
+);
+CREATE TABLE "AspNetRoles" (
+    "Id" nvarchar(128) PRIMARY KEY NOT NULL,
+    "Name" nvarchar(256) NOT NULL UNIQUE
+);
+CREATE TABLE "AspNetUserRoles" (
+    "UserId" nvarchar(128) NOT NULL REFERENCES "AspNetUsers" ("Id"),
+    "RoleId" nvarchar(128) NOT NULL REFERENCES "AspNetRoles" ("Id"),
+    PRIMARY KEY ("UserId", "RoleId")
+);
+INSERT INTO "AspNetRoles" ("Id", "Name") VALUES
+ ('1', 'Admin'), ('2', 'Warehouse'), ('3', 'Sales'), ('4', 'LZAdmin'), ('5', 'SuperAdmin'), ('6', 'Supplier'),
+ ('7', 'PurchaseOrders'), ('8', 'ReturnOrders'), ('9', 'UserAdmin'), ('10', 'Vendedor');
+INSERT INTO "AspNetUsers" ("Id", "UserName", "Email", "PasswordHash", "SecurityStamp") VALUES
+ ('a0000000-0000-0000-0000-000000000001', 'admin', 'admin@localhost', 'AAECAwQFBgcICQoLDA0OD4+8wb0659s0FgavMHOSaYuqJBPCz8lIJFZaWUprq6P+', 'initial');
+INSERT INTO "AspNetUserRoles" ("UserId", "RoleId") VALUES ('a0000000-0000-0000-0000-000000000001', '1');
+INSERT INTO "Employee" ("Name", "LastName", "Email", "AspNetUserId", "Enable", "SystemFields_CreationUser") VALUES
+ ('Administrador', 'Sistema', 'admin@localhost', 'a0000000-0000-0000-0000-000000000001', 1, 'setup');

@@ -2,14 +2,12 @@ using DataTables.AspNet.Core;
 using DataTables.AspNet.Mvc5;
 using lorvaVex.Facade.UI.Web.SS.Framework;
 using lorvaVex.Facade.UI.Web.SS.Framework.Util;
-using lorvaVex.Facade.UI.Web.SS.InventorySystem.Models;
 using lorvaVex.Facade.UI.Web.SS.Models.Models;
 using lorvaVex.Facade.UI.Web.SS.Models.ViewModels;
 using lorvaVex.Models.Identity.DBContext;
 using lorvaVex.Models.Identity.Identity;
-using SytaVik.Framework.Generic;
-using SytaVik.Framework.Generic.Attributes;
-using SytaVik.Framework.Generic.Serialization;
+using GS1Mx.Framework.Generic;
+using GS1Mx.Framework.Generic.Attributes;
 using Microsoft.AspNet.Identity;
 using Microsoft.AspNet.Identity.EntityFramework;
 using Microsoft.AspNet.Identity.Owin;
@@ -21,9 +19,8 @@ using System.Threading.Tasks;
 using System.Web;
 using System.Web.Mvc;
 using System.Data.Entity;
-using ActionAuthorizeAttribute = SytaVik.Framework.Generic.Attributes.ActionAuthorizeAttribute;
+using ActionAuthorizeAttribute = GS1Mx.Framework.Generic.Attributes.ActionAuthorizeAttribute;
 using System.Runtime.CompilerServices;
-using lorvaVex.Facade.UI.Web.SS.Models.Models.Serialization;
 
 namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Controllers
 {

@@ -1,8 +1,8 @@
-using SytaVik.Framework.Generic.Attributes;
+using GS1Mx.Framework.Generic.Attributes;
 using lorvaVex.Facade.UI.Web.SS.Framework;
 using lorvaVex.Facade.UI.Web.SS.Models.Models;
 using lorvaVex.Facade.UI.Web.SS.Models.ViewModels;
-using SytaVik.Framework.Generic;
+using GS1Mx.Framework.Generic;
 using System;
 using System.Web;
 using System.Web.Hosting;

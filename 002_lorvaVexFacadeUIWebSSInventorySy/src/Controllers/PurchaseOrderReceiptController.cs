@@ -1,5 +1,5 @@
-using SytaVik.Framework.Generic;
-using SytaVik.Framework.Generic.Attributes;
+using GS1Mx.Framework.Generic;
+using GS1Mx.Framework.Generic.Attributes;
 using lorvaVex.Facade.UI.Web.SS.Framework;
 using lorvaVex.Facade.UI.Web.SS.Framework.Util;
 using lorvaVex.Facade.UI.Web.SS.Models.DataTables_ViewModels;

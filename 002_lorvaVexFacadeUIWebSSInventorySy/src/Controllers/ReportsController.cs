@@ -4,7 +4,6 @@ using GS1Mx.Framework.Generic.Attributes;
 using lorvaVex.Facade.UI.Web.SS.Framework;
 using lorvaVex.Facade.UI.Web.SS.Framework.Util;
 using lorvaVex.Facade.UI.Web.SS.Models.DataTables_ViewModels;
-using lorvaVex.Facade.UI.Web.SS.Models.Enums;
 using lorvaVex.Facade.UI.Web.SS.Models.Models;
 using lorvaVex.Facade.UI.Web.SS.Models.ViewModels;
 using lorvaVex.Models.Identity.DBContext;

@@ -13,7 +13,6 @@ using lorvaVex.Facade.UI.Web.SS.Models.ViewModels;
 using Microsoft.AspNet.Identity;
 using System.Linq;
 using DataTables.AspNet.Mvc5;
-using lorvaVex.Facade.UI.Web.SS.InventorySystem.Models;
 using lorvaVex.Facade.UI.Web.SS.Models.Common;
 using lorvaVex.Facade.UI.Web.SS.Models.DataTables_ViewModels;
 

@@ -1,6 +1,6 @@
 using DataTables.AspNet.Core;
 using DataTables.AspNet.Mvc5;
-using SytaVik.Framework.Generic;
+using GS1Mx.Framework.Generic;
 using lorvaVex.Facade.UI.Web.SS.Framework;
 using lorvaVex.Facade.UI.Web.SS.Framework.Util;
 using lorvaVex.Facade.UI.Web.SS.Models.DataTables_ViewModels;

@@ -20,7 +20,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Web.Hosting;
 using System.Web.Mvc;
-using PagedList;
 
 namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Controllers
 {

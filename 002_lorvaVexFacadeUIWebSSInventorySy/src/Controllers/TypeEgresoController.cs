@@ -1,7 +1,6 @@
 using DataTables.AspNet.Core;
 using DataTables.AspNet.Mvc5;
 using GS1Mx.Framework.Generic.Attributes;
-using GS1Mx.Framework.Generic.Exceptions;
 using System;
 using System.Linq;
 using System.Threading.Tasks;
@@ -19,10 +18,7 @@ using lorvaVex.Facade.UI.Web.SS.Framework;
 using lorvaVex.Facade.UI.Web.SS.Framework.Util;
 using GS1Mx.Framework.Generic;
 using System.Web.Hosting;
-using static lorvaVex.Facade.UI.Web.SS.InventorySystem.Utils.ParametricHelper;
 using System.Linq.Expressions;
-using lorvaVex.Facade.UI.Web.SS.Framework.VirtualBoxes;
-using lorvaVex.Facade.UI.Web.SS.Framework.Inventory;
 
 namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Controllers
 {

@@ -1,7 +1,6 @@
 using DataTables.AspNet.Core;
 using DataTables.AspNet.Mvc5;
 using GS1Mx.Framework.Generic.Attributes;
-using GS1Mx.Framework.Generic.Exceptions;
 using System;
 using System.Linq;
 using System.Threading.Tasks;

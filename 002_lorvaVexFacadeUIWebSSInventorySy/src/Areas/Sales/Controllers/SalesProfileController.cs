@@ -8,8 +8,8 @@ using System.Web.Hosting;
 using Microsoft.AspNet.Identity;
 using Microsoft.AspNet.Identity.Owin;
 
-using SytaVik.Framework.Generic;
-using SytaVik.Framework.Generic.Attributes;
+using GS1Mx.Framework.Generic;
+using GS1Mx.Framework.Generic.Attributes;
 
 using lorvaVex.Models.Identity.Identity;
 

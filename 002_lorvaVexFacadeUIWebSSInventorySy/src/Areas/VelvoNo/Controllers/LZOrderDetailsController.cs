@@ -1,13 +1,11 @@
 using DataTables.AspNet.Core;
 using DataTables.AspNet.Mvc5;
-using SytaVik.Framework.Generic;
-using SytaVik.Framework.Generic.Attributes;
+using GS1Mx.Framework.Generic;
+using GS1Mx.Framework.Generic.Attributes;
 using Microsoft.AspNet.Identity;
 using lorvaVex.Facade.UI.Web.SS.Framework;
 using lorvaVex.Facade.UI.Web.SS.Framework.Util;
-using lorvaVex.Facade.UI.Web.SS.Models.ExceptionHandling;
 using lorvaVex.Facade.UI.Web.SS.Models.Models;
-using lorvaVex.Facade.UI.Web.SS.Models.Models.WrongExcepctions;
 using lorvaVex.Facade.UI.Web.SS.Models.ViewModels;
 using System;
 using System.Collections.Generic;

@@ -303,7 +303,7 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Areas.VelvoNo.Controllers
                             PaddingRight = 10,
                             BorderWidth = 2,
                             BorderWidthBottom = 0,
-                            BorderColor = BaseColor.BLACK
+                            BorderColor = BaseColor.Black
                         };
 
                         //Add the cell to the table
@@ -324,7 +324,7 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Areas.VelvoNo.Controllers
                         {
                             HorizontalAlignment = Element.ALIGN_LEFT,
                             Phrase = new Phrase("", detailsFont),
-                            BorderColor = BaseColor.WHITE,
+                            BorderColor = BaseColor.White,
                             BorderWidth = 0
                         });
                         // The receipt date comes from the first order detail's entry order. It
@@ -333,7 +333,7 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Areas.VelvoNo.Controllers
                         {
                             HorizontalAlignment = Element.ALIGN_RIGHT,
                             Phrase = new Phrase($"Fecha de Recibo: {(product.LZOrderDetails.FirstOrDefault() == null ? "" : product.LZOrderDetails.FirstOrDefault().LZEntryOrder.Date.ToShortDateString())}", detailsFont),
-                            BorderColor = BaseColor.WHITE,
+                            BorderColor = BaseColor.White,
                             BorderWidth = 0
                         });
 
@@ -343,14 +343,14 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Areas.VelvoNo.Controllers
                         {
                             HorizontalAlignment = Element.ALIGN_LEFT,
                             Phrase = new Phrase($"Modelo: {(product.Prefix == null ? "" : product.Prefix.Description)}", detailsFont),
-                            BorderColor = BaseColor.WHITE,
+                            BorderColor = BaseColor.White,
                             BorderWidth = 0
                         });
                         tableDescription.AddCell(new PdfPCell
                         {
                             HorizontalAlignment = Element.ALIGN_RIGHT,
                             Phrase = new Phrase($"", detailsFont),
-                            BorderColor = BaseColor.WHITE,
+                            BorderColor = BaseColor.White,
                             BorderWidth = 0
                         });
 
@@ -359,14 +359,14 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Areas.VelvoNo.Controllers
                         {
                             HorizontalAlignment = Element.ALIGN_LEFT,
                             Phrase = new Phrase($"Meter: {product.Meter.ToString()}", detailsFont),
-                            BorderColor = BaseColor.WHITE,
+                            BorderColor = BaseColor.White,
                             BorderWidth = 0
                         });
                         tableDescription.AddCell(new PdfPCell
                         {
                             HorizontalAlignment = Element.ALIGN_RIGHT,
                             Phrase = new Phrase($"{product.Accesories}", detailsFont),
-                            BorderColor = BaseColor.WHITE,
+                            BorderColor = BaseColor.White,
                             BorderWidth = 0
                         });
 
@@ -375,14 +375,14 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Areas.VelvoNo.Controllers
                         {
                             HorizontalAlignment = Element.ALIGN_LEFT,
                             Phrase = new Phrase($"Condiciones {(product.ProductConditions == null ? "" : product.ProductConditions.Name)}", detailsFont),
-                            BorderColor = BaseColor.WHITE,
+                            BorderColor = BaseColor.White,
                             BorderWidth = 0
                         });
                         tableDescription.AddCell(new PdfPCell
                         {
                             HorizontalAlignment = Element.ALIGN_RIGHT,
                             Phrase = new Phrase($"{product.Accesories}", detailsFont),
-                            BorderColor = BaseColor.WHITE,
+                            BorderColor = BaseColor.White,
                             BorderWidth = 0
                         });
 
@@ -391,7 +391,7 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Areas.VelvoNo.Controllers
                         {
                             HorizontalAlignment = Element.ALIGN_LEFT,
                             Phrase = new Phrase("Accesorios: " + product.Accesories, detailsFont),
-                            BorderColor = BaseColor.WHITE,
+                            BorderColor = BaseColor.White,
                             BorderWidth = 0
                         });
 
@@ -400,7 +400,7 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Areas.VelvoNo.Controllers
                         {
                             HorizontalAlignment = Element.ALIGN_CENTER,
                             Phrase = new Phrase("\n\n"),
-                            BorderColor = BaseColor.WHITE,
+                            BorderColor = BaseColor.White,
                             BorderWidth = 0
                         });
 
@@ -416,7 +416,7 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Areas.VelvoNo.Controllers
                             PaddingRight = 10,
                             BorderWidthRight = 2,
                             BorderWidthLeft = 2,
-                            BorderColor = BaseColor.BLACK,
+                            BorderColor = BaseColor.Black,
                             MinimumHeight = 190,
                         };
                         // The description table is added to a cell that already has a text phrase.
@@ -453,7 +453,7 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Areas.VelvoNo.Controllers
                             Colspan = 3,
                             HorizontalAlignment = Element.ALIGN_CENTER,
                             BorderWidth = 2,
-                            BorderColor = BaseColor.BLACK
+                            BorderColor = BaseColor.Black
                         };
 
                         //Add the cell to the table
@@ -478,7 +478,7 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Areas.VelvoNo.Controllers
                             BorderWidthRight = 2,
                             BorderWidthLeft = 2,
                             BorderWidthBottom = 2,
-                            BorderColor = BaseColor.BLACK
+                            BorderColor = BaseColor.Black
                         };
 
                         //Add the cell to the table

@@ -9,6 +9,7 @@ using GS1Mx.Framework.Generic;
 using GS1Mx.Framework.Generic.Attributes;
 using lorvaVex.Models.Identity;
 using lorvaVex.Models.Identity.DBContext;
+using lorvaVex.Models.Identity.Identity;
 using lorvaVex.Facade.UI.Web.SS.Framework;
 using lorvaVex.Facade.UI.Web.SS.Framework.Util;
 using lorvaVex.Facade.UI.Web.SS.Models.Models;
@@ -24,8 +25,8 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Areas.VelvoNo.Controllers
         private SaveImages _saveImages;
         private Logger _Logger;
 
-        private Identity.ApplicationSignInManager _signInManager;
-        private Identity.ApplicationUserManager _userManager;
+        private ApplicationSignInManager _signInManager;
+        private ApplicationUserManager _userManager;
 
         public LZProfileController()
         {
@@ -35,15 +36,15 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Areas.VelvoNo.Controllers
             _Logger = new Logger(logPath);
         }
 
-        public Identity.ApplicationSignInManager SignInManager
+        public ApplicationSignInManager SignInManager
         {
-            get { return _signInManager ?? HttpContext.GetOwinContext().Get<Identity.ApplicationSignInManager>(); }
+            get { return _signInManager ?? HttpContext.GetOwinContext().Get<ApplicationSignInManager>(); }
             private set { _signInManager = value; }
         }
 
-        public Identity.ApplicationUserManager UserManager
+        public ApplicationUserManager UserManager
         {
-            get { return _userManager ?? HttpContext.GetOwinContext().GetUserManager<Identity.ApplicationUserManager>(); }
+            get { return _userManager ?? HttpContext.GetOwinContext().GetUserManager<ApplicationUserManager>(); }
             private set { _userManager = value; }
         }
 

@@ -1,7 +1,7 @@
 using DataTables.AspNet.Core;
 using DataTables.AspNet.Mvc5;
-using SytaVik.Framework.Generic;
-using SytaVik.Framework.Generic.Attributes;
+using GS1Mx.Framework.Generic;
+using GS1Mx.Framework.Generic.Attributes;
 using lorvaVex.Facade.UI.Web.SS.Framework;
 using lorvaVex.Facade.UI.Web.SS.Framework.Util;
 using lorvaVex.Facade.UI.Web.SS.Models.Models;

@@ -1,0 +1,18 @@
+using System.Web.Mvc;
+using System.Web.Routing;
+
+namespace lorvaVex.Facade.UI.Web.SS.InventorySystem
+{
+    public class RouteConfig
+    {
+        public static void RegisterRoutes(RouteCollection routes)
+        {
+            routes.IgnoreRoute("{resource}.axd/{*pathInfo}");
+            routes.MapRoute(
+                "Default",
+                "{controller}/{action}/{id}",
+                new { controller = "Home", action = "Index", id = UrlParameter.Optional },
+                new[] { "lorvaVex.Facade.UI.Web.SS.InventorySystem.Controllers" });
+        }
+    }
+}

@@ -1,0 +1,1 @@
+<%@ Application Codebehind="Global.asax.cs" Inherits="lorvaVex.Facade.UI.Web.SS.InventorySystem.MvcApplication" Language="C#" %>
