@@ -1,0 +1,132 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+using lorvaVex.Facade.UI.Web.SS.Framework;
+using lorvaVex.Facade.UI.Web.SS.Models.DataTables_ViewModels;
+using lorvaVex.Facade.UI.Web.SS.Models.DBContext;
+using lorvaVex.Facade.UI.Web.SS.Models.Models;
+using Xunit;
+
+namespace lorvaVex.Facade.UI.Web.SS.Tests
+{
+    /// <summary>
+    /// The catalogue calls of the Framework part that no controller reaches, as a caller uses them:
+    /// create, list for a grid, details then edit, delete.
+    /// </summary>
+    [Collection("Database")]
+    public class FrameworkCatalogueTests
+    {
+        public FrameworkCatalogueTests() { TestDatabase.Fresh(); }
+
+        /// <summary>
+        /// Creates item, finds it in the grid list by name, edits its name through Details and Edit,
+        /// then deletes it (when the catalogue has Delete).
+        /// </summary>
+        private static async Task Cycle<T>(T item, Func<T, Task> create, Func<Task<IEnumerable<Basic_DataTable>>> grid,
+            Func<int, Task<T>> details, Action<T> rename, Func<T, Task> edit, Func<int, Task> delete, Func<T, int> id)
+        {
+            await create(item);
+            var row = (await grid()).Single(x => x.Id == id(item));
+            Assert.NotNull(row.Register);
+            var loaded = await details(id(item));
+            rename(loaded);
+            await edit(loaded);
+            Assert.NotNull((await grid()).Single(x => x.Id == id(item)).LastUpdate);
+            if (delete == null) return;
+            await delete(id(item));
+            Assert.DoesNotContain(await grid(), x => x.Id == id(item));
+        }
+
+        [Fact]
+        public async Task CataloguesAreCreatedListedEditedAndDeleted()
+        {
+            var manufacturers = new Manufacturer_Framework();
+            await Cycle(new Manufacturer { Name = "Acme", Enable = true }, manufacturers.Create, manufacturers.GetListManufacturersDataTable,
+                manufacturers.Details, x => x.Name = "Acme 2", manufacturers.Edit, manufacturers.Delete, x => x.Id);
+            var boxes = new BoxConditions_Framework();
+            await Cycle(new BoxConditions { Name = "Sellada", Enable = true }, boxes.Create, boxes.GetListBoxConditionsDataTable,
+                boxes.Details, x => x.Name = "Abierta", boxes.Edit, boxes.Delete, x => x.Id);
+            var adjustments = new AdjustmentTypes_Framework();
+            await Cycle(new AdjustmentTypes { Name = "Merma", Enable = true }, adjustments.Create, adjustments.GetListAdjustmentTypesDataTable,
+                adjustments.Details, x => x.Name = "Robo", adjustments.Edit, adjustments.Delete, x => x.Id);
+            var payments = new PaymentTypes_Framework();
+            await Cycle(new PaymentTypes { Name = "Efectivo", Enable = true }, payments.Create, payments.GetListBoxConditionsDataTable,
+                payments.Details, x => x.Name = "Tarjeta", payments.Edit, payments.Delete, x => x.Id);
+            var delivers = new Deliver_Framework();
+            await Cycle(new Deliver { CompanyName = "Fletes", Enable = true }, delivers.Create, delivers.GetListDeliversDataTable,
+                delivers.Details, x => x.CompanyName = "Fletes 2", delivers.Edit, delivers.Delete, x => x.Id);
+            var discounts = new CustomerDisc_Framework();
+            await Cycle(new CustomerDisc { Name = "Mayoreo", Discount = 10, Enable = true }, discounts.Create, async () => (await discounts.GetListCategoryesDataTable()).ToList(),
+                discounts.Details, x => x.Discount = 15, discounts.Edit, discounts.Delete, x => x.Id);
+            var attributes = new AttributeEnable_Framework();
+            await Cycle(new AttributeEnable { Name = "Color", Enable = true }, attributes.Create, attributes.GetListCategoryesDataTable,
+                attributes.Details, x => x.Name = "Talla", attributes.Edit, attributes.Delete, x => x.Id);
+            var conditions = new ProductConditions_Framework();
+            await Cycle(new ProductConditions { Name = "Nueva", Enable = true }, conditions.Create, conditions.GetListProductConditionsDataTable,
+                conditions.Details, x => x.Name = "Usada", conditions.Edit, conditions.Delete, x => x.Id);
+            var prefixes = new Prefix_Framework();
+            await Cycle(new Prefix { Name = "MX-1", Enable = true }, prefixes.Create, prefixes.GetListProductConditionsDataTable,
+                prefixes.Details, x => x.Name = "MX-2", prefixes.Edit, prefixes.Delete, x => x.Id);
+            var subcategories = new CategorySub_Framework();
+            await Cycle(new CategorySub { Name = "Tóner", Enable = true, Category = new Category { Name = "Consumibles", Enable = true } },
+                subcategories.Create, async () => (await subcategories.GetListCategoryesDataTable()).ToList(),
+                subcategories.Details, x => x.Name = "Tinta", subcategories.Edit, subcategories.Delete, x => x.Id);
+        }
+
+        [Fact]
+        public async Task WarehousesCountTheirProducts()
+        {
+            using (var context = new ServerDbContext())
+            {
+                var product = new Product { Item = "A", BarCode = "1", Enable = true };
+                product.ProductWarehouse.Add(new ProductWarehouse { Qty = 1, Warehouse = context.Warehouse.Find(1) });
+                product.ProductWarehouse.Add(new ProductWarehouse { Qty = 1, Warehouse = context.Warehouse.Find(2) });
+                context.Product.Add(product);
+                context.Product.Add(new Product { Item = "B", BarCode = "2", Enable = true, ProductWarehouse = { new ProductWarehouse { Warehouse = context.Warehouse.Find(1) } } });
+                context.SaveChanges();
+            }
+            var warehouses = new Warehouse_Framework();
+            await warehouses.Create(new Warehouse { Name = "Nueva", Description = "Norte", Enable = true });
+
+            var list = (await warehouses.GetList()).ToDictionary(x => x.Name, x => x.TotalProducts);
+            Assert.Equal(2, list["Wauconda"]);
+            Assert.Equal(1, list["VelvoNo"]);
+            Assert.Equal(0, list["Nueva"]);
+            Assert.Equal(new[] { "Nueva" }, (await warehouses.GetDetailsHomeAsync("nor")).Select(x => x.Name));
+        }
+
+        [Fact]
+        public async Task SuppliersRolesAndProductCategoriesAreKept()
+        {
+            var suppliers = new Supplier_Framework();
+            await suppliers.Create(new Supplier { Company = "Proveedora", Email = "p@x.com", Enable = true });
+            var supplier = (await suppliers.ListSuppliers()).Single();
+            Assert.Equal("Proveedora", (await suppliers.GetListSuppliersDataTable()).Single().Company);
+            Assert.Same(supplier, await suppliers.FindSupplierByEmial("p@x.com"));
+
+            var roles = new Roles_Framework();
+            Assert.Equal("LZAdmin", await roles.GetNameRole(4));
+            Assert.Equal(new List<int> { 1, 3 }, roles.GetRoleIdList(new List<string> { "Sales", "Admin" }).OrderBy(x => x).ToList());
+
+            int productId, subId;
+            using (var context = new ServerDbContext())
+            {
+                var product = new Product { Item = "A", BarCode = "1", Enable = true };
+                var sub = new CategorySub { Name = "Tóner", Enable = true };
+                context.Product.Add(product);
+                context.CategorySub.Add(sub);
+                context.SaveChanges();
+                productId = product.Id;
+                subId = sub.Id;
+            }
+            var links = new CategorySubProduct_Framework();
+            await links.CreateRange(new List<CategorySubProduct> { new CategorySubProduct { Product = new Product { Id = productId }, CategorySub = new CategorySub { Id = subId } } });
+            using (var context = new ServerDbContext())
+                Assert.Equal(subId, context.CategorySubProduct.Single(x => x.Product.Id == productId).CategorySub.Id);
+            await links.RemoveList(productId);
+            using (var context = new ServerDbContext())
+                Assert.Empty(context.CategorySubProduct);
+        }
+    }
+}
