@@ -128,5 +128,44 @@ namespace lorvaVex.Facade.UI.Web.SS.Tests
             using (var context = new ServerDbContext())
                 Assert.Empty(context.CategorySubProduct);
         }
+
+        [Fact]
+        public async Task CataloguesAndEntryOrdersAreLoadedFromExcel()
+        {
+            PostedFile Catalogue() => PostedFile.Xlsx(new[] { "Nombre", "Descripcion", "Activo" }, new[] { "5", "Uno", "false" }, new[] { "7", "Dos", null });
+            var loads = new Func<System.Web.HttpPostedFileBase, Task<Models.Generic.JsonResponse>>[]
+            {
+                new AdjustmentTypes_Framework().BulkLoadAsync, new AttributeEnable_Framework().BulkLoadAsync, new BoxConditions_Framework().BulkLoadAsync,
+                new CustomerDisc_Framework().BulkLoadAsync, new Deliver_Framework().BulkLoadAsync, new Manufacturer_Framework().BulkLoadAsync,
+                new PaymentTypes_Framework().BulkLoadAsync, new Prefix_Framework().BulkLoadAsync, new ProductConditions_Framework().BulkLoadAsync,
+                new ProductDiscount_Framework().BulkLoadAsync, new TypePrice_Framework().BulkLoadAsync, new Warehouse_Framework().BulkLoadAsync
+            };
+            foreach (var load in loads)
+            {
+                var response = await load(Catalogue());
+                Assert.True(response.Success, load.Target.GetType().Name + ": " + response.Message);
+            }
+            var suppliers = await new Supplier_Framework().BulkLoadAsync(PostedFile.Xlsx(
+                new[] { "Company", "Nombre", "Apellido", "Tel_compania", "Tel_contacto", "Direccion", "Ciudad", "Estado", "CP", "Pais", "Pagina_web", "Notas", "Email", "Activo" },
+                new[] { "Proveedora", "Ana", "Ruiz", "1", "2", "Calle", "Ciudad", "Estado", "06600", "México", null, null, "a@x.com", "true" }));
+            Assert.True(suppliers.Success, suppliers.Message);
+
+            var orders = await new OrderIn_Framework().BulkLoadAsync(PostedFile.Workbook(
+                new[] { new[] { "NOTAS", "FECHA_DE_CREACION", "LINEA_TRANSPORTE" }, new[] { "Primera", "2026-03-04", "Fletes" } },
+                new[] { new[] { "NOTAS_PRODUCTO", "CANTIDAD", "ITEM", "CATEGORIA", "FABRICANTE" }, new[] { "caja", "3", "T-100", null, "5" }, new[] { null, "2", "T-200", null, null } }), 1);
+            Assert.True(orders.Success, orders.Message);
+
+            using (var context = new ServerDbContext())
+            {
+                Assert.Equal(new[] { 5, 7 }, context.CustomerDisc.OrderBy(x => x.Id).Select(x => x.Discount));
+                Assert.Equal(new[] { false, true }, context.Manufacturer.Where(x => x.Name == "5" || x.Name == "7").OrderBy(x => x.Id).Select(x => x.Enable));
+                Assert.Equal(6600, context.Supplier.Single().PostalCode);
+                Assert.Equal(2, context.Warehouse.Count(x => x.Id > 3));
+                var order = context.OrderIn.Include("OrderDetails.Product.Manufacturer").Single();
+                Assert.Equal(new DateTime(2026, 3, 4), order.Date);
+                Assert.Equal(1, order.OrderStatus.Id);
+                Assert.Equal(new[] { "T-100:3:5", "T-200:2:" }, order.OrderDetails.OrderBy(x => x.Id).Select(x => x.Product.Item + ":" + x.RequestedAmount + ":" + x.Product.Manufacturer?.Name));
+            }
+        }
     }
 }

@@ -75,6 +75,7 @@ namespace lorvaVex.Facade.UI.Web.SS.Framework
                             {
                                 Price = 0,
                                 Item = Convert.ToString(dataRowDetails["ITEM"]),
+                                BarCode = Convert.ToString(dataRowDetails["ITEM"]),
                                 Category = dataRowDetails["CATEGORIA"] is DBNull ? null : new Category
                                 {
                                     Name = Convert.ToString(dataRowDetails["CATEGORIA"]),
@@ -99,6 +100,8 @@ namespace lorvaVex.Facade.UI.Web.SS.Framework
                                         // A new product starts with one stock row at quantity
                                         // zero, so receiving can add to it later.
                                         Qty = 0,
+                                        IsInWarehouse = true,
+                                        IsDefaultWarehouse = true,
                                         SubLocation = string.Empty,
                                         Warehouse = _context.Warehouse.FirstOrDefault(x => x.Id == 1)
                                     }
@@ -118,7 +121,7 @@ namespace lorvaVex.Facade.UI.Web.SS.Framework
 
                 entryOrders.ForEach(x =>
                 {
-                    x.Supplier = _context.Supplier.FirstOrDefault(c => c.Company == x.Supplier.Company);
+                    x.Supplier = x.Supplier == null ? null : _context.Supplier.FirstOrDefault(c => c.Company == x.Supplier.Company);
                     x.OrderDetails.ToList().ForEach(o =>
                     {
                         // An existing product with the same Item and BarCode is reused instead of
