@@ -1,10 +1,12 @@
 // Stand-in for SQL Server under Entity Framework 6: SQLite's EF6 provider services, wrapped so that
-// the model's "DateTime2" column type (a SQL Server type) is accepted and stored as SQLite's datetime.
+// the model's "DateTime2" column type (a SQL Server type) is accepted and stored as SQLite's datetime,
+// and SQL Server's date truncation (DbFunctions.TruncateTime) is given to SQLite as a function.
 using System;
 using System.Data.Common;
 using System.Data.Entity.Core.Common;
 using System.Data.Entity.Core.Common.CommandTrees;
 using System.Data.Entity.Core.Metadata.Edm;
+using System.Data.SQLite;
 using System.Data.SQLite.EF6;
 using System.IO;
 using System.Linq;
@@ -22,6 +24,11 @@ namespace Stubs.SqlServer
 
         internal static readonly DbProviderServices Inner =
             (DbProviderServices)((IServiceProvider)SQLiteProviderFactory.Instance).GetService(typeof(DbProviderServices));
+
+        static SqliteDateTime2ProviderServices()
+        {
+            SQLiteFunction.RegisterFunction(typeof(TruncateTimeFunction));
+        }
 
         protected override DbCommandDefinition CreateDbCommandDefinition(DbProviderManifest providerManifest, DbCommandTree commandTree)
         {
@@ -42,6 +49,21 @@ namespace Stubs.SqlServer
         public override DbCommandDefinition CreateCommandDefinition(DbCommand prototype)
         {
             return Inner.CreateCommandDefinition(prototype);
+        }
+    }
+
+    /// <summary>
+    /// DbFunctions.TruncateTime, which SQLite's EF provider writes as a call of this name: the date
+    /// at midnight, in the text form that SQLite keeps dates in.
+    /// </summary>
+    [SQLiteFunction(Name = "TruncateTime", Arguments = 1, FuncType = FunctionType.Scalar)]
+    public class TruncateTimeFunction : SQLiteFunction
+    {
+        public override object Invoke(object[] args)
+        {
+            if (args[0] == null || args[0] is DBNull) return null;
+            var value = args[0] is DateTime date ? date : DateTime.Parse(Convert.ToString(args[0]), System.Globalization.CultureInfo.InvariantCulture);
+            return value.Date.ToString("yyyy-MM-dd HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture);
         }
     }
 

@@ -25,14 +25,9 @@ namespace lorvaVex.Facade.UI.Web.SS.Framework
                // A product counts only if it is enabled and has a default-flagged row for
                // warehouse 2. A missing price counts as zero, so the value is Price × Qty summed,
                // e.g. 10 × 3 + 5 × 2 = 40.
-               var inventoryValue = _context.Product
-                  .Select(product => new
-                  {
-                      product = product,
-                      prodWare = product.ProductWarehouse.FirstOrDefault(x => x.Warehouse.Id == 2 && x.IsDefaultWarehouse == true),
-                  })
-                  .Where(h => h.prodWare != null && h.product.Enable == true)
-                  .Sum(h => (h.product.Price ?? 0) * h.prodWare.Qty);
+               var inventoryValue = _context.ProductWarehouse
+                  .Where(prodWare => prodWare.Warehouse.Id == 2 && prodWare.IsDefaultWarehouse == true && prodWare.Product.Enable == true)
+                  .Sum(prodWare => (double?)((prodWare.Product.Price ?? 0) * prodWare.Qty)) ?? 0;
 
                return inventoryValue;
            });
