@@ -27,6 +27,7 @@ http {
     uwsgi_temp_path $run/tmp/uwsgi;
     scgi_temp_path $run/tmp/scgi;
     client_max_body_size 50m;
+    large_client_header_buffers 4 32k;
     server {
         listen 127.0.0.1:$port;
         root $web;

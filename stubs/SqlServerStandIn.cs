@@ -1,6 +1,7 @@
 // Stand-in for SQL Server under Entity Framework 6: SQLite's EF6 provider services, wrapped so that
 // the model's "DateTime2" column type (a SQL Server type) is accepted and stored as SQLite's datetime,
-// and SQL Server's date truncation (DbFunctions.TruncateTime) is given to SQLite as a function.
+// and SQL Server's date truncation (DbFunctions.TruncateTime) and string search (CHARINDEX as EF uses
+// it) are given to SQLite as functions.
 using System;
 using System.Data.Common;
 using System.Data.Entity.Core.Common;
@@ -28,6 +29,7 @@ namespace Stubs.SqlServer
         static SqliteDateTime2ProviderServices()
         {
             SQLiteFunction.RegisterFunction(typeof(TruncateTimeFunction));
+            SQLiteFunction.RegisterFunction(typeof(CharIndexFunction));
         }
 
         protected override DbCommandDefinition CreateDbCommandDefinition(DbProviderManifest providerManifest, DbCommandTree commandTree)
@@ -64,6 +66,21 @@ namespace Stubs.SqlServer
             if (args[0] == null || args[0] is DBNull) return null;
             var value = args[0] is DateTime date ? date : DateTime.Parse(Convert.ToString(args[0]), System.Globalization.CultureInfo.InvariantCulture);
             return value.Date.ToString("yyyy-MM-dd HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture);
+        }
+    }
+
+    /// <summary>
+    /// SQLite's EF provider writes string.Contains, StartsWith and IndexOf as CHARINDEX(text, value);
+    /// on SQL Server they are LIKE patterns, so an empty text is found at position 1 here, as it
+    /// matches every value there. Otherwise the 1-based position of text in value, or 0.
+    /// </summary>
+    [SQLiteFunction(Name = "CHARINDEX", Arguments = 2, FuncType = FunctionType.Scalar)]
+    public class CharIndexFunction : SQLiteFunction
+    {
+        public override object Invoke(object[] args)
+        {
+            if (args[0] == null || args[0] is DBNull || args[1] == null || args[1] is DBNull) return null;
+            return Convert.ToString(args[1]).IndexOf(Convert.ToString(args[0]), StringComparison.Ordinal) + 1;
         }
     }
 

@@ -988,7 +988,7 @@ INSERT INTO "AspNetRoles" ("Id", "Name") VALUES
  ('1', 'Admin'), ('2', 'Warehouse'), ('3', 'Sales'), ('4', 'LZAdmin'), ('5', 'SuperAdmin'), ('6', 'Supplier'),
  ('7', 'PurchaseOrders'), ('8', 'ReturnOrders'), ('9', 'UserAdmin'), ('10', 'Vendedor');
 INSERT INTO "AspNetUsers" ("Id", "UserName", "Email", "PasswordHash", "SecurityStamp") VALUES
- ('a0000000-0000-0000-0000-000000000001', 'admin', 'admin@localhost', 'AAECAwQFBgcICQoLDA0OD4+8wb0659s0FgavMHOSaYuqJBPCz8lIJFZaWUprq6P+', 'initial');
+ ('a0000000-0000-0000-0000-000000000001', 'admin', 'admin@inventario.local', 'AAECAwQFBgcICQoLDA0OD4+8wb0659s0FgavMHOSaYuqJBPCz8lIJFZaWUprq6P+', 'initial');
 INSERT INTO "AspNetUserRoles" ("UserId", "RoleId") VALUES ('a0000000-0000-0000-0000-000000000001', '1');
 INSERT INTO "Employee" ("Name", "LastName", "Email", "AspNetUserId", "Enable", "SystemFields_CreationUser") VALUES
- ('Administrador', 'Sistema', 'admin@localhost', 'a0000000-0000-0000-0000-000000000001', 1, 'setup');
+ ('Administrador', 'Sistema', 'admin@inventario.local', 'a0000000-0000-0000-0000-000000000001', 1, 'setup');

@@ -1,4 +1,11 @@
 using System.Collections;
+using System.ComponentModel.DataAnnotations;
+using System.Linq;
+using System.Reflection;
+using System.Security.Claims;
+using DataTables.AspNet.Core;
+using DataTables.AspNet.Mvc5;
+using Microsoft.Owin.Security;
 using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.Security.Principal;
@@ -28,6 +35,60 @@ namespace lorvaVex.Facade.UI.Web.SS.Tests
         public override HttpRequestBase Request => _request;
         public override HttpResponseBase Response => _response;
         public override IPrincipal User { get; set; }
+
+        /// <summary>
+        /// A request of the signed-in user with the given roles (the first user of the schema script).
+        /// </summary>
+        public static WebContext SignedIn(string method = "GET", params string[] roles)
+        {
+            var identity = new ClaimsIdentity(CookieAuthentication.AuthenticationType);
+            identity.AddClaim(new Claim(ClaimTypes.NameIdentifier, "a0000000-0000-0000-0000-000000000001"));
+            identity.AddClaim(new Claim(ClaimTypes.Name, "admin"));
+            foreach (var role in roles) identity.AddClaim(new Claim(ClaimTypes.Role, role));
+            return new WebContext(new ClaimsPrincipal(identity), method);
+        }
+
+        /// <summary>
+        /// Validates a posted view model as MVC's model binding does, into the controller's ModelState.
+        /// </summary>
+        public static T Posted<T>(Controller controller, T model)
+        {
+            var results = new List<ValidationResult>();
+            Validator.TryValidateObject(model, new ValidationContext(model), results, true);
+            foreach (var result in results)
+                foreach (var member in result.MemberNames.DefaultIfEmpty(""))
+                    controller.ModelState.AddModelError(member, result.ErrorMessage);
+            return model;
+        }
+
+        /// <summary>
+        /// A property of an action's JSON answer (an anonymous object), or of a DataTables answer.
+        /// </summary>
+        public static object Json(ActionResult result, string name)
+        {
+            var data = ((JsonResult)result).Data;
+            return data.GetType().GetProperty(name, BindingFlags.Public | BindingFlags.Instance | BindingFlags.IgnoreCase)?.GetValue(data);
+        }
+
+        /// <summary>
+        /// A DataTables request for the first page, with a search text and optional sort columns.
+        /// </summary>
+        public static IDataTablesRequest Grid(string search = "", params (string field, bool descending)[] sorts)
+        {
+            return new DataTablesRequest
+            {
+                Draw = 1, Start = 0, Length = 50, Search = new Search { Value = search },
+                Columns = sorts.Select((s, i) => new Column { Field = s.field, Sort = new Sort { Order = i, Direction = s.descending ? SortDirection.Descending : SortDirection.Ascending } }).ToList()
+            };
+        }
+
+        /// <summary>
+        /// The rows of a DataTables answer.
+        /// </summary>
+        public static List<T> Rows<T>(ActionResult result)
+        {
+            return ((IEnumerable<T>)((DataTablesResponse)((JsonResult)result).Data).Data).ToList();
+        }
 
         /// <summary>
         /// Gives the controller this request, as MVC does before it runs an action.
@@ -61,6 +122,7 @@ namespace lorvaVex.Facade.UI.Web.SS.Tests
             private readonly HttpCookieCollection _cookies = new HttpCookieCollection();
             public override HttpCookieCollection Cookies => _cookies;
             public override string ApplyAppPathModifier(string virtualPath) => virtualPath;
+            public override int StatusCode { get; set; } = 200;
         }
     }
 }

@@ -1,4 +1,5 @@
 using System.Security.Claims;
+using System.Threading;
 using System.Web;
 using System.Web.Helpers;
 using System.Web.Hosting;
@@ -33,6 +34,11 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem
             OwinContext.CreatePerOwinContext(context => IdentityAppDbContext.Create());
             OwinContext.CreatePerOwinContext<ApplicationUserManager>(ApplicationUserManager.Create);
             OwinContext.CreatePerOwinContext<ApplicationSignInManager>(ApplicationSignInManager.Create);
+        }
+
+        protected void Application_BeginRequest()
+        {
+            SynchronizationContext.SetSynchronizationContext(new RequestSynchronizationContext(Context));
         }
 
         protected void Application_AuthenticateRequest()

@@ -164,7 +164,7 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Controllers
                     }
                     else
                     {
-                        return Json(new { isValid = true, mensaje = result.Errors}, JsonRequestBehavior.DenyGet);
+                        return Json(new { isValid = false, mensaje = result.Errors}, JsonRequestBehavior.DenyGet);
                     }
                     
                 }

@@ -1,5 +1,39 @@
-// Shared page helpers: a DataTables grid fed by a server-side action.
-function serverTable(selector, url, columns, extra) {
+// Shared page helpers: DataTables grids fed by server-side actions, forms and partial views opened in a
+// dialog, forms posted by ajax, and the JSON answer of an action shown to the user.
+function answerOf(data) {
+    if (data === null || typeof data !== "object") return { ok: true, text: String(data) };
+    var pick = function (keys) { for (var i = 0; i < keys.length; i++) if (data[keys[i]] !== undefined) return data[keys[i]]; };
+    var ok = pick(["success", "Success", "estatus", "status", "isValid", "IsValid", "IsSuccess"]);
+    var text = pick(["message", "Message", "mensaje", "responseText", "response", "ResultSet", "errors", "Errors"]);
+    return { ok: ok !== false, text: text === undefined ? JSON.stringify(data) : (Array.isArray(text) ? text.join(" ") : String(text)) };
+}
+
+function showAnswer(data) {
+    var answer = answerOf(data);
+    $("#answer").text(answer.text).attr("class", answer.ok ? "ok" : "error").show();
+    return answer.ok;
+}
+
+function token() {
+    return $("input[name=__RequestVerificationToken]").first().val();
+}
+
+function reloadTables() {
+    $.fn.dataTable.tables({ api: true }).ajax.reload(null, false);
+}
+
+function serverTable(selector, url, columns, extra, actions) {
+    if (actions) {
+        columns = columns.concat([{
+            data: null, orderable: false, title: "", render: function (d, t, row) {
+                return actions.map(function (a) {
+                    var target = typeof a.url === "function" ? a.url(row) : a.url + row[a.key || Object.keys(row)[0]];
+                    return a.link ? '<a href="' + target + '">' + a.text + "</a>"
+                        : '<button type="button" data-' + (a.post ? "post" : "modal") + '="' + target + '">' + a.text + "</button>";
+                }).join(" ");
+            }
+        }]);
+    }
     return $(selector).DataTable({
         serverSide: true,
         processing: true,
@@ -7,3 +41,31 @@ function serverTable(selector, url, columns, extra) {
         columns: columns
     });
 }
+
+function openModal(url) {
+    $.get(url).done(function (html) {
+        if (typeof html === "object") return showAnswer(html);
+        $("#modal-body").html(html);
+        $("#modal").show();
+    }).fail(function (x) { showAnswer({ success: false, message: x.status + " " + x.statusText }); });
+}
+
+function postAction(url, data) {
+    return $.post(url, $.extend({ __RequestVerificationToken: token() }, data || {}))
+        .done(function (d) { showAnswer(d); reloadTables(); })
+        .fail(function (x) { showAnswer({ success: false, message: x.status + " " + x.statusText }); });
+}
+
+$(document).on("click", "[data-modal]", function () { openModal($(this).data("modal")); });
+$(document).on("click", "[data-post]", function () { if (confirm("¿Continuar?")) postAction($(this).data("post")); });
+$(document).on("click", "#modal-close", function () { $("#modal").hide(); });
+$(document).on("submit", "form.ajax", function (e) {
+    e.preventDefault();
+    var form = this;
+    $.ajax({ url: form.action, type: "POST", data: new FormData(form), processData: false, contentType: false })
+        .done(function (d) {
+            if (typeof d !== "object") { $("#modal-body").html(d); return; }
+            if (showAnswer(d)) { $("#modal").hide(); reloadTables(); $(form).trigger("saved", [d]); }
+        })
+        .fail(function (x) { showAnswer({ success: false, message: x.status + " " + x.statusText }); });
+});

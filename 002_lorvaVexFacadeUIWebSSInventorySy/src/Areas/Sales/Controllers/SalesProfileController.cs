@@ -174,7 +174,7 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Areas.Sales.Controllers
                     }
                     else
                     {
-                        return Json(new { success = true, errors = result.Errors, JsonRequestBehavior.AllowGet });
+                        return Json(new { success = false, errors = result.Errors, JsonRequestBehavior.AllowGet });
                     }
                 }
                 else

@@ -181,7 +181,7 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Areas.VelvoNo.Controllers
                     }
 
                     // Se retornan los errores.
-                    return Json(new { success = true, errors = result.Errors, JsonRequestBehavior.AllowGet });
+                    return Json(new { success = false, errors = result.Errors, JsonRequestBehavior.AllowGet });
                 }
 
                 // Se retornan los errores.

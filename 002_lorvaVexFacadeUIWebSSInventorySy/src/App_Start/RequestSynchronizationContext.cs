@@ -1,0 +1,45 @@
+using System.Threading;
+using System.Web;
+
+namespace lorvaVex.Facade.UI.Web.SS.InventorySystem
+{
+    /// <summary>
+    /// Mono's System.Web has no ASP.NET synchronization context, so after an await the rest of an
+    /// action runs without HttpContext.Current and views are not found. This context runs each
+    /// continuation with the request's HttpContext and user, one after another as the request's code
+    /// awaits them.
+    /// </summary>
+    public class RequestSynchronizationContext : SynchronizationContext
+    {
+        private readonly HttpContext _context;
+
+        public RequestSynchronizationContext(HttpContext context)
+        {
+            _context = context;
+        }
+
+        public override void Post(SendOrPostCallback callback, object state)
+        {
+            ThreadPool.QueueUserWorkItem(_ => Send(callback, state));
+        }
+
+        public override void Send(SendOrPostCallback callback, object state)
+        {
+            var previous = Current;
+            HttpContext.Current = _context;
+            Thread.CurrentPrincipal = _context.User;
+            SetSynchronizationContext(this);
+            try
+            {
+                lock (_context)
+                    callback(state);
+            }
+            finally
+            {
+                SetSynchronizationContext(previous);
+            }
+        }
+
+        public override SynchronizationContext CreateCopy() => this;
+    }
+}
