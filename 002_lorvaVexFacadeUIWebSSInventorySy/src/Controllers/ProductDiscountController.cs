@@ -199,7 +199,7 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Controllers
 
             // A missing id answers with JSON instead of the partial view, so the client must check
             // which kind of response came back before inserting it into the modal.
-            if (box == null) return Json(new { success = false, responseText = "El contenido no está disponible." , JsonRequestBehavior.AllowGet });
+            if (box == null) return Json(new { success = false, responseText = "El contenido no está disponible."  }, JsonRequestBehavior.AllowGet);
 
             // The view model carries the creation and modification dates for display only; they
             // are not copied back when the form is posted.

@@ -175,7 +175,7 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Controllers
             // both response types.
             if (seller == null)
             {
-                return Json(new { success = false, responseText = "El contenido no está disponible." , JsonRequestBehavior.AllowGet });
+                return Json(new { success = false, responseText = "El contenido no está disponible."  }, JsonRequestBehavior.AllowGet);
             }
 
             return PartialView("_Edit", viewModelSeller(seller));
