@@ -98,6 +98,9 @@ namespace lorvaVex.Facade.UI.Web.SS.Framework
     public async Task EditFormMatch(PurchaseOrderDetails purchaseOrderDetails)
     {
       purchaseOrderDetails.Product = await _context.Product.FirstOrDefaultAsync(x => x.Id == purchaseOrderDetails.Product.Id);
+      // A new product's line has no stock row yet: it receives into the matched product's default one.
+      if (purchaseOrderDetails.ProductWarehouse == null)
+        purchaseOrderDetails.ProductWarehouse = await _context.ProductWarehouse.FirstOrDefaultAsync(x => x.Product.Id == purchaseOrderDetails.Product.Id && x.IsDefaultWarehouse);
       _context.Entry(purchaseOrderDetails).State = EntityState.Modified;
       await _context.SaveChangesAsync();
     }

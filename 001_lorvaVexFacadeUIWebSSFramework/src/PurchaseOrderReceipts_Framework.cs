@@ -41,6 +41,7 @@ namespace lorvaVex.Facade.UI.Web.SS.Framework
                                        QtyReceived = x.receipt.QtyReceived,
                                        Receipt = x.receipt.Receipt,
                                        Notes = x.receipt.Notes,
+                                       Conditions = x.receipt.BoxConditions != null ? x.receipt.BoxConditions.Name : "N/A",
                                        Status = x.receipt.ReceiptStatus.Name,
 
                                    })
@@ -71,6 +72,8 @@ namespace lorvaVex.Facade.UI.Web.SS.Framework
                                    .Select(x => new OrderReceiptsByOrder_DataTable
                                    {
                                        DetailId = x.detail.Id,
+                                       Item = x.detail.Product != null ? x.detail.Product.Item : x.detail.ProductTemp.Item,
+                                       Conditions = x.receipt.BoxConditions != null ? x.receipt.BoxConditions.Name : "N/A",
                                        Receipt_Id = x.receipt.Id,
                                        Date = x.receipt.Date,
                                        Employee = x.receipt != null ? x.receipt.Employee.Name + " " + x.receipt.Employee.LastName + "" : "",

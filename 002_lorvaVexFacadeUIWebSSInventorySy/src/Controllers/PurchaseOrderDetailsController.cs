@@ -73,7 +73,7 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Controllers
         public async Task<JsonResult> GetUpdateProduct(int detailsId)
         {
             var details = await _orderDetails_Framework.Details(detailsId);
-            if (details == null) return Json(new { success = false, error = "Asegúrese de completar los datos." }, JsonRequestBehavior.DenyGet);
+            if (details == null) return Json(new { success = false, error = "Asegúrese de completar los datos." }, JsonRequestBehavior.AllowGet);
             return Json(new
             {
                 success = true,
@@ -93,9 +93,10 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Controllers
         }
 
         [ActionAuthorizeAttribute]
-        public ActionResult AddItem(int? orderId)
+        public async Task<ActionResult> AddItem(int? orderId)
         {
             ViewBag.orderId = orderId.GetValueOrDefault();
+            await SetItemLists();
             return View("_AddItem");
         }
 
@@ -158,6 +159,7 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Controllers
             ViewBag.orderId = details.PurchaseOrder == null ? 0 : details.PurchaseOrder.Id;
             ViewBag.IsMapped = details.Product == null || details.ProductTemp == null ? false : true;
             ViewBag.ParentProduct_Id = details.Product == null ? 0 : details.Product.ProductVariant_Id;
+            await SetItemLists();
             return View("_EditItem",viewModelPurchaseOrderDetails(details));
         }
 
@@ -255,6 +257,22 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Controllers
         }
         #endregion
 
+        /// <summary>
+        /// The choices of the item forms: the products, their price and discount rows, and their stock
+        /// rows (the line's warehouse is a ProductWarehouse row).
+        /// </summary>
+        private async Task SetItemLists()
+        {
+            var products = (await _productsFramework.GetList()).ToList();
+            ViewBag.products = new SelectList(products, "Id", "Item");
+            ViewBag.price = (await _producttyprice.GetList()).ToList()
+                .Select(x => new SelectListItem { Value = x.Id.ToString(), Text = x.Product.Item + " · " + x.TypePrice.Name + ": " + x.Value });
+            ViewBag.discount = (await _typediscount.GetList()).ToList()
+                .Select(x => new SelectListItem { Value = x.Id.ToString(), Text = x.Product.Item + " · " + x.ProductDiscount.Name + ": " + x.Value });
+            ViewBag.warehouse = products.SelectMany(product => product.ProductWarehouse
+                .Select(w => new SelectListItem { Value = w.Id.ToString(), Text = product.Item + " · " + w.Warehouse.Name }));
+        }
+
         #region ViewModel
         private PurchaseOrderDetails_ViewModel viewModelPurchaseOrderDetails(PurchaseOrderDetails orderDetails)
         {
@@ -271,8 +289,8 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Controllers
                 IsVerified = orderDetails.IsVerified,
                 IsNewProduct = orderDetails.IsNewProduct,
                 ProductIsMatched = orderDetails.ProductIsMatched,
-                Warehouse_Id = orderDetails.ProductWarehouse.Id,
-                IsParentProduct = orderDetails.Product.ProductVariant_Id == 0 ? true : false,
+                Warehouse_Id = orderDetails.ProductWarehouse == null ? 0 : orderDetails.ProductWarehouse.Id,
+                IsParentProduct = orderDetails.Product == null || orderDetails.Product.ProductVariant_Id == 0,
             };
             bool isTempProd_Zero = viewModel.Product_Id != 0 ? false : true;
             viewModel.Item = isTempProd_Zero ? orderDetails.ProductTemp.Item : orderDetails.Product.Item;

@@ -118,7 +118,7 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Controllers
                 {
                     response = false,
                     message = "El contenido no está disponible."
-                }, JsonRequestBehavior.DenyGet);
+                }, JsonRequestBehavior.AllowGet);
 
             ViewBag.Details_Id = detailsId;
             ViewBag.boxConditions = new SelectList(await _boxConditionsFramework.GetList(), "Id", "Name");

@@ -2,9 +2,9 @@
 // dialog, forms posted by ajax, and the JSON answer of an action shown to the user.
 function answerOf(data) {
     if (data === null || typeof data !== "object") return { ok: true, text: String(data) };
-    var pick = function (keys) { for (var i = 0; i < keys.length; i++) if (data[keys[i]] !== undefined) return data[keys[i]]; };
-    var ok = pick(["success", "Success", "estatus", "status", "isValid", "IsValid", "IsSuccess"]);
-    var text = pick(["message", "Message", "mensaje", "responseText", "response", "ResultSet", "errors", "Errors"]);
+    var pick = function (keys, type) { for (var i = 0; i < keys.length; i++) if (data[keys[i]] !== undefined && (!type || typeof data[keys[i]] === type)) return data[keys[i]]; };
+    var ok = pick(["success", "Success", "estatus", "status", "isValid", "IsValid", "IsSuccess", "result", "response", "Item1"], "boolean");
+    var text = pick(["message", "Message", "mensaje", "responseText", "response", "ResultSet", "error", "errors", "Errors", "Item2"]);
     return { ok: ok !== false, text: text === undefined ? JSON.stringify(data) : (Array.isArray(text) ? text.join(" ") : String(text)) };
 }
 
@@ -52,13 +52,25 @@ function openModal(url) {
 
 function postAction(url, data) {
     return $.post(url, $.extend({ __RequestVerificationToken: token() }, data || {}))
-        .done(function (d) { showAnswer(d); reloadTables(); })
+        .done(function (d) {
+            // A page marked data-refresh shows the order's new state once the action worked.
+            if (showAnswer(d) && $("[data-refresh]").length) setTimeout(function () { location.reload(); }, 1200);
+            reloadTables();
+        })
         .fail(function (x) { showAnswer({ success: false, message: x.status + " " + x.statusText }); });
 }
 
 $(document).on("click", "[data-modal]", function () { openModal($(this).data("modal")); });
 $(document).on("click", "[data-post]", function () { if (confirm("¿Continuar?")) postAction($(this).data("post")); });
 $(document).on("click", "#modal-close", function () { $("#modal").hide(); });
+// A cell edited in place: asks for the new value and posts {pk, name, value} to the data-edit action.
+$(document).on("click", "[data-edit]", function () {
+    var cell = $(this), value = prompt("Nuevo valor:", cell.text());
+    if (value !== null) postAction(cell.data("edit"), { pk: cell.data("pk"), name: cell.data("name"), value: value });
+});
+function editable(url, name) {
+    return function (d, t, row) { return '<button type="button" class="cell" data-edit="' + url + '" data-pk="' + row[Object.keys(row)[0]] + '" data-name="' + name + '">' + (d === null ? "" : d) + "</button>"; };
+}
 $(document).on("submit", "form.ajax", function (e) {
     e.preventDefault();
     var form = this;
