@@ -180,11 +180,11 @@ namespace lorvaVex.Facade.UI.Web.SS.Framework
             return await Task.Run(() =>
             {
                 IQueryable<OrderOut> query = _context.OrderOut;
-                if (Id_seller != null)
+                if ((Id_seller ?? 0) != 0)
                 {
                     query = query.Where(x => x.Seller.Id == Id_seller);
                 }
-                if (id_cliente != null)
+                if ((id_cliente ?? 0) != 0)
                 {
                     query = query.Where(x => x.Cliente.Id == id_cliente);
                 }
@@ -267,11 +267,11 @@ namespace lorvaVex.Facade.UI.Web.SS.Framework
             return await Task.Run(() =>
             {
                 IQueryable<OrderOut> query = _context.OrderOut;
-                if (Id_seller != null)
+                if ((Id_seller ?? 0) != 0)
                 {
                     query = query.Where(x => x.Seller.Id == Id_seller);
                 }
-                if (id_cliente != null)
+                if ((id_cliente ?? 0) != 0)
                 {
                     query = query.Where(x => x.Cliente.Id == id_cliente);
                 }
@@ -284,7 +284,12 @@ namespace lorvaVex.Facade.UI.Web.SS.Framework
                     Employee = (x.Employee.Name + " " + x.Employee.LastName),
                     Seller = (x.Seller.Name + " " + x.Seller.LastName),
                     Customer = (x.Cliente.FirstName + " " + x.Cliente.LastName),
-                    TotalProducts = x.OrderDetails.Count
+                    TotalProducts = x.OrderDetails.Count,
+                    OrderOut_Id = x.Id,
+                    OrderStatus_Id = x.OrderStatus.Id,
+                    CanalDeVenta = x.SalesChannel.Name,
+                    Notas = x.Notes,
+                    Total = x.Total + x.Egresos
                 }).OrderByDescending(x => x.Invoice);
             });
         }

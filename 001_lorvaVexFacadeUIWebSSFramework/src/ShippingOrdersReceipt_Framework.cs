@@ -42,7 +42,8 @@ namespace lorvaVex.Facade.UI.Web.SS.Framework
         }
 
         /// <summary>
-        /// Runs the query and formats its rows; Qyt carries the amount of an accepted receipt (status 1)
+        /// Runs the query and formats its rows: the date and amount of a payment are the Date and Qty
+        /// that the sales controller records; Qyt carries the amount of an accepted receipt (status 1)
         /// and 0 for any other, so that summing it gives what was paid.
         /// </summary>
         private static async Task<IEnumerable<OrderPayment_DataTable>> ToDataTable(IQueryable<OrderOutPayment> query)
@@ -53,13 +54,12 @@ namespace lorvaVex.Facade.UI.Web.SS.Framework
                 orderpayment.ReceiptId,
                 orderpayment.Picture,
                 User = orderpayment.Employee.Name + " " + orderpayment.Employee.LastName,
-                orderpayment.CreationDateReg,
+                orderpayment.Date,
                 orderpayment.ReceiptType,
                 PaymentType = orderpayment.PaymentTypes.Name,
-                orderpayment.AmountPaid,
+                orderpayment.Qty,
                 ReceiptStatus_Id = orderpayment.ReceiptStatus.Id,
                 ReceiptStatus = orderpayment.ReceiptStatus.Name,
-                orderpayment.Qty
             }).ToListAsync();
             return rows.Select(orderpayment => new OrderPayment_DataTable
             {
@@ -67,11 +67,11 @@ namespace lorvaVex.Facade.UI.Web.SS.Framework
                 ReceiptId = orderpayment.ReceiptId,
                 Picture = orderpayment.Picture,
                 User = orderpayment.User,
-                Register = orderpayment.CreationDateReg.ToString("dd/MM/yyyy h:mm:ss tt"),
-                Register_Update = orderpayment.CreationDateReg.ToString("dd/MM/yyyy h:mm:ss tt"),
+                Register = orderpayment.Date?.ToString("dd/MM/yyyy h:mm:ss tt"),
+                Register_Update = orderpayment.Date?.ToString("dd/MM/yyyy h:mm:ss tt"),
                 ReceiptType = orderpayment.ReceiptType,
                 PaymentType = orderpayment.PaymentType,
-                AmountPaid = orderpayment.AmountPaid,
+                AmountPaid = orderpayment.Qty ?? 0,
                 ReceiptStatus = orderpayment.ReceiptStatus,
                 Qyt = orderpayment.ReceiptStatus_Id == 1 ? orderpayment.Qty ?? 0 : 0
             }).ToList();

@@ -130,7 +130,7 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Controllers
                         viewModel.OrderType_Id = (int)OrderDetailsType.OrderIn; 
                         viewModel.IsVerified = false;
                         viewModel.Register = DateTime.Now;
-                        viewModel.PurchasePrice = shippingOrderDetails.PurchasePrice;                        
+                        viewModel.PurchasePrice = product.Price;                        
 
                         viewModelOrderDetailsCreateEdit(shippingOrderDetails, viewModel);
                         await _orderInDetailsFramework.AddItem(shippingOrderDetails);
@@ -169,7 +169,7 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Controllers
                         viewModel.OrderType_Id = (int)OrderDetailsType.OrderOut;
                         viewModel.IsVerified = false;
                         viewModel.Register = DateTime.Now;
-                        viewModel.PurchasePrice = shippingOrderDetails.PurchasePrice;
+                        viewModel.PurchasePrice = product.Price;
 
                         viewModelOrderDetailsCreateEdit(shippingOrderDetails, viewModel);
                         await _orderInDetailsFramework.AddItem(shippingOrderDetails);
@@ -209,7 +209,7 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Controllers
                         viewModel.OrderType_Id = (int)OrderDetailsType.Consignacion;
                         viewModel.IsVerified = false;
                         viewModel.Register = DateTime.Now;
-                        viewModel.PurchasePrice = shippingOrderDetails.PurchasePrice;
+                        viewModel.PurchasePrice = product.Price;
 
                         viewModelOrderDetailsCreateEdit(shippingOrderDetails, viewModel);
                         await _orderInDetailsFramework.AddItem(shippingOrderDetails);

@@ -436,7 +436,7 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Controllers
             }
             try
             {
-                foreach (var item in orderOut.OrderDetails.Where(x => x.OrderDetailsStatus.Id != 3 || x.OrderDetailsStatus.Id != 4))
+                foreach (var item in orderOut.OrderDetails.Where(x => x.OrderDetailsStatus.Id != 3 && x.OrderDetailsStatus.Id != 4))
                 {
                     if (item.IsVerified == false)
                     {
@@ -466,7 +466,7 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Controllers
             }
             try
             {
-                foreach (var item in orderOut.OrderDetails.Where(x => x.OrderDetailsStatus.Id != 3 || x.OrderDetailsStatus.Id != 4))
+                foreach (var item in orderOut.OrderDetails.Where(x => x.OrderDetailsStatus.Id != 3 && x.OrderDetailsStatus.Id != 4))
                 {
                     await _inventoryManagement.AddQtyToStock(item);
                     await _inventoryManagement.VerifyProductList(new List<OrderDetails>() { item });

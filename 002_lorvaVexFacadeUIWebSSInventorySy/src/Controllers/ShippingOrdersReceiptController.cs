@@ -200,9 +200,9 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Controllers
                 if (viewModel.Balance == 0) await _orderOutFramework.ChangePaymentStatus(viewModel.OrderOut_Id, true);
 
                 var listItems = await _orderDetailsFramework.ListItemsPendingOrderOut(User.Identity.GetUserId(), 0);
-                await _orderDetailsFramework.AcceptedItems(listItems, orderOut.Id, 2); //2 SALIDA PENDIENTE
+                await _orderDetailsFramework.AcceptedItems(listItems, viewModel.OrderOut_Id, 2); //2 SALIDA PENDIENTE
 
-                var details1 = await _orderDetailsFramework.GetDetailsOrderOut(orderOut.Id);
+                var details1 = await _orderDetailsFramework.GetDetailsOrderOut(viewModel.OrderOut_Id);
                 await _inventoryManagement.RemoveListQtyToStock(details1);
                 await _inventoryManagement.VerifyProductList(details1);
 
