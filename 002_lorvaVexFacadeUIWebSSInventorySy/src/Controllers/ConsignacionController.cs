@@ -367,7 +367,7 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Controllers
             try
             {
 
-                foreach (var item in orderOut.OrderDetails.Where(x => x.OrderDetailsStatus.Id != 3 || x.OrderDetailsStatus.Id != 4))
+                foreach (var item in orderOut.OrderDetails.Where(x => x.OrderDetailsStatus.Id != 3 && x.OrderDetailsStatus.Id != 4))
                 {
                     await _inventoryManagement.AddQtyToStock(item);
 
@@ -448,14 +448,14 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Controllers
             try
             {
 
-                foreach (var item in orderOut.OrderDetails.Where(x => x.OrderDetailsStatus.Id != 3 || x.OrderDetailsStatus.Id != 4))
+                foreach (var item in orderOut.OrderDetails.Where(x => x.OrderDetailsStatus.Id != 3 && x.OrderDetailsStatus.Id != 4))
                 {
                     item.OrderType.Id = 1;
                     await _inventoryManagement.RemoveQtyToStock(item);
                     await _inventoryManagement.VerifyProductList(new List<OrderDetails> { item });
                 }
 
-                foreach (var item in orderOut.OrderDetails.Where(x => x.OrderDetailsStatus.Id != 3 || x.OrderDetailsStatus.Id != 4))
+                foreach (var item in orderOut.OrderDetails.Where(x => x.OrderDetailsStatus.Id != 3 && x.OrderDetailsStatus.Id != 4))
                 {
                     item.RequestedAmount = item.RequestedAmount + item.ReceivedAmount ?? 0;
                     await _orderDetailsFramework.EditConsignacionItem(item.Id, item.RequestedAmount);
@@ -499,7 +499,7 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Controllers
 
                 await _orderOutFramework.Create(shipping);
 
-                var listitem = orderOut.OrderDetails.Where(x => x.OrderDetailsStatus.Id != 3 || x.OrderDetailsStatus.Id != 4).ToList();
+                var listitem = orderOut.OrderDetails.Where(x => x.OrderDetailsStatus.Id != 3 && x.OrderDetailsStatus.Id != 4).ToList();
                 foreach (var item in listitem)
                 {
                     if (item.ReceivedAmount > 0)

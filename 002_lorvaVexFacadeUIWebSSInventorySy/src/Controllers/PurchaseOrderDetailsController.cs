@@ -247,7 +247,7 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Controllers
                     await _orderDetails_Framework.DeleteItem(id);
                     return Json(new { success = true, message = "Producto eliminado de la tabla correctamente." }, JsonRequestBehavior.AllowGet);
                 }
-                else return Json(new { success = true, message = "El contenido no está disponible." }, JsonRequestBehavior.DenyGet);
+                else return Json(new { success = false, message = "El contenido no está disponible." }, JsonRequestBehavior.DenyGet);
             }
             catch (Exception ex)
             {

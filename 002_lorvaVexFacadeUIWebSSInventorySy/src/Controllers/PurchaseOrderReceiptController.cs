@@ -236,7 +236,7 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Controllers
                         updatedCounts = new
                         {
                             requested = details.PurchaseOrderDetails.RequestedAmount,
-                            received = details.QtyReceived
+                            received = details.PurchaseOrderDetails.ReceivedAmount - details.QtyReceived
                         }
                     }, JsonRequestBehavior.AllowGet);
                 }

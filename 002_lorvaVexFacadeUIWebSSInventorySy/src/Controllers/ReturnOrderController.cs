@@ -156,7 +156,7 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Controllers
             {
                 return RedirectToAction("Index");
             }
-            ViewBag.Barcode = _barcodeOrder.GetBarcodeBase64(6, returnOrder.Register, returnOrder.Id);
+            ViewBag.Barcode = _barcodeOrder.GetBarcodeBase64(7, returnOrder.Register, returnOrder.Id);
             return View("Print", viewModelOrderDetail(returnOrder));
         }
         // GET/ReturnOrder/Edit
@@ -282,7 +282,7 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Controllers
                     var details = order.ReturnOrderDetails.Where(x => x.OrderDetailsStatus.Id != 3 && x.OrderDetailsStatus.Id != 4);
                     if (details == null) return Json(new Response<bool, string>(false, "El pedido no contiene el valor de reembolso."), JsonRequestBehavior.DenyGet);
                     var orderDetails = details.Select(x => x.ReturnOrderReceipts.Where(o => o.ReceiptStatus.Id != 2 && (o.BoxConditions.Id >= 1 && o.BoxConditions.Id <= 4)));
-                  
+                    await _returnOrderFramework.CloseOrder(orderId);
                     return Json(new Response<bool, string>(true, "Orden cerrada correctamente."), JsonRequestBehavior.AllowGet);
                 }
                 return Json(new Response<bool, string>(false, "El contenido no está disponible."), JsonRequestBehavior.DenyGet);

@@ -109,7 +109,7 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Controllers
 
                 List<ReturnOrderDetails> orderDetails = productList.Select(item => new ReturnOrderDetails()
                 {
-                    RequestedAmount = shippingOrder.OrderDetails.Where(x => x.OrderDetailsStatus.Id != 3 || x.OrderDetailsStatus.Id != 4).Where(x => x.Product.Id == item).FirstOrDefault().AmountSent.GetValueOrDefault(),
+                    RequestedAmount = shippingOrder.OrderDetails.Where(x => x.OrderDetailsStatus.Id != 3 && x.OrderDetailsStatus.Id != 4).Where(x => x.Product.Id == item).FirstOrDefault().AmountSent.GetValueOrDefault(),
                     InvoiceNumber = shippingOrder.InvoiceNumber,
                     IsAnExternalProduct = false,
                     IsVerified = false,
@@ -158,7 +158,7 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Controllers
                     await _returnOrderDetailsFramework.DeleteItem(id);
                     return Json(new { success = true, message = "Producto eliminado de la tabla correctamente." }, JsonRequestBehavior.AllowGet);
                 }
-                return Json(new { success = true, message = "El contenido no está disponible." }, JsonRequestBehavior.DenyGet);
+                return Json(new { success = false, message = "El contenido no está disponible." }, JsonRequestBehavior.DenyGet);
             }
             catch (Exception ex)
             {
@@ -176,7 +176,7 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Controllers
             if (details != null)
                 return Json(new { success = true, amount = new { requested = details.RequestedAmount, received = details.ReceivedAmount } }, JsonRequestBehavior.AllowGet);
 
-            return Json(new { success = false, error = "Asegúrese de completar los datos." }, JsonRequestBehavior.DenyGet);
+            return Json(new { success = false, error = "Asegúrese de completar los datos." }, JsonRequestBehavior.AllowGet);
         }
 
         // Método usado para agregar un recibo del producto a una orden de devolución.
@@ -184,7 +184,7 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Controllers
         {
             var details = await _returnOrderDetailsFramework.Details(detailsId);
             if (details == null)
-                return Json(new { success = false, message = "El contenido no está disponible." }, JsonRequestBehavior.DenyGet);
+                return Json(new { success = false, message = "El contenido no está disponible." }, JsonRequestBehavior.AllowGet);
 
             ViewBag.Details_Id = detailsId;
             ViewBag.boxConditions = new SelectList(await _boxConditionsFramework.GetList(), "Id", "Name");
@@ -277,7 +277,7 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Controllers
                         amount = new
                         {
                             requested = details.ReturnOrderDetails.RequestedAmount,
-                            received = details.QtyReceived
+                            received = details.ReturnOrderDetails.ReceivedAmount - details.QtyReceived
                         }
                     }, JsonRequestBehavior.AllowGet);
                 }

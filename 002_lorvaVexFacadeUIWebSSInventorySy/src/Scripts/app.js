@@ -3,8 +3,8 @@
 function answerOf(data) {
     if (data === null || typeof data !== "object") return { ok: true, text: String(data) };
     var pick = function (keys, type) { for (var i = 0; i < keys.length; i++) if (data[keys[i]] !== undefined && (!type || typeof data[keys[i]] === type)) return data[keys[i]]; };
-    var ok = pick(["success", "Success", "estatus", "status", "isValid", "IsValid", "IsSuccess", "result", "response", "Item1"], "boolean");
-    var text = pick(["message", "Message", "mensaje", "responseText", "response", "ResultSet", "error", "errors", "Errors", "Item2"]);
+    var ok = pick(["success", "Success", "estatus", "status", "isValid", "IsValid", "IsSuccess", "result", "Result", "response"], "boolean");
+    var text = pick(["message", "Message", "mensaje", "responseText", "response", "ResultSet", "error", "errors", "Errors"]);
     return { ok: ok !== false, text: text === undefined ? JSON.stringify(data) : (Array.isArray(text) ? text.join(" ") : String(text)) };
 }
 
@@ -77,7 +77,7 @@ $(document).on("submit", "form.ajax", function (e) {
     $.ajax({ url: form.action, type: "POST", data: new FormData(form), processData: false, contentType: false })
         .done(function (d) {
             if (typeof d !== "object") { $("#modal-body").html(d); return; }
-            if (showAnswer(d)) { $("#modal").hide(); reloadTables(); $(form).trigger("saved", [d]); }
+            if (showAnswer(d)) { if (!$(form).hasClass("keep")) $("#modal").hide(); reloadTables(); $(form).trigger("saved", [d]); }
         })
         .fail(function (x) { showAnswer({ success: false, message: x.status + " " + x.statusText }); });
 });
