@@ -118,7 +118,7 @@ namespace lorvaVex.Facade.UI.Web.SS.Framework
 			// A null or empty code returns every prefix unfiltered.
 			if (string.IsNullOrEmpty(code)) return prefixList;
 			// The filter is added to the query and is evaluated in the database when enumerated.
-			return prefixList.Where(prefix => prefix.Name.ToLower().Contains(code));
+			return prefixList.Where(prefix => prefix.Name.ToLower().Contains(code.ToLower()));
 		}
 
 		/// <summary>
@@ -131,7 +131,7 @@ namespace lorvaVex.Facade.UI.Web.SS.Framework
 			// Only the first three characters are matched: "ABC123" searches for "ABC". A code of
 			// three characters or fewer, such as "AB", is used whole.
 			var serie = code.Length > 3 ? code.Substring(0, 3) : code;
-			return prefixList.Where(prefix => prefix.Name.ToLower().Contains(serie));
+			return prefixList.Where(prefix => prefix.Name.ToLower().Contains(serie.ToLower()));
 		}
 
 		/// <summary>	

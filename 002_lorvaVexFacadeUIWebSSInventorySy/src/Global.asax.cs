@@ -38,7 +38,7 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem
 
         protected void Application_BeginRequest()
         {
-            SynchronizationContext.SetSynchronizationContext(new RequestSynchronizationContext(Context));
+            RequestSynchronizationContext.Begin(Context);
         }
 
         protected void Application_AuthenticateRequest()

@@ -98,7 +98,7 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Areas.VelvoNo.Controllers
             }
             catch (Exception ex)
             {
-                return Json(new { IsValid = false, message = ex.Message });
+                return Json(new { IsValid = false, message = ex.Message }, JsonRequestBehavior.AllowGet);
 
             }
         }
@@ -332,7 +332,7 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Areas.VelvoNo.Controllers
                         tableDescription.AddCell(new PdfPCell
                         {
                             HorizontalAlignment = Element.ALIGN_RIGHT,
-                            Phrase = new Phrase($"Fecha de Recibo: {(product.LZOrderDetails.FirstOrDefault() == null ? "" : product.LZOrderDetails.FirstOrDefault().LZEntryOrder.Date.ToShortDateString())}", detailsFont),
+                            Phrase = new Phrase($"Fecha de Recibo: {(product.LZOrderDetails.FirstOrDefault()?.LZEntryOrder == null ? "" : product.LZOrderDetails.FirstOrDefault().LZEntryOrder.Date.ToShortDateString())}", detailsFont),
                             BorderColor = BaseColor.White,
                             BorderWidth = 0
                         });
