@@ -24,6 +24,7 @@ namespace lorvaVex.Facade.UI.Web.SS.Tests
         private readonly IDictionary _items = new Dictionary<object, object>();
         private readonly TestRequest _request;
         private readonly TestResponse _response = new TestResponse();
+        private static readonly TestSession _session = new TestSession();
 
         public WebContext(IPrincipal user = null, string method = "GET")
         {
@@ -35,6 +36,7 @@ namespace lorvaVex.Facade.UI.Web.SS.Tests
         public override HttpRequestBase Request => _request;
         public override HttpResponseBase Response => _response;
         public override IPrincipal User { get; set; }
+        public override HttpSessionStateBase Session => _session;
 
         /// <summary>
         /// A request of the signed-in user with the given roles (the first user of the schema script).
@@ -115,6 +117,19 @@ namespace lorvaVex.Facade.UI.Web.SS.Tests
             public override string ApplicationPath => "/";
             public override string AppRelativeCurrentExecutionFilePath => "~/";
             public override string PathInfo => "";
+        }
+
+        /// <summary>
+        /// One session for every request of a test run, as one browser keeps it.
+        /// </summary>
+        private class TestSession : HttpSessionStateBase
+        {
+            private readonly Dictionary<string, object> _values = new Dictionary<string, object>();
+            public override object this[string name]
+            {
+                get => _values.TryGetValue(name, out var value) ? value : null;
+                set => _values[name] = value;
+            }
         }
 
         private class TestResponse : HttpResponseBase
