@@ -285,10 +285,7 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Controllers
                 var newStartDate = Convert.ToDateTime(startDate);
                 var newEndDate = Convert.ToDateTime(endDate);
 
-                // DateAdd keeps its time of day here while both bounds are cut to midnight. A row
-                // stamped after midnight on the end day falls outside the range. The other table
-                // reports compare .Date on both sides.
-                dataFilterDates = dataFilterDates.Where(x => x.DateAdd >= newStartDate.Date && x.DateAdd <= newEndDate.Date);
+                dataFilterDates = dataFilterDates.Where(x => x.DateAdd?.Date >= newStartDate.Date && x.DateAdd?.Date <= newEndDate.Date);
             }
             if (product != 0)
             {
@@ -555,7 +552,7 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Controllers
 
         /// <summary>
         /// The query-string names here are startDateout and endDateout, so the page must send those
-        /// names. The range is still tested against DateIn.
+        /// names.
         /// </summary>
         public async System.Threading.Tasks.Task<JsonResult> ProductsOut(IDataTablesRequest request, string startDateout, string endDateout,int Id)
         {
@@ -570,18 +567,18 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Controllers
                 var newStartDate = Convert.ToDateTime(startDateout);
                 var newEndDate = Convert.ToDateTime(endDateout);
 
-                dataFilterDates = dataFilterDates.Where(x => x.DateIn.Date >= newStartDate.Date && x.DateIn.Date <= newEndDate.Date);
+                dataFilterDates = dataFilterDates.Where(x => x.DateOut.Date >= newStartDate.Date && x.DateOut.Date <= newEndDate.Date);
             }
 
             var filteredData = dataFilterDates
                 .Where(_item =>
-                    _item.OrderInId.ToString().Contains(request.Search.Value) ||
+                    _item.OrderOutId.ToString().Contains(request.Search.Value) ||
                     (_item.Item ?? "").Contains(request.Search.Value.ToLower()) ||
                     (_item.Description ?? "").ToLower().Contains(request.Search.Value.ToLower()) ||
                     (_item.ProductWarehose ?? "").Contains(request.Search.Value.ToLower()) ||
-                    (_item.ReceivedAmount.ToString() ?? "").Contains(request.Search.Value.ToLower()) ||
-                    (_item.PurchasePrice.ToString() ?? "").Contains(request.Search.Value.ToLower()) ||
-                    (_item.TotalIn.ToString() ?? "").Contains(request.Search.Value.ToLower()));
+                    (_item.AmountSent.ToString() ?? "").Contains(request.Search.Value.ToLower()) ||
+                    (_item.SalePrice.ToString() ?? "").Contains(request.Search.Value.ToLower()) ||
+                    (_item.TotalOut.ToString() ?? "").Contains(request.Search.Value.ToLower()));
 
             var dataResults = await this._sortDataTable.SortDataByColumn(filteredData, request);
 
@@ -638,12 +635,9 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Controllers
         [ActionAuthorize]
         public ActionResult Inventory()
         {
-            // Enum.GetNames returns names in value order, so the last name containing "Admin"
-            // wins. Admin (1), then LZAdmin (4), then SuperAdmin (5) leaves roleU at 5. The result
-            // does not depend on the signed-in user.
             foreach (var item in Enum.GetNames(typeof(Role)))
             {
-                if (item.Contains("Admin") || item.Contains("SuperAdmin"))
+                if ((item.Contains("Admin") || item.Contains("SuperAdmin")) && User.IsInRole(item))
                     ViewBag.roleU = (int)Enum.Parse(typeof(Role), item);
             }
             return PartialView();
@@ -920,9 +914,7 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Controllers
                 var newStartDate = Convert.ToDateTime(viewModel.StartDate);
                 var newEndDate = Convert.ToDateTime(viewModel.EndDate);
 
-                // Whole timestamps are compared, so the end bound reaches only as far as the time
-                // carried in viewModel.EndDate. The table endpoint compares calendar days instead.
-                dataFilterDates = data.Where(x => x.DateAdded >= newStartDate && x.DateAdded <= newEndDate).ToList();
+                dataFilterDates = data.Where(x => x.DateAdded.Date >= newStartDate.Date && x.DateAdded.Date <= newEndDate.Date).ToList();
             }
             else
             {
