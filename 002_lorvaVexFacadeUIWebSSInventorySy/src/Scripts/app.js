@@ -4,7 +4,7 @@ function answerOf(data) {
     if (data === null || typeof data !== "object") return { ok: true, text: String(data) };
     var pick = function (keys, type) { for (var i = 0; i < keys.length; i++) if (data[keys[i]] !== undefined && (!type || typeof data[keys[i]] === type)) return data[keys[i]]; };
     var ok = pick(["success", "Success", "estatus", "status", "isValid", "IsValid", "IsSuccess", "result", "Result", "ok", "response"], "boolean");
-    var text = pick(["message", "Message", "mensaje", "responseText", "response", "ResultSet", "error", "errors", "Errors"]);
+    var text = pick(["message", "Message", "mensaje", "msg", "responseText", "response", "ResultSet", "error", "errors", "Errors"]);
     return { ok: ok !== false, text: text === undefined ? JSON.stringify(data) : (Array.isArray(text) ? text.join(" ") : String(text)) };
 }
 
