@@ -18,6 +18,9 @@ function token() {
     return $("input[name=__RequestVerificationToken]").first().val();
 }
 
+// The day of a JSON date ("2026-12-13T10:00:00" -> "2026-12-13"), for grid columns.
+function day(d) { return d ? d.substring(0, 10) : ""; }
+
 function reloadTables() {
     $.fn.dataTable.tables({ api: true }).ajax.reload(null, false);
 }
