@@ -72,7 +72,8 @@ namespace Stubs.SqlServer
     /// <summary>
     /// SQLite's EF provider writes string.Contains, StartsWith and IndexOf as CHARINDEX(text, value);
     /// on SQL Server they are LIKE patterns, so an empty text is found at position 1 here, as it
-    /// matches every value there. Otherwise the 1-based position of text in value, or 0.
+    /// matches every value there. Otherwise the 1-based position of text in value, or 0, found
+    /// without regard to case as under SQL Server's usual collation.
     /// </summary>
     [SQLiteFunction(Name = "CHARINDEX", Arguments = 2, FuncType = FunctionType.Scalar)]
     public class CharIndexFunction : SQLiteFunction
@@ -80,7 +81,7 @@ namespace Stubs.SqlServer
         public override object Invoke(object[] args)
         {
             if (args[0] == null || args[0] is DBNull || args[1] == null || args[1] is DBNull) return null;
-            return Convert.ToString(args[1]).IndexOf(Convert.ToString(args[0]), StringComparison.Ordinal) + 1;
+            return Convert.ToString(args[1]).IndexOf(Convert.ToString(args[0]), StringComparison.OrdinalIgnoreCase) + 1;
         }
     }
 

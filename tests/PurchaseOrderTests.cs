@@ -150,6 +150,24 @@ namespace lorvaVex.Facade.UI.Web.SS.Tests
         }
 
         [Fact]
+        public async Task ACanceledOrderTakesWhatItsLinesReceivedOffTheirOwnStockRows()
+        {
+            await SaveOrderWithStagedItems();
+            int otherRowId;
+            using (var context = new ServerDbContext())
+            {
+                var other = new ProductWarehouse { IsInWarehouse = true, Warehouse = context.Warehouse.Find(3), Product = context.Product.Find(_productId) };
+                context.PurchaseOrderDetails.Find(1).ProductWarehouse = other;
+                context.SaveChanges();
+                otherRowId = other.Id;
+            }
+            await Post(new PurchaseOrderReceiptController()).AddReceipt(new PurchaseOrderReceipts_ViewModel { PurchaseOrderDetails_Id = 1, QtyReceived = 2 });
+            Assert.Equal(true, Json(await Post(new PurchaseOrderController()).CancelOrder(1), "Success"));
+            using (var context = new ServerDbContext())
+                Assert.Equal((5, 0), (context.ProductWarehouse.Find(_stockRowId).Qty, context.ProductWarehouse.Find(otherRowId).Qty));
+        }
+
+        [Fact]
         public async Task ReceiptsArePrinted()
         {
             await SaveOrderWithStagedItems();

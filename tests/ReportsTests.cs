@@ -38,7 +38,7 @@ namespace lorvaVex.Facade.UI.Web.SS.Tests
                 var employee = context.Employee.First();
                 var supplier = new Supplier { Company = "Norte", Enable = true };
                 context.OrderIn.Add(new OrderIn { Date = DateTime.Today, Employee = employee, Supplier = supplier, OrderStatus = context.OrderStatus.Find(5), OrderDetails = { new OrderDetails { Product = toner, ReceivedAmount = 4, PurchasePrice = 10, OrderType = context.OrderType.Find(1), OrderDetailsStatus = context.OrderDetailsStatus.Find(2) } } });
-                context.PurchaseOrder.Add(new PurchaseOrder { Date = DateTime.Today, EstimatedDate = DateTime.Today, PONumber = "PO-1", Employee = employee, Supplier = supplier, OrderStatus = context.OrderStatus.Find(1), PurchaseOrderDetails = { new PurchaseOrderDetails { Product = toner, RequestedAmount = 6, PurchasePrice = 10, OrderDetailsStatus = context.OrderDetailsStatus.Find(1) } } });
+                context.PurchaseOrder.Add(new PurchaseOrder { Date = DateTime.Today, EstimatedDate = DateTime.Today, PONumber = "PO-1", Employee = employee, Supplier = supplier, OrderStatus = context.OrderStatus.Find(1), PurchaseOrderDetails = { new PurchaseOrderDetails { Product = toner, RequestedAmount = 6, ReceivedAmount = 6, PurchasePrice = 10, OrderDetailsStatus = context.OrderDetailsStatus.Find(1) } } });
                 context.SaveChanges();
                 _tonerId = toner.Id;
             }
@@ -71,6 +71,9 @@ namespace lorvaVex.Facade.UI.Web.SS.Tests
             Assert.Single(Rows<ProductInandOut_DataTable>(await Get(new ReportsController()).ProductsIn(Grid(), Today, Today, _tonerId)));
             Assert.Single(Rows<ProductInandOut_DataTable>(await Get(new ReportsController()).ProductsOut(Grid(), Today, Today, _tonerId)));
             Assert.Empty(Rows<ProductInandOut_DataTable>(await Get(new ReportsController()).ProductsOut(Grid(), Tomorrow, Tomorrow, _tonerId)));
+            await Sell(8, Post(new ConsignacionController()));
+            var totals = Assert.Single(Rows<ReportInventory_DataTable>(await Get(new ReportsController()).GetReportInventory(Grid("tn-100"))));
+            Assert.Equal((6, 2, 2), (totals.TotalPurchased, totals.TotalSold, totals.Consignment));
         }
 
         [Fact]
@@ -78,7 +81,7 @@ namespace lorvaVex.Facade.UI.Web.SS.Tests
         {
             Assert.Single(Rows<Reports_ViewModel>(await Get(new ReportsController()).GetListOrders(Grid(), Today, Today)));
             var print = Post(new ReportsController());
-            var printed = (List<Reports_ViewModel>)((ViewResult)await print.PrintOrderReport(new PrintOrderReport_ViewModel { Text = "", StartDate = Today, EndDate = Today })).Model;
+            var printed = (List<Reports_ViewModel>)((ViewResult)await print.PrintOrderReport(new PrintOrderReport_ViewModel { Text = "tn", StartDate = Today, EndDate = Today })).Model;
             Assert.Single(printed);
             Assert.Equal(6, Assert.Single(Rows<ReportPurchaseOrder_DataTable>(await Get(new ReportsController()).GetListPurchaseOrder(Grid(), Today))).QtyRequested);
             Assert.Empty(Rows<ReportPurchaseOrder_DataTable>(await Get(new ReportsController()).GetListPurchaseOrder(Grid(), Tomorrow)));
@@ -94,6 +97,8 @@ namespace lorvaVex.Facade.UI.Web.SS.Tests
             Assert.Empty(Rows<ShippingOrder_DataTable>(await Get(new ReportsController()).GetListShippingOrders(Grid(), "", Tomorrow, Tomorrow, 1, 0)));
             Assert.Single(Rows<ShippingOrder_DataTable>(await Get(new ReportsController()).ReporteVentasList(Grid(), "", "", 0, 0)));
             Assert.Single((IEnumerable<ShippingOrder_DataTable>)((ViewResult)await Get(new ReportsController()).PrintShippingReport("", "", "", "", 0, 0)).Model);
+            Assert.Single((IEnumerable<ShippingOrder_DataTable>)((ViewResult)await Get(new ReportsController()).PrintShippingOrderReport("FAC-1", "", "", 0, 0)).Model);
+            Assert.Single((IEnumerable<BestSellingProducts_DataTable>)((ViewResult)await Get(new ReportsController()).PrintBestSellingProducts("TN-100", "", "")).Model);
             Assert.Equal(2, Assert.Single(Rows<BestSellingProducts_DataTable>(await Get(new ReportsController()).GetListBestSellingProducts(Grid(), "", ""))).QtySold);
             Assert.Single(Rows<OrderDetails_ViewModel>(await Get(new ReportsController()).GetListOrdersConsignacion(Grid(), Today, Today, _tonerId, 1)));
             Assert.Empty(Rows<Pagos_DataTable>(await Get(new ReportsController()).ReportePagosList(Grid(), "", "", 0, 0)));

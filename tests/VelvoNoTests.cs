@@ -120,6 +120,7 @@ namespace lorvaVex.Facade.UI.Web.SS.Tests
             var create = Post(new LZTransferOrderController());
             Assert.Equal(true, Json(await create.Create(Posted(create, new OrderTransfer_ViewModel { Date = DateTime.Today, TrackingNumber = "TR-1", FromWareHouse_Id = 2, ToWareHouse_Id = 1 })), "success"));
             Assert.Equal(true, Json(await Post(new LZTransferOrderController()).ConfirmOrder(1), "success"));
+            Assert.Equal(0, Stock("MX1-300"));
             Assert.Single(Rows<DataTableOrderTransfer_ViewModel>(await SignedIn().Run(new LZTransferOrderController()).GetListTransferOrders(Grid())));
             Assert.Single(Rows<Reports_ViewModel>(await SignedIn().Run(new LZReportsController()).GetListEntryOrders(Grid(), "", "")));
         }

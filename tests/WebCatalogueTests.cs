@@ -73,12 +73,14 @@ namespace lorvaVex.Facade.UI.Web.SS.Tests
             await Post(new CostosController()).Create(new Costos_ViewModel { Name = "Flete", ClassCosto = "2", TypeEgreso_Id = 1, Valor = 20, CreationDate = new DateTime(2026, 2, 5) });
             var wrong = Post(new CostosController());
             Assert.Equal(false, Json(await wrong.Create(new Costos_ViewModel { Name = "Sin tipo", ClassCosto = "" }), "success"));
+            await Post(new CostosController()).Create(new Costos_ViewModel { Name = "Agua", ClassCosto = "1", Valor = 5 });
 
             var costs = SignedIn().Run(new CostosController());
             Assert.Equal(new[] { "Flete" }, Rows<Costos_ViewModel>(await costs.GetDataTable(Grid(), 2)).Select(x => x.Name));
             Assert.Equal(new[] { "Luz" }, Rows<Costos_ViewModel>(await costs.GetDataTable(Grid(), 0, "2026-01-01", "2026-01-31")).Select(x => x.Name));
             var edit = (Costos_ViewModel)((PartialViewResult)await SignedIn().Run(new CostosController()).Edit(2)).Model;
             Assert.Equal("Renta", edit.TypeEgresoname);
+            Assert.Null(((Costos_ViewModel)((PartialViewResult)await SignedIn().Run(new CostosController()).Edit(3)).Model).TypeEgresoname);
             edit.Valor = 25;
             Assert.Equal(true, Json(await Post(new CostosController()).Edit(edit), "success"));
             Assert.Equal(25, Rows<Costos_ViewModel>(await SignedIn().Run(new CostosController()).GetDataTable(Grid("flete"))).Single().Valor);

@@ -207,6 +207,10 @@ namespace lorvaVex.Facade.UI.Web.SS.Framework
                     Description = product.Description,
                     LevelStock = prodWare.Qty,
                     AveragePrice = product.AveragePrice ?? 0,
+                    // Live (pending or accepted) lines, counted as InventoryManagement_Framework.CalculateLevelStock counts them.
+                    TotalPurchased = product.PurchaseOrderDetails.Where(x => x.OrderDetailsStatus.Id == 1 || x.OrderDetailsStatus.Id == 2).Sum(x => (int?)x.ReceivedAmount) ?? 0,
+                    TotalSold = product.OrderDetails.Where(x => x.OrderType.Id == 2 && (x.OrderDetailsStatus.Id == 1 || x.OrderDetailsStatus.Id == 2)).Sum(x => x.AmountSent) ?? 0,
+                    Consignment = product.OrderDetails.Where(x => x.OrderType.Id == 8 && (x.OrderDetailsStatus.Id == 1 || x.OrderDetailsStatus.Id == 2)).Sum(x => x.AmountSent) ?? 0,
                 });
         }
 

@@ -130,7 +130,9 @@ namespace lorvaVex.Facade.UI.Web.SS.Framework
     {
       foreach (var item in purchaseOrderDetails)
       {
-        var productWarehouse = _context.ProductWarehouse.Where(x => x.Product.Id == item.Product.Id).FirstOrDefault();
+        // The received amount leaves the line's own stock row; a line with none received nothing into stock.
+        var productWarehouse = item.ProductWarehouse;
+        if (productWarehouse == null) continue;
         productWarehouse.Qty -= item.ReceivedAmount;
         _context.Entry(productWarehouse).State = EntityState.Modified;
         await _context.SaveChangesAsync();

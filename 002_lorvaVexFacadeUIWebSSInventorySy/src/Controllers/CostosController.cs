@@ -41,9 +41,8 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Controllers
                 // must match that format or the request throws.
                 DateTime newStartDate = Convert.ToDateTime(startdate);
                 DateTime newEndDate = Convert.ToDateTime(endate);
-                // CreationDate.Value throws when a cost has no creation date, so a date-filtered
-                // request fails if any stored entry has a null date.
-                dataFilterDates = data.Where((x) => x.CreationDate.Value.Date >= newStartDate.Date && x.CreationDate.Value.Date <= newEndDate.Date);
+                // A cost with no creation date is outside any date range.
+                dataFilterDates = data.Where((x) => x.CreationDate.HasValue && x.CreationDate.Value.Date >= newStartDate.Date && x.CreationDate.Value.Date <= newEndDate.Date);
             }
 
             // The default of 0, or null, skips this filter. Values 1 and 2 match the Compra and
@@ -186,7 +185,7 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Controllers
 
         /// <summary>
         /// Copies a stored cost into the form model. TypeEgreso must be loaded, since its Name and
-        /// Id are read here.
+        /// Id are read here; a cost stored without one gets none.
         /// </summary>
         private lorvaVex.Facade.UI.Web.SS.Models.ViewModels.Costos_ViewModel viewModelCostos(lorvaVex.Facade.UI.Web.SS.Models.Models.Costos data)
         {
@@ -198,8 +197,8 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Controllers
                 Description = data.Description,
                 Name = data.Name,
                 Notes = data.Notes,
-                TypeEgresoname = data.TypeEgreso.Name,
-                TypeEgreso_Id = data.TypeEgreso.Id,
+                TypeEgresoname = data.TypeEgreso?.Name,
+                TypeEgreso_Id = data.TypeEgreso?.Id ?? 0,
                 Valor = data.Valor
             };
             return newData;

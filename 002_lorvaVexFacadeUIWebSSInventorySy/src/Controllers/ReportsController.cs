@@ -882,7 +882,7 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Controllers
 
             var filteredData = dataFilterDates
                 .Where(x =>
-                    (x.Item.ToString() ?? "").Contains(text.ToLower()) ||
+                    (x.Item.ToString() ?? "").ToLower().Contains(text.ToLower()) ||
                     (x.Category.ToLower() ?? "").Contains(text.ToLower()) ||
                     (x.Barcode.ToLower() ?? "").Contains(text.ToLower()) ||
                     (x.Sku.ToLower() ?? "").Contains(text.ToLower()) ||
@@ -980,12 +980,12 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Controllers
             var filteredData = dataFilterDates
                 .Where(_item =>
                     _item.Order_Id.ToString().Contains(search) ||
-                    (_item.Invoice ?? "").Contains(search.ToLower()) ||
+                    (_item.Invoice ?? "").ToLower().Contains(search.ToLower()) ||
                     (_item.Employee ?? "").ToLower().Contains(search.ToLower()) ||
-                    (_item.Seller ?? "").Contains(search.ToLower()) ||
-                    (_item.Customer ?? "").Contains(search.ToLower()) ||
-                    (_item.ProductName ?? "").Contains(search.ToLower()) ||
-                    (_item.Barcode ?? "").Contains(search.ToLower()) ||
+                    (_item.Seller ?? "").ToLower().Contains(search.ToLower()) ||
+                    (_item.Customer ?? "").ToLower().Contains(search.ToLower()) ||
+                    (_item.ProductName ?? "").ToLower().Contains(search.ToLower()) ||
+                    (_item.Barcode ?? "").ToLower().Contains(search.ToLower()) ||
                     (_item.Qty.ToString() ?? "").Contains(search.ToLower()) ||
                     (_item.SalePrice.ToString() ?? "").Contains(search.ToLower()) ||
                     (_item.SubTotal.ToString() ?? "").Contains(search.ToLower()) ||

@@ -239,6 +239,7 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Areas.VelvoNo.Controllers
                     IEnumerable<OrderTransferDetails> orderDetailsTransfer = orderTransfer.OrderTransferDetails
                         .Where(x => x.OrderDetailsStatus.Id != (int)StatusOrderDetails.Canceled && x.OrderDetailsStatus.Id != (int)StatusOrderDetails.Removed);
 
+                    await this._inventoryManagement.RemoveQtyToStock_LZ(orderDetailsTransfer);
                     foreach (var item in orderDetailsTransfer)
                     {
                         if (!item.IsVerified)
