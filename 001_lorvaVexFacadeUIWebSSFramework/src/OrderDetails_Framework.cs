@@ -377,6 +377,7 @@ namespace lorvaVex.Facade.UI.Web.SS.Framework
                 QtySent = x.AmountSent ?? 0,
                 Price = Convert.ToDecimal(x.SalePrice ?? 0),
                 Total = Convert.ToDecimal((x.SalePrice ?? 0) * (x.AmountSent ?? 0)),
+                Discount = x.Descuento_Id,
                 Notes = x.Notes
             });
         }

@@ -5,6 +5,8 @@ function answerOf(data) {
     var pick = function (keys, type) { for (var i = 0; i < keys.length; i++) if (data[keys[i]] !== undefined && (!type || typeof data[keys[i]] === type)) return data[keys[i]]; };
     var ok = pick(["success", "Success", "estatus", "status", "isValid", "IsValid", "IsSuccess", "result", "Result", "ok", "response"], "boolean");
     var text = pick(["message", "Message", "mensaje", "msg", "responseText", "response", "ResultSet", "error", "errors", "Errors"]);
+    // A success that carries no text is said as one.
+    if (text === undefined && ok === true) text = "Guardado correctamente.";
     return { ok: ok !== false, text: text === undefined ? JSON.stringify(data) : (Array.isArray(text) ? text.join(" ") : String(text)) };
 }
 
@@ -84,3 +86,20 @@ $(document).on("submit", "form.ajax", function (e) {
         })
         .fail(function (x) { showAnswer({ success: false, message: x.status + " " + x.statusText }); });
 });
+
+// Keeps a sales order form's TotalRes at the order's total after its discounts, as the order page shows
+// it: each line of the #lines grid less its own discount, then less the client's discount (the percent
+// its choice shows) when that discount is checked.
+function keepOrderTotal(listUrl, orderId) {
+    var update = function () {
+        $.get(listUrl, { orderIn_Id: orderId, draw: 1, start: 0, length: 100000, "search[value]": "" }, function (d) {
+            var total = d.data.reduce(function (sum, line) { return sum + line.total * (100 - line.discount) / 100; }, 0);
+            var client = /([\d.]+)%\s*Descuento/.exec($("#Cliente_Id option:selected").text());
+            if (client && $("input[name=IsDiscountCliente]").is(":checked")) total -= total * client[1] / 100;
+            $("input[name=TotalRes]").val(total.toFixed(2));
+            $("#order-total").text(total.toFixed(2));
+        });
+    };
+    $("#lines").on("draw.dt", update);
+    $("#Cliente_Id, input[name=IsDiscountCliente]").on("change", update);
+}

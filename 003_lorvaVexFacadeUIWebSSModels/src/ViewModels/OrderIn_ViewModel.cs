@@ -103,6 +103,10 @@ namespace lorvaVex.Facade.UI.Web.SS.Models.ViewModels
         /// </summary>
         public decimal Price { get; set; }
         public decimal Total { get; set; }
+        /// <summary>
+        /// A sales line's discount, in percent of its Total.
+        /// </summary>
+        public int Discount { get; set; }
         public string BoxConditions { get; set; }
         public string Notes { get; set; }
         public string InvoiceNumber { get; set; }
