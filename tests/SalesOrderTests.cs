@@ -32,6 +32,7 @@ namespace lorvaVex.Facade.UI.Web.SS.Tests
                 var color = new Product { Item = "TN-200", BarCode = "7502", Enable = true, ProductWarehouse = { new ProductWarehouse { Qty = 5, IsInWarehouse = true, IsDefaultWarehouse = true, Warehouse = warehouse } } };
                 var price = new ProductTypePrice { Value = 100, Product = toner, TypePrice = context.TypePrice.Find(1) };
                 context.ProductTypePrice.Add(price);
+                context.ProductTypeDiscount.Add(new ProductTypeDiscount { Value = 20, Product = toner, ProductDiscount = new ProductDiscount { Name = "Promo", Enable = true } });
                 context.Product.Add(color);
                 context.Cliente.Add(new Cliente { FirstName = "Comercial", Enable = true, CustomerDisc = new CustomerDisc { Name = "Mayoreo", Discount = 10, Enable = true } });
                 context.PaymentTypes.Add(new PaymentTypes { Name = "Efectivo", Enable = true });
@@ -81,13 +82,13 @@ namespace lorvaVex.Facade.UI.Web.SS.Tests
         {
             Assert.Equal("Producto Inexistente.", Json(await Post(new OrderDetailsController()).ShippingOrder("0000", 0), "message"));
             Assert.Equal(false, Json(await Post(new OrderDetailsController()).AddItemTable(new OrderDetails_ViewModel { Product_Id = _tonerId, AmountSent = 50, Warehouse_Id = 1, OrderType_Id = 2 }), "success"));
-            await Post(new OrderDetailsController()).AddItemTable(new OrderDetails_ViewModel { Product_Id = _tonerId, AmountSent = 2, Warehouse_Id = 1, TypePrice_Id = _priceId, OrderType_Id = 2, OrderOut_Id = 0 });
+            await Post(new OrderDetailsController()).AddItemTable(new OrderDetails_ViewModel { Product_Id = _tonerId, AmountSent = 2, Warehouse_Id = 1, TypePrice_Id = _priceId, TypeDiscount_Id = 1, OrderType_Id = 2, OrderOut_Id = 0 });
             Assert.Equal(3, Stock(_tonerId));
             await Post(new OrderDetailsController()).AddItemTable(new OrderDetails_ViewModel { Product_Id = _colorId, AmountSent = 1, Warehouse_Id = 1, OrderType_Id = 2, OrderOut_Id = 0 });
             await Post(new OrderDetailsController()).DeleteItemTable(2);
             Assert.Equal(5, Stock(_colorId));
             var staged = Rows<OrderTempItems>(await SignedIn().Run(new OrderDetailsController()).ListItemsPendientesOrderOut(Grid(), 0));
-            Assert.Equal(new[] { ("TN-100", 2, 200m) }, staged.Select(x => (x.Item, x.QtySent, x.Total)));
+            Assert.Equal(new[] { ("TN-100", 2, 200m, 20) }, staged.Select(x => (x.Item, x.QtySent, x.Total, x.Discount)));
         }
 
         [Fact]
