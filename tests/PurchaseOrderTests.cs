@@ -31,7 +31,7 @@ namespace lorvaVex.Facade.UI.Web.SS.Tests
                 context.Deliver.Add(new Deliver { CompanyName = "Fletes", Enable = true });
                 context.Category.Add(new Category { Name = "Refacciones", Enable = true });
                 context.Manufacturer.Add(new Manufacturer { Name = "Acme", Enable = true });
-                var product = new Product { Item = "TN-100", BarCode = "7501", Description = "Tóner", Enable = true };
+                var product = new Product { Item = "TN-100", BarCode = "TN7501", Description = "Tóner", Enable = true };
                 var row = new ProductWarehouse { Qty = 5, IsInWarehouse = true, IsDefaultWarehouse = true, Warehouse = context.Warehouse.Find(1) };
                 product.ProductWarehouse.Add(row);
                 var price = new ProductTypePrice { Value = 100, Product = product, TypePrice = context.TypePrice.Find(1) };
@@ -92,11 +92,16 @@ namespace lorvaVex.Facade.UI.Web.SS.Tests
             var details = (PurchaseOrder_ViewModel)((ViewResult)await SignedIn().Run(new PurchaseOrderController()).Details(1)).Model;
             Assert.Equal((1000m, 0m, 2), (details.TotalRequested, details.Total, details.ListItems.Count));
             Assert.False(string.IsNullOrEmpty(details.BarcodeOrder));
+            using (var context = new ServerDbContext())
+                context.Database.ExecuteSqlCommand("UPDATE PurchaseOrder SET Deliver_Id = NULL");
             var edit = (PurchaseOrder_ViewModel)((ViewResult)await SignedIn().Run(new PurchaseOrderController()).Edit(1)).Model;
             edit.InvoiceNumber = "F-9";
+            edit.Deliver_Id = 1;
             Assert.Equal(true, Json(await Post(new PurchaseOrderController()).Edit(edit), "Success"));
             var print = (PurchaseOrder_ViewModel)((ViewResult)await SignedIn().Run(new PurchaseOrderController()).Print(1)).Model;
             Assert.Equal("F-9", print.InvoiceNumber);
+            using (var context = new ServerDbContext())
+                Assert.Equal(1, context.PurchaseOrder.Find(1).Deliver.Id);
         }
 
         [Fact]
@@ -107,6 +112,7 @@ namespace lorvaVex.Facade.UI.Web.SS.Tests
             foreach (var step in new Func<PurchaseOrderController, Task<ActionResult>>[] { c => c.Confirm(1), c => c.AcceptOrder(1), c => c.ManageOrder(1), c => c.CloseOrder(1) })
                 Assert.Equal(true, Json(await step(Post(new PurchaseOrderController())), "Success"));
             Assert.Equal(false, Json(await Post(new PurchaseOrderController()).Confirm(99), "Success"));
+            Assert.Equal(false, Json(await Post(new PurchaseOrderController()).CloseOrder(1), "Success"));
             using (var context = new ServerDbContext())
             {
                 Assert.Equal(11, context.PurchaseOrder.Find(1).OrderStatus.Id);
@@ -138,6 +144,7 @@ namespace lorvaVex.Facade.UI.Web.SS.Tests
         public async Task ANewProductIsMatchedToTheCatalogueOrCreatedAndThenReceived()
         {
             await SaveOrderWithStagedItems();
+            Assert.Equal(false, Json(await Post(new ProductTempController()).CreateProductTemp(new ProductTemp_ViewModel { Item = "KIT-10", BarCode = "TN7501", Category_Id = 1, Manufacturer_Id = 1 }), "Success"));
             Assert.IsType<ViewResult>(await SignedIn().Run(new ProductTempController()).MatchProduct(2));
             Assert.Equal(true, Json(await Post(new ProductTempController()).CreateNew(2), "success"));
             Assert.Equal(false, Json(await Post(new ProductTempController()).MatchProduct(2, _productId), "Success"));

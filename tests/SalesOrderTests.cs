@@ -52,12 +52,12 @@ namespace lorvaVex.Facade.UI.Web.SS.Tests
         /// <summary>
         /// A sale of 2 toners at 100 (added by hand) and one scanned color toner, for the client with 10%.
         /// </summary>
-        private async Task<int> SaveSale()
+        private async Task<int> SaveSale(DateTime? date = null)
         {
             Assert.Equal(true, Json(await Post(new OrderDetailsController()).AddItemTable(new OrderDetails_ViewModel { Product_Id = _tonerId, AmountSent = 2, Warehouse_Id = 1, TypePrice_Id = _priceId, OrderType_Id = 2, OrderOut_Id = 0 }), "success"));
             Assert.Equal(true, Json(await Post(new OrderDetailsController()).ShippingOrder("7502", 0), "success"));
             var sale = Post(new ShippingOrdersController());
-            Assert.Equal(true, Json(await sale.Create(Posted(sale, new OrderOut_ViewModel { Date = DateTime.Today, Cliente_Id = 1, IsDiscountCliente = true })), "success"));
+            Assert.Equal(true, Json(await sale.Create(Posted(sale, new OrderOut_ViewModel { Date = date ?? DateTime.Today, Cliente_Id = 1, IsDiscountCliente = true })), "success"));
             using (var context = new ServerDbContext())
                 return context.OrderOut.Max(x => x.Id);
         }
@@ -87,14 +87,30 @@ namespace lorvaVex.Facade.UI.Web.SS.Tests
             await Post(new OrderDetailsController()).AddItemTable(new OrderDetails_ViewModel { Product_Id = _colorId, AmountSent = 1, Warehouse_Id = 1, OrderType_Id = 2, OrderOut_Id = 0 });
             await Post(new OrderDetailsController()).DeleteItemTable(2);
             Assert.Equal(5, Stock(_colorId));
-            var staged = Rows<OrderTempItems>(await SignedIn().Run(new OrderDetailsController()).ListItemsPendientesOrderOut(Grid(), 0));
+            await Post(new OrderDetailsController()).ShippingOrder("7502", 0);
+            await Post(new OrderDetailsController()).DeleteItemTable(3);
+            Assert.Equal(5, Stock(_colorId));
+            var staged = Rows<OrderTempItems>(await SignedIn().Run(new OrderDetailsController()).ListItemsPendientesOrderOut(Grid("TN"), 0));
             Assert.Equal(new[] { ("TN-100", 2, 200m, 20) }, staged.Select(x => (x.Item, x.QtySent, x.Total, x.Discount)));
+            // The line's product changed to one with 1 left: its whole quantity is checked.
+            await Post(new OrderDetailsController()).AddItemTable(new OrderDetails_ViewModel { Product_Id = _colorId, AmountSent = 4, Warehouse_Id = 1, OrderType_Id = 2, OrderOut_Id = 0 });
+            var line = (OrderDetails_ViewModel)((PartialViewResult)await SignedIn().Run(new OrderDetailsController()).EditItemTable(1)).Model;
+            (line.Product_Id, line.OrderType_Id, line.OrderOut_Id, line.Warehouse_Id, line.TypePrice_Id, line.TypeDiscount_Id) = (_colorId, 2, 0, 1, _priceId, 1);
+            Assert.Equal(false, Json(await Post(new OrderDetailsController()).EditItemTable(line), "success"));
+            Assert.Equal(1, Stock(_colorId));
         }
 
         [Fact]
         public async Task AnOrderIsSavedWithTheClientDiscountConfirmedAndShown()
         {
-            var id = await SaveSale();
+            // A server that writes dates day first keeps the order's day.
+            var culture = System.Globalization.CultureInfo.CurrentCulture;
+            System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("es-MX");
+            int id;
+            try { id = await SaveSale(new DateTime(2026, 12, 25)); }
+            finally { System.Globalization.CultureInfo.CurrentCulture = culture; }
+            using (var context = new ServerDbContext())
+                Assert.Equal(new DateTime(2026, 12, 25), context.OrderOut.Find(id).Date.Date);
             Assert.Equal((3, 4), (Stock(_tonerId), Stock(_colorId)));
             var details = (OrderOut_ViewModel)((ViewResult)await SignedIn().Run(new ShippingOrdersController()).Details(id)).Model;
             Assert.Equal((200.0, 180.0, 2), (details.Total.Value, details.TotalClienteDesc.Value, details.ListItems.Count));
@@ -122,22 +138,26 @@ namespace lorvaVex.Facade.UI.Web.SS.Tests
         public async Task PaymentsAreRecordedUpToTheBalanceAndCanceled()
         {
             var id = await SaveSale();
+            await Post(new OrderDetailsController()).AddItemTable(new OrderDetails_ViewModel { Product_Id = _colorId, AmountSent = 1, Warehouse_Id = 1, OrderType_Id = 2, OrderOut_Id = 0 });
             PostedPayment(out var tooMuch, id, 500);
             Assert.Equal(false, Json(await Post(new ShippingOrdersReceiptController()).AddReceipt(tooMuch), "success"));
-            PostedPayment(out var part, id, 80);
+            PostedPayment(out var part, id, 38.2);
             Assert.Equal(true, Json(await Post(new ShippingOrdersReceiptController()).AddReceipt(part), "success"));
-            PostedPayment(out var over, id, 101);
+            PostedPayment(out var second, id, 89.9);
+            Assert.Equal(true, Json(await Post(new ShippingOrdersReceiptController()).AddReceipt(second), "success"));
+            PostedPayment(out var over, id, 52);
             Assert.Equal(false, Json(await Post(new ShippingOrdersReceiptController()).AddReceipt(over), "success"));
-            PostedPayment(out var rest, id, 100);
+            PostedPayment(out var rest, id, 51.9);
             Assert.Equal(true, Json(await Post(new ShippingOrdersReceiptController()).AddReceipt(rest), "success"));
             using (var context = new ServerDbContext())
                 Assert.True(context.OrderOut.Find(id).PaymentIsCompleted);
+            Assert.Single(Rows<OrderTempItems>(await SignedIn().Run(new OrderDetailsController()).ListItemsPendientesOrderOut(Grid(), 0)));
 
             Assert.Equal(true, Json(await Post(new ShippingOrdersReceiptController()).CancelReceipt(1), "success"));
             var payments = Rows<OrderPayment_DataTable>(await SignedIn().Run(new ShippingOrdersReceiptController()).GetListReceipts(Grid(), id));
-            Assert.Equal(new[] { "80:Canceled", "100:Accepted" }, payments.Select(x => x.AmountPaid + ":" + x.ReceiptStatus));
+            Assert.Equal(new[] { "38.2:Canceled", "89.9:Accepted", "51.9:Accepted" }, payments.Select(x => x.AmountPaid + ":" + x.ReceiptStatus));
             var print = (OrderOut_ViewModel)((ViewResult)await SignedIn().Run(new ShippingOrdersController()).PrintReceipts(id)).Model;
-            Assert.Equal(2, print.ListReceipts.Count());
+            Assert.Equal(3, print.ListReceipts.Count());
             using (var context = new ServerDbContext())
                 Assert.False(context.OrderOut.Find(id).PaymentIsCompleted);
         }

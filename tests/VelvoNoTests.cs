@@ -59,6 +59,13 @@ namespace lorvaVex.Facade.UI.Web.SS.Tests
             Assert.Equal(1, Stock("MX1-100"));
             var pending = Rows<DetailsCopier_ViewModel>(await SignedIn().Run(new LZOrderDetailsController()).ListItemsPendientesEntryCopier(Grid(), 0));
             Assert.Equal("MX1-100", Assert.Single(pending).Serie);
+            // The edit form posts the line, its product, serial and copier fields: the line stays the user's pending line.
+            var line = (LZOrderDetails_ViewModel)((PartialViewResult)await SignedIn().Run(new LZOrderDetailsController()).EditItem(pending[0].EntryCopier_Id)).Model;
+            line.OrderType_Id = 3;
+            line.Notes = "Revisada";
+            Assert.Equal(true, Json(await Post(new LZOrderDetailsController()).EditItem(line), "result"));
+            pending = Rows<DetailsCopier_ViewModel>(await SignedIn().Run(new LZOrderDetailsController()).ListItemsPendientesEntryCopier(Grid("MX1"), 0));
+            Assert.Equal("Revisada", Assert.Single(pending).Notes);
             Assert.Single((System.Collections.IEnumerable)((JsonResult)await SignedIn().Run(new LZPrefixController()).GetListModelsBySerie("MX1-100")).Data);
 
             int productId;
@@ -117,6 +124,10 @@ namespace lorvaVex.Facade.UI.Web.SS.Tests
             Assert.Equal(true, await Enter("MX1-300", entry.Id));
             Assert.Equal(false, Json(await Post(new LZTransferOrderDetailsController()).InsertData("MX1-300", 0, 1), "result"));
             Assert.Equal(true, Json(await Post(new LZTransferOrderDetailsController()).InsertData("MX1-300", 0, 2), "result"));
+            var staged = Rows<DetailsCopier_ViewModel>(await SignedIn().Run(new LZTransferOrderDetailsController()).ListPendingTransferItems(Grid(), 0));
+            var line = (LZOrderDetails_ViewModel)((PartialViewResult)await SignedIn().Run(new LZTransferOrderDetailsController()).EditTransferItem(Assert.Single(staged).EntryCopier_Id)).Model;
+            line.OrderType_Id = 5;
+            Assert.Equal(true, Json(await Post(new LZTransferOrderDetailsController()).EditTransferItem(line), "result"));
             var create = Post(new LZTransferOrderController());
             Assert.Equal(true, Json(await create.Create(Posted(create, new OrderTransfer_ViewModel { Date = DateTime.Today, TrackingNumber = "TR-1", FromWareHouse_Id = 2, ToWareHouse_Id = 1 })), "success"));
             Assert.Equal(true, Json(await Post(new LZTransferOrderController()).ConfirmOrder(1), "success"));

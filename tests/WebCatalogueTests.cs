@@ -87,18 +87,20 @@ namespace lorvaVex.Facade.UI.Web.SS.Tests
         }
 
         [Fact]
-        public async Task CataloguesAreLoadedFromExcelFilesOnly()
+        public async Task CataloguesAreLoadedFromExcelAndCsvFilesOnly()
         {
             var file = PostedFile.Xlsx(new[] { "Nombre", "Descripcion", "Activo" }, new[] { "Lista A", "x", "true" }, new[] { "Lista B", "y", "false" });
             Assert.Equal(true, Json(await Post(new TypePriceController()).BulkLoad(file), "Success"));
             Assert.Equal(true, Json(await Post(new SalesChannelController()).BulkLoad(PostedFile.Xlsx(new[] { "Nombre", "Descripcion", "Activo" }, new[] { "Web", null, null })), "status"));
             Assert.Equal(true, Json(await Post(new ProductDiscountController()).BulkLoad(file), "success"));
             Assert.Equal(true, Json(await Post(new SellersController()).BulkLoad(PostedFile.Xlsx(new[] { "Nombre", "Apellido", "Email", "Telefono", "Celular", "Direccion", "Ciudad", "Estado", "CP", "Pais", "Activo" }, new[] { "Luis", "Pérez", "l@x.com", "1", null, null, null, null, "37000", null, "true" })), "success"));
+            var csv = new PostedFile("load.csv", "text/csv", System.Text.Encoding.UTF8.GetBytes("Nombre,Descripcion,Activo\nTienda,,\n"));
+            Assert.Equal(true, Json(await Post(new SalesChannelController()).BulkLoad(csv), "status"));
             var text = new PostedFile("load.txt", "text/plain", new byte[] { 65 });
             Assert.Equal("El formato del archivo no es válido.", Json(await Post(new TypePriceController()).BulkLoad(text), "message"));
 
             Assert.Equal(7, Rows<Basic_DataTable>(await SignedIn().Run(new TypePriceController()).GetDataTable(Grid())).Count);
-            Assert.Equal("Web", Rows<Basic_DataTable>(await SignedIn().Run(new SalesChannelController()).GetDataTable(Grid())).Single().Name);
+            Assert.Equal(new[] { "Web", "Tienda" }, Rows<Basic_DataTable>(await SignedIn().Run(new SalesChannelController()).GetDataTable(Grid())).Select(x => x.Name));
             Assert.Equal("Luis Pérez", Rows<Supplier_DataTable>(await SignedIn().Run(new SellersController()).GetDataTable(Grid())).Single().ContactName);
         }
 

@@ -151,8 +151,8 @@ namespace lorvaVex.Facade.UI.Web.SS.Framework
                 var orders = orderDetails.Select(orderDetails => new { orderDetails, orderOut = orderDetails.OrderOut })
                                          .Where(h => h.orderOut.IsAnAdjustment == false)
                                          .Where(h => String.IsNullOrEmpty(productName) ||  h.orderDetails.Product.Nombre.ToLower() == productName.ToLower())
-                                         .Where(h => id_cliente != 0 ? h.orderOut.Cliente.Id == id_cliente : ( h.orderDetails.OrderOut != null ))
-                                         .Where(h => Id_seller != 0 ? h.orderOut.Seller.Id == Id_seller : ( h.orderDetails.OrderOut != null ))
+                                         .Where(h => (id_cliente ?? 0) != 0 ? h.orderOut.Cliente.Id == id_cliente : ( h.orderDetails.OrderOut != null ))
+                                         .Where(h => (Id_seller ?? 0) != 0 ? h.orderOut.Seller.Id == Id_seller : ( h.orderDetails.OrderOut != null ))
                                          .OrderBy(h => h.orderOut.Id);
 
                 return orders.Select(h => new ShippingOrder_DataTable
@@ -343,7 +343,7 @@ namespace lorvaVex.Facade.UI.Web.SS.Framework
                 Barcode = x.Product.BarCode,
                 Item = x.Product.Item,
                 Description = x.Product.Description,
-                SubLocation = x.Product.ProductWarehouse.FirstOrDefault(w => w.Product.Id == x.Product.Id && w.IsInWarehouse).SubLocation,
+                SubLocation = x.Product.ProductWarehouse.FirstOrDefault(w => w.Product.Id == x.Product.Id && w.IsInWarehouse)?.SubLocation,
                 QtyRequested = x.RequestedAmount,
                 QtyReceived = x.ReceivedAmount ?? 0,
                 Price = Convert.ToDecimal(x.PurchasePrice ?? 0),
@@ -373,7 +373,7 @@ namespace lorvaVex.Facade.UI.Web.SS.Framework
                 Barcode = x.Product.BarCode,
                 Item = x.Product.Item,
                 Description = x.Product.Nombre,
-                Warehouse = (x.Product.ProductWarehouse == null ) ? "N/A" : x.Product.ProductWarehouse.FirstOrDefault(w => w.IsDefaultWarehouse).Warehouse.Name,
+                Warehouse = (x.Product.ProductWarehouse == null ) ? "N/A" : x.Product.ProductWarehouse.FirstOrDefault(w => w.IsDefaultWarehouse)?.Warehouse.Name,
                 QtySent = x.AmountSent ?? 0,
                 Price = Convert.ToDecimal(x.SalePrice ?? 0),
                 Total = Convert.ToDecimal((x.SalePrice ?? 0) * (x.AmountSent ?? 0)),
@@ -402,7 +402,7 @@ namespace lorvaVex.Facade.UI.Web.SS.Framework
                 Barcode = x.Product.BarCode,
                 Item = x.Product.Item,
                 Description = x.Product.Nombre,
-                Warehouse = (x.Product.ProductWarehouse == null) ? "N/A" : x.Product.ProductWarehouse.FirstOrDefault(w => w.IsDefaultWarehouse).Warehouse.Name,
+                Warehouse = (x.Product.ProductWarehouse == null) ? "N/A" : x.Product.ProductWarehouse.FirstOrDefault(w => w.IsDefaultWarehouse)?.Warehouse.Name,
                 QtySent = x.AmountSent ?? 0,
                 Price = Convert.ToDecimal(x.SalePrice ?? 0),
                 Total = Convert.ToDecimal((x.SalePrice ?? 0) * (x.AmountSent ?? 0)),

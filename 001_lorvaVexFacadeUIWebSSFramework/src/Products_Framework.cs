@@ -467,7 +467,7 @@ namespace lorvaVex.Facade.UI.Web.SS.Framework
             // item counts. Otherwise the product itself is excluded so its own values are not
             // reported as duplicates. True means a duplicate exists.
             if (product <= 0 || !product.HasValue)
-                return _context.Product.Where(prod => (prod.BarCode ?? "").ToLower() == code || prod.Item == item)
+                return _context.Product.Where(prod => (prod.BarCode ?? "").ToLower() == code.ToLower() || prod.Item == item)
                            .FirstOrDefault() != null;
 
             return _context.Product

@@ -31,8 +31,13 @@ namespace lorvaVex.Facade.UI.Web.SS.Framework.Attributes
                 Timestamp = DateTime.Now
             };
 
-            _context.AuditRecords.Add(audit);
-            _context.SaveChanges();
+            // MVC caches filter attributes and shares them between requests, so each record is saved
+            // through a context of its own.
+            using (var context = new ServerDbContext())
+            {
+                context.AuditRecords.Add(audit);
+                context.SaveChanges();
+            }
 
             base.OnActionExecuting(filterContext);
         }

@@ -12,6 +12,7 @@ using Microsoft.AspNet.Identity;
 using Microsoft.AspNet.Identity.EntityFramework;
 using Microsoft.AspNet.Identity.Owin;
 using System;
+using System.Globalization;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -88,7 +89,7 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Controllers
                 actualza.Add(item);
             }
 
-            var filteredData = actualza.Where(_item => _item.OrderOut_Id.ToString().ToLower().Contains(request.Search.Value)
+            var filteredData = actualza.Where(_item => _item.OrderOut_Id.ToString().ToLower().Contains(request.Search.Value.ToLower())
                 || (_item.Employee_Name ?? "").ToLower().Contains(request.Search.Value.ToLower())
                 || (_item.InvoiceNumber ?? "").ToLower().Contains(request.Search.Value.ToLower())
                 || (_item.DeliverName ?? "").ToLower().Contains(request.Search.Value.ToLower())
@@ -170,7 +171,7 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Controllers
 
                     viewModel.Employee_Id = employee.Id;
 
-                    viewModel.Date = Convert.ToDateTime(viewModel.Date.ToString("MM/dd/yyyy") + " " + DateTime.Now.ToString("HH:mm:ss"));
+                    viewModel.Date = Convert.ToDateTime(viewModel.Date.ToString("MM/dd/yyyy", CultureInfo.InvariantCulture) + " " + DateTime.Now.ToString("HH:mm:ss", CultureInfo.InvariantCulture), CultureInfo.InvariantCulture);
 
                     viewModel.Adjustment_Id = viewModel.IsAnAdjustment ? viewModel.Adjustment_Id : 0;
 
@@ -301,7 +302,7 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Controllers
                     viewModel.Employee_Id = orderOut.Employee.Id;
                     viewModel.OrderStatus_Id = orderOut.OrderStatus.Id;
 
-                    viewModel.Date = Convert.ToDateTime(viewModel.Date.ToString("MM/dd/yyyy") + " " + DateTime.Now.ToString("HH:mm:ss"));
+                    viewModel.Date = Convert.ToDateTime(viewModel.Date.ToString("MM/dd/yyyy", CultureInfo.InvariantCulture) + " " + DateTime.Now.ToString("HH:mm:ss", CultureInfo.InvariantCulture), CultureInfo.InvariantCulture);
 
                     viewModel.Adjustment_Id = !viewModel.IsAnAdjustment ? 0 : viewModel.Adjustment_Id;
 
@@ -353,6 +354,7 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Controllers
         }
 
         [HttpPost]
+        [ValidateAntiForgeryToken]
         [ActionAuthorizeAttribute]
         public async Task<JsonResult> CancelOrder(int orderId)
         {
@@ -400,6 +402,7 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Controllers
         }
 
         [HttpPost]
+        [ValidateAntiForgeryToken]
         [ActionAuthorizeAttribute]
         public async Task<JsonResult> CloseOrder(int orderId)
         {
@@ -434,6 +437,7 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Controllers
         }
 
         [HttpPost]
+        [ValidateAntiForgeryToken]
         [ActionAuthorizeAttribute]
         public async Task<JsonResult> GenerateOrder(int orderId)
         {
@@ -457,7 +461,7 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Controllers
 
                 foreach (var item in orderOut.OrderDetails.Where(x => x.OrderDetailsStatus.Id != 3 && x.OrderDetailsStatus.Id != 4))
                 {
-                    item.RequestedAmount = item.RequestedAmount + item.ReceivedAmount ?? 0;
+                    item.RequestedAmount = item.RequestedAmount + (item.ReceivedAmount ?? 0);
                     await _orderDetailsFramework.EditConsignacionItem(item.Id, item.RequestedAmount);
                 }
                 OrderOut shipping = new OrderOut()
@@ -551,6 +555,7 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Controllers
         }
 
         [HttpPost]
+        [ValidateAntiForgeryToken]
         [ActionAuthorizeAttribute]
         public async Task<JsonResult> Working(int orderId)
         {
@@ -584,6 +589,7 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Controllers
             }
         }
         [HttpPost]
+        [ValidateAntiForgeryToken]
         [ActionAuthorizeAttribute]
         public async Task<JsonResult> UpdateRe(int id, int recived, int sent)
         {

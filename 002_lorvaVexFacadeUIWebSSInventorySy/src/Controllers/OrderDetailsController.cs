@@ -32,7 +32,7 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Controllers
         private readonly Logger _Logger;
 
 
-        private static OrderDetails currentOrderDetails;
+        private OrderDetails currentOrderDetails;
 
         public OrderDetailsController()
         {            
@@ -64,12 +64,12 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Controllers
         public async Task<JsonResult> ListItemsPendientes(IDataTablesRequest request, int? orderIn_Id)
         {
             var data = await _orderInDetailsFramework.ListItemsPendingOrderIn(User.Identity.GetUserId(), orderIn_Id);
-            var filteredData = data.Where(_item => (_item.Barcode ?? "").ToLower().Contains(request.Search.Value)
-                        || (_item.Item ?? "").ToLower().Contains(request.Search.Value)
-                        || (_item.Description ?? "").ToLower().Contains(request.Search.Value)
-                        || (_item.SubLocation ?? "").ToLower().Contains(request.Search.Value)
-                        || (_item.BoxConditions ?? "").ToLower().Contains(request.Search.Value)
-                        || (_item.Notes ?? "").ToLower().Contains(request.Search.Value));
+            var filteredData = data.Where(_item => (_item.Barcode ?? "").ToLower().Contains(request.Search.Value.ToLower())
+                        || (_item.Item ?? "").ToLower().Contains(request.Search.Value.ToLower())
+                        || (_item.Description ?? "").ToLower().Contains(request.Search.Value.ToLower())
+                        || (_item.SubLocation ?? "").ToLower().Contains(request.Search.Value.ToLower())
+                        || (_item.BoxConditions ?? "").ToLower().Contains(request.Search.Value.ToLower())
+                        || (_item.Notes ?? "").ToLower().Contains(request.Search.Value.ToLower()));
             var dataResults = await _sortDataTable.SortDataByColumn(filteredData, request);
             var dataPage = dataResults.Skip(request.Start).Take(request.Length);
             var response = DataTablesResponse.Create(request, data.Count(), filteredData.Count(), dataPage);
@@ -80,11 +80,11 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Controllers
         public async Task<JsonResult> ListItemsPendientesOrderOut(IDataTablesRequest request, int? orderIn_Id)
         {
             var data = await _orderInDetailsFramework.ListItemsPendingOrderOut(User.Identity.GetUserId(), orderIn_Id);
-            var filteredData = data.Where(_item => (_item.Barcode ?? "").ToLower().Contains(request.Search.Value)
-                        || (_item.Item ?? "").ToLower().Contains(request.Search.Value)
-                        || (_item.Description ?? "").ToLower().Contains(request.Search.Value)
-                        || (_item.SubLocation ?? "").ToLower().Contains(request.Search.Value)
-                        || (_item.Notes ?? "").ToLower().Contains(request.Search.Value));
+            var filteredData = data.Where(_item => (_item.Barcode ?? "").ToLower().Contains(request.Search.Value.ToLower())
+                        || (_item.Item ?? "").ToLower().Contains(request.Search.Value.ToLower())
+                        || (_item.Description ?? "").ToLower().Contains(request.Search.Value.ToLower())
+                        || (_item.SubLocation ?? "").ToLower().Contains(request.Search.Value.ToLower())
+                        || (_item.Notes ?? "").ToLower().Contains(request.Search.Value.ToLower()));
             var dataResults = await _sortDataTable.SortDataByColumn(filteredData, request);
             var dataPage = dataResults.Skip(request.Start).Take(request.Length);
             var response = DataTablesResponse.Create(request, data.Count(), filteredData.Count(), dataPage);
@@ -96,11 +96,11 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Controllers
         public async Task<JsonResult> ListItemsPendientesConsignacion(IDataTablesRequest request, int? orderIn_Id)
         {
             var data = await _orderInDetailsFramework.ListItemsPendingOrderConsignacion(User.Identity.GetUserId(), orderIn_Id);
-            var filteredData = data.Where(_item => (_item.Barcode ?? "").ToLower().Contains(request.Search.Value)
-                        || (_item.Item ?? "").ToLower().Contains(request.Search.Value)
-                        || (_item.Description ?? "").ToLower().Contains(request.Search.Value)
-                        || (_item.SubLocation ?? "").ToLower().Contains(request.Search.Value)                       
-                        || (_item.Notes ?? "").ToLower().Contains(request.Search.Value));
+            var filteredData = data.Where(_item => (_item.Barcode ?? "").ToLower().Contains(request.Search.Value.ToLower())
+                        || (_item.Item ?? "").ToLower().Contains(request.Search.Value.ToLower())
+                        || (_item.Description ?? "").ToLower().Contains(request.Search.Value.ToLower())
+                        || (_item.SubLocation ?? "").ToLower().Contains(request.Search.Value.ToLower())                       
+                        || (_item.Notes ?? "").ToLower().Contains(request.Search.Value.ToLower()));
             var dataResults = await _sortDataTable.SortDataByColumn(filteredData, request);
             var dataPage = dataResults.Skip(request.Start).Take(request.Length);
             var response = DataTablesResponse.Create(request, data.Count(), filteredData.Count(), dataPage);
@@ -109,6 +109,7 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Controllers
 
        
         [HttpPost]
+        [ValidateAntiForgeryToken]
         [ActionAuthorize]
         public async Task<JsonResult> EntryOrder(string barcode, int shippingOrder_Id)
         {
@@ -147,6 +148,7 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Controllers
         }        
 
         [HttpPost]
+        [ValidateAntiForgeryToken]
         [ActionAuthorize]
         public async Task<JsonResult> ShippingOrder(string barcode, int shippingOrder_Id)
         {
@@ -188,6 +190,7 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Controllers
         }
 
         [HttpPost]
+        [ValidateAntiForgeryToken]
         [ActionAuthorize]
         public async Task<JsonResult> Consignacion(string barcode, int Consignacion_Id)
         {
@@ -406,7 +409,7 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Controllers
                         }
                         else
                         {
-                            if ((viewModel.AmountSent != null || viewModel.AmountSent != 0) && await _productsFramework.ValidateStock(viewModel.Product_Id, viewModel.AmountSent.GetValueOrDefault() - orderDetails.AmountSent.GetValueOrDefault()))
+                            if ((viewModel.AmountSent != null || viewModel.AmountSent != 0) && await _productsFramework.ValidateStock(viewModel.Product_Id, viewModel.AmountSent.GetValueOrDefault()))
                                 return Json(new { success = false, message = "Stock por debajo de la cantidad seleccionada.", JsonRequestBehavior.AllowGet });
 
                                 productIsChanged = true;
@@ -433,7 +436,7 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Controllers
                         }
                         else
                         {
-                            if ((viewModel.AmountSent != null || viewModel.AmountSent != 0) && await _productsFramework.ValidateStock(viewModel.Product_Id, viewModel.AmountSent.GetValueOrDefault() - orderDetails.AmountSent.GetValueOrDefault()))
+                            if ((viewModel.AmountSent != null || viewModel.AmountSent != 0) && await _productsFramework.ValidateStock(viewModel.Product_Id, viewModel.AmountSent.GetValueOrDefault()))
                                 return Json(new { success = false, message = "Stock por debajo de la cantidad seleccionada.", JsonRequestBehavior.AllowGet });
                             productIsChanged = true;
                         }
@@ -492,14 +495,17 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Controllers
         }
 
         [ActionAuthorize]
+        [HttpPost]
+        [ValidateAntiForgeryToken]
         public async Task<JsonResult> DeleteItemTable(int id)
         {
             try
             {
                 var details = await _orderInDetailsFramework.Details(id);
-                if (details.OrderType.Id == (int)OrderDetailsType.OrderIn)
+                // A scanned line has moved no stock yet: its order moves it when saved (IsVerified).
+                if (details.IsVerified && details.OrderType.Id == (int)OrderDetailsType.OrderIn)
                     await _inventoryManagement.RemoveQtyToStock(details);
-                else
+                else if (details.IsVerified)
                     await _inventoryManagement.AddQtyToStock(details);
                 await _orderInDetailsFramework.DeleteItem(id);
                 return Json(new { success = true, message = "Producto eliminado de la tabla correctamente." });
@@ -514,6 +520,7 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Controllers
 
 
         [HttpPost]
+        [ValidateAntiForgeryToken]
         [ActionAuthorize]
         public async Task<JsonResult> Edit(Editable_ViewModel viewModel)
         {

@@ -82,6 +82,7 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Controllers
         /// <param name="file">Documento o Archivo para cargar a la base de datos</param>
         /// <returns>JsonResult</returns>
         [HttpPost]
+        [ValidateAntiForgeryToken]
         public async Task<ActionResult> BulkLoad(HttpPostedFileBase file) 
         {
             // Any exception thrown while reading or storing the upload is caught below and its
@@ -95,10 +96,9 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Controllers
                     // Establece los tipos de archivos que puede recibir
                     string[] validFileTypes = new[] { "csv", "xlsx", "xls", "application/vnd.ms-excel", "application/vnd.openxmlformats-officedocument.spreadsheetml.sheet" };
 
-                    // The check compares only the MIME type the browser reported, so the bare
-                    // extensions in the list match only when a client sends them as the content
-                    // type; a .csv sent as "text/csv" is rejected here.
-                    if (!validFileTypes.Contains(file.ContentType))
+                    // The MIME types are matched to the type the browser reported and the bare
+                    // extensions to the file's own, so a .csv sent as "text/csv" is taken.
+                    if (!validFileTypes.Contains(file.ContentType) && !validFileTypes.Contains(System.IO.Path.GetExtension(file.FileName).TrimStart('.').ToLower()))
                     {
                         // Controla que el archivo cargado tenga el formato correcto
                         return Json(new { success = false, response = "El formato del archivo no es válido." }, JsonRequestBehavior.DenyGet);

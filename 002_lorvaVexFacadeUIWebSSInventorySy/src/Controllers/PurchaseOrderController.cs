@@ -71,7 +71,7 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Controllers
             || (_item.Employee ?? "").ToLower().Contains(request.Search.Value.ToLower())
             || (_item.Supplier ?? "").ToLower().Contains(request.Search.Value.ToLower())
             || _item.Date.ToString("MM/dd/yyyy").Contains(request.Search.Value)
-            || _item.EstimatedDate.Value.ToString("MM/dd/yyyy").Contains(request.Search.Value)
+            || _item.EstimatedDate?.ToString("MM/dd/yyyy").Contains(request.Search.Value) == true
             || _item.Qty.ToString().Contains(request.Search.Value)
             || _item.Total.ToString().Contains(request.Search.Value)
             || _item.Status.ToLower().Contains(request.Search.Value.ToLower()));
@@ -244,8 +244,8 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Controllers
                     var purchaseOrder = await _purchaseOrder.Details(viewModel.PurchaseOrder_Id);
                     var employee = await _employeeFramework.FindEmployeeByAspNetUserId(User.Identity.GetUserId());
                     viewModel.Employee_Id = (purchaseOrder.Employee != null) ? purchaseOrder.Employee.Id : employee.Id;
-                    viewModel.Deliver_Id = (purchaseOrder.Deliver != null) ? (viewModel.Deliver_Id == purchaseOrder.Deliver.Id) ? purchaseOrder.Deliver.Id : viewModel.Deliver_Id : 0;
-                    viewModel.Supplier_Id = (purchaseOrder.Supplier != null) ? (viewModel.Supplier_Id == purchaseOrder.Supplier.Id) ? purchaseOrder.Supplier.Id : viewModel.Supplier_Id : 0;
+                    viewModel.Deliver_Id = (purchaseOrder.Deliver != null) ? (viewModel.Deliver_Id == purchaseOrder.Deliver.Id) ? purchaseOrder.Deliver.Id : viewModel.Deliver_Id : viewModel.Deliver_Id;
+                    viewModel.Supplier_Id = (purchaseOrder.Supplier != null) ? (viewModel.Supplier_Id == purchaseOrder.Supplier.Id) ? purchaseOrder.Supplier.Id : viewModel.Supplier_Id : viewModel.Supplier_Id;
                     viewModel.IsCreatedByGW = purchaseOrder.IsCreatedByGW;
                     viewModel.OrderStatus_Id = purchaseOrder.OrderStatus.Id;
                     viewModel.EstimatedDate = Convert.ToDateTime(viewModel.EstimatedDate);
@@ -273,6 +273,7 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Controllers
         /// </summary>
         /// <returns> Mensaje de operacion satisfactoria </returns>
         [HttpPost]
+        [ValidateAntiForgeryToken]
         [ActionAuthorize]
         public async Task<ActionResult> Confirm(int orderId)
         {
@@ -294,6 +295,7 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Controllers
         }
 
         [HttpPost]
+        [ValidateAntiForgeryToken]
         [ActionAuthorize]
         public async Task<ActionResult> AcceptOrder(int orderId)
         {
@@ -315,6 +317,7 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Controllers
         }
 
         [HttpPost]
+        [ValidateAntiForgeryToken]
         [ActionAuthorize]
         public async Task<ActionResult> ManageOrder(int orderId)
         {
@@ -343,13 +346,15 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Controllers
         /// <param name="orderId">El identificador de la orden de compra</param>
         /// <returns> Mensaje de operacion satisfactoria </returns>
         [HttpPost]
+        [ValidateAntiForgeryToken]
         [ActionAuthorize]
         public async Task<ActionResult> CloseOrder(int orderId)
         {
             try
             {
                 var order = await _purchaseOrder.Details(orderId);
-                if (order != null)
+                // A closed or cancelled order has already given its entry order, or must not give one.
+                if (order != null && order.OrderStatus.Id != (int)enumOrderStatus.Cerrado && order.OrderStatus.Id != (int)enumOrderStatus.Cancelado)
                 {
                     var purchaseOrderDetails = order.PurchaseOrderDetails
                         .Where(x => x.OrderDetailsStatus.Id != (int)enumOrderDetailsStatus.Inactivo && x.OrderDetailsStatus.Id != (int)enumOrderDetailsStatus.Cancelado);
@@ -407,6 +412,7 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Controllers
         /// <param name="orderId">El identificador de la orden de compra</param>
         /// <returns> Mensaje de operacion satisfactoria </returns>
         [HttpPost]
+        [ValidateAntiForgeryToken]
         [ActionAuthorize]
         public async Task<ActionResult> CancelOrder(int orderId)
         {

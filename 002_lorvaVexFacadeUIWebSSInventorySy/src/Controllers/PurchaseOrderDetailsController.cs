@@ -52,11 +52,11 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Controllers
             var data = await _orderDetails_Framework.ListItemsPendingPurchaseOrderDetails(userAspnatId, null, orderIn_Id);
             // & filter
             var filteredData = data.Where(_item =>
-                        (_item.Barcode ?? "").ToLower().Contains(request.Search.Value) ||
-                        (_item.Item ?? "").ToLower().Contains(request.Search.Value) ||
-                        (_item.Description ?? "").ToLower().Contains(request.Search.Value) ||
-                        (_item.SubLocation ?? "").ToLower().Contains(request.Search.Value) ||
-                        (_item.Notes ?? "").ToLower().Contains(request.Search.Value));
+                        (_item.Barcode ?? "").ToLower().Contains(request.Search.Value.ToLower()) ||
+                        (_item.Item ?? "").ToLower().Contains(request.Search.Value.ToLower()) ||
+                        (_item.Description ?? "").ToLower().Contains(request.Search.Value.ToLower()) ||
+                        (_item.SubLocation ?? "").ToLower().Contains(request.Search.Value.ToLower()) ||
+                        (_item.Notes ?? "").ToLower().Contains(request.Search.Value.ToLower()));
             // & sort
             var dataResults = await _sortDataTable.SortDataByColumn(filteredData, request);
             // paginations
@@ -206,6 +206,7 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Controllers
         }
 
         [HttpPost]
+        [ValidateAntiForgeryToken]
         [ActionAuthorizeAttribute]    
         public async Task<JsonResult> Edit(Editable_ViewModel viewModel)
         {// el controlador es directo en no requiere de mayor entidad
@@ -237,6 +238,8 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Controllers
         }
 
         [ActionAuthorizeAttribute]
+        [HttpPost]
+        [ValidateAntiForgeryToken]
         public async Task<JsonResult> DeleteItemTable(int id)
         {
             try

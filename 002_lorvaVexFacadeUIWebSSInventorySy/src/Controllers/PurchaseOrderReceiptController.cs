@@ -209,6 +209,7 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Controllers
         /// <param name="paymentId"></param>
         /// <returns></returns>
         [HttpPost]
+        [ValidateAntiForgeryToken]
         [ActionAuthorizeAttribute]
         public async Task<ActionResult> CancelReceipt(int paymentId)
         {

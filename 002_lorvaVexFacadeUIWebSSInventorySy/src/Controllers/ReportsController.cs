@@ -533,9 +533,9 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Controllers
             var filteredData = dataFilterDates
                 .Where(_item =>
                     _item.OrderInId.ToString().Contains(request.Search.Value) ||
-                    (_item.Item ?? "").Contains(request.Search.Value.ToLower()) ||
+                    (_item.Item ?? "").ToLower().Contains(request.Search.Value.ToLower()) ||
                     (_item.Description ?? "").ToLower().Contains(request.Search.Value.ToLower()) ||
-                    (_item.ProductWarehose ?? "").Contains(request.Search.Value.ToLower()) ||
+                    (_item.ProductWarehose ?? "").ToLower().Contains(request.Search.Value.ToLower()) ||
                     (_item.ReceivedAmount.ToString() ?? "").Contains(request.Search.Value.ToLower()) ||
                     (_item.PurchasePrice.ToString() ?? "").Contains(request.Search.Value.ToLower()) ||
                     (_item.TotalIn.ToString() ?? "").Contains(request.Search.Value.ToLower()));
@@ -573,9 +573,9 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Controllers
             var filteredData = dataFilterDates
                 .Where(_item =>
                     _item.OrderOutId.ToString().Contains(request.Search.Value) ||
-                    (_item.Item ?? "").Contains(request.Search.Value.ToLower()) ||
+                    (_item.Item ?? "").ToLower().Contains(request.Search.Value.ToLower()) ||
                     (_item.Description ?? "").ToLower().Contains(request.Search.Value.ToLower()) ||
-                    (_item.ProductWarehose ?? "").Contains(request.Search.Value.ToLower()) ||
+                    (_item.ProductWarehose ?? "").ToLower().Contains(request.Search.Value.ToLower()) ||
                     (_item.AmountSent.ToString() ?? "").Contains(request.Search.Value.ToLower()) ||
                     (_item.SalePrice.ToString() ?? "").Contains(request.Search.Value.ToLower()) ||
                     (_item.TotalOut.ToString() ?? "").Contains(request.Search.Value.ToLower()));

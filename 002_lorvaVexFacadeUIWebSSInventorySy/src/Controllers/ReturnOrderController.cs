@@ -212,6 +212,7 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Controllers
             }
         }
         [HttpPost]
+        [ValidateAntiForgeryToken]
         public async Task<ActionResult> ConfirmOrder(int orderId)
         {
             var returnOrder = await _returnOrderFramework.Details(orderId);
@@ -232,6 +233,7 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Controllers
             }
         }
         [HttpPost]
+        [ValidateAntiForgeryToken]
         public async Task<ActionResult> AcceptOrder(int orderId)
         {
             var returnOrder = await _returnOrderFramework.Details(orderId);
@@ -251,6 +253,7 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Controllers
             }
         }
         [HttpPost]
+        [ValidateAntiForgeryToken]
         public async Task<ActionResult> ManageOrder(int orderId)
         {
             try
@@ -270,6 +273,7 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Controllers
             }
         }
         [HttpPost]
+        [ValidateAntiForgeryToken]
         public async Task<ActionResult> CloseOrder(int orderId)
         {
             try
@@ -294,6 +298,7 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Controllers
             }
         }
         [HttpPost]
+        [ValidateAntiForgeryToken]
         public async Task<ActionResult> CancelOrder(int orderId)
         {
             try
@@ -319,6 +324,7 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Controllers
             }
         }
         [HttpPost]
+        [ValidateAntiForgeryToken]
         public async Task<ActionResult> RefundOrder(int orderId)
         {
             try
@@ -338,6 +344,7 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Controllers
             }
         }
         [HttpPost]
+        [ValidateAntiForgeryToken]
         public async Task<ActionResult> SetRefundOrder(int orderId, string refund)
         {
             try

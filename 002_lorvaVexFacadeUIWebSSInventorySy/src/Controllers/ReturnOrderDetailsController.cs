@@ -51,10 +51,10 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Controllers
 
             // FILTRADO (FILTER BY) NO EXISTENCIA DE NULLS
             var filteredData = data.Where(_item =>
-                (_item.Barcode ?? "").ToLower().Contains(request.Search.Value) ||
-                (_item.Item ?? "").ToLower().Contains(request.Search.Value) ||
-                (_item.Description ?? "").ToLower().Contains(request.Search.Value) ||
-                (_item.Notes ?? "").ToLower().Contains(request.Search.Value));
+                (_item.Barcode ?? "").ToLower().Contains(request.Search.Value.ToLower()) ||
+                (_item.Item ?? "").ToLower().Contains(request.Search.Value.ToLower()) ||
+                (_item.Description ?? "").ToLower().Contains(request.Search.Value.ToLower()) ||
+                (_item.Notes ?? "").ToLower().Contains(request.Search.Value.ToLower()));
 
             // ORDER BY
             var dataResults = await _sortDataTable.SortDataByColumn(filteredData, request);
@@ -148,6 +148,7 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Controllers
 
         // Método para eliminar un elemento de la tabla
         [HttpPost]
+        [ValidateAntiForgeryToken]
         public async Task<JsonResult> DeleteItemTable(int id)
         {
             try
@@ -256,6 +257,7 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Controllers
 
         // Cancelar un recibo de un producto
         [HttpPost]
+        [ValidateAntiForgeryToken]
         public async Task<ActionResult> CancelReceipt(int paymentId)
         {
             var details = await _receiptsFramework.Details(paymentId);

@@ -55,6 +55,7 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Controllers
         }
 
         [HttpPost]
+        [ValidateAntiForgeryToken]
         public async Task<ActionResult> BulkLoad(HttpPostedFileBase file)
         {
             try
@@ -62,7 +63,7 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Controllers
                 if (file != null && file.ContentLength > 0)
                 {
                     string[] validFileTypes = { "csv", "xlsx", "xls", "application/vnd.ms-excel", "application/vnd.openxmlformats-officedocument.spreadsheetml.sheet" };
-                    if (validFileTypes.Contains(file.ContentType))
+                    if (validFileTypes.Contains(file.ContentType) || validFileTypes.Contains(System.IO.Path.GetExtension(file.FileName).TrimStart('.').ToLower()))
                     {
                         JsonResponse response = await _salesChannelFramework.BulkLoadAsync(file);
 

@@ -83,6 +83,7 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Controllers
         /// <param name="file">Documento o Archivo para cargar a la base de datos</param>
         /// <returns>JsonResult</returns>
         [HttpPost]
+        [ValidateAntiForgeryToken]
         public async Task<ActionResult> BulkLoad(HttpPostedFileBase file)
         {
             // Exceptions from the framework become a JSON reply carrying only the message, so the
@@ -97,7 +98,7 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Controllers
 
                     // Same MIME-only check as in the discount controller: the upload is accepted
                     // only when the reported content type is literally one of these strings.
-                    if (!validFileTypes.Contains(file.ContentType))
+                    if (!validFileTypes.Contains(file.ContentType) && !validFileTypes.Contains(System.IO.Path.GetExtension(file.FileName).TrimStart('.').ToLower()))
                     {
                         // Controla que el archivo cargado tenga el formato correcto
                         return Json(new { success = false, response = "El formato del archivo no es válido." }, JsonRequestBehavior.DenyGet);

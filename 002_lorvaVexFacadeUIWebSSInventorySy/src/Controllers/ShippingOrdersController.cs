@@ -14,6 +14,7 @@ using Microsoft.AspNet.Identity;
 using Microsoft.AspNet.Identity.EntityFramework;
 using Microsoft.AspNet.Identity.Owin;
 using System;
+using System.Globalization;
 using System.Collections.Generic;
 using System.Data.Entity;
 using System.Linq;
@@ -86,7 +87,7 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Controllers
             }
             
             var filteredData = actualza
-                .Where(_item => _item.OrderOut_Id.ToString().ToLower().Contains(request.Search.Value) ||
+                .Where(_item => _item.OrderOut_Id.ToString().ToLower().Contains(request.Search.Value.ToLower()) ||
                         (_item.Employee_Name ?? "").ToLower().Contains(request.Search.Value.ToLower()) ||
                         (_item.InvoiceNumber ?? "").ToLower().Contains(request.Search.Value.ToLower()) ||
                         (_item.DeliverName ?? "").ToLower().Contains(request.Search.Value.ToLower()) ||
@@ -220,7 +221,7 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Controllers
                     var employee = await _employeeFramework.FindEmployeeByAspNetUserId(User.Identity.GetUserId());
                     viewModel.Employee_Id = employee.Id;
                     viewModel.Date = DateTime.Now;
-                    viewModel.Date = Convert.ToDateTime(viewModel.Date.ToString("MM/dd/yyyy") + " " + DateTime.Now.ToString("HH:mm:ss"));
+                    viewModel.Date = Convert.ToDateTime(viewModel.Date.ToString("MM/dd/yyyy", CultureInfo.InvariantCulture) + " " + DateTime.Now.ToString("HH:mm:ss", CultureInfo.InvariantCulture), CultureInfo.InvariantCulture);
                     viewModelOrderOutCreateUpdate(orderOut, viewModel);
                     orderOut.Egresos = viewModel.Egreso;
                     orderOut.Concepto = viewModel.Concepto;
@@ -250,7 +251,7 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Controllers
                     viewModel.OrderStatus_Id = 1;
                     var employee = await _employeeFramework.FindEmployeeByAspNetUserId(User.Identity.GetUserId());
                     viewModel.Employee_Id = employee.Id;
-                    viewModel.Date = Convert.ToDateTime(viewModel.Date.ToString("MM/dd/yyyy") + " " + DateTime.Now.ToString("HH:mm:ss"));
+                    viewModel.Date = Convert.ToDateTime(viewModel.Date.ToString("MM/dd/yyyy", CultureInfo.InvariantCulture) + " " + DateTime.Now.ToString("HH:mm:ss", CultureInfo.InvariantCulture), CultureInfo.InvariantCulture);
                     viewModel.Adjustment_Id = viewModel.IsAnAdjustment == true ? viewModel.Adjustment_Id : 0;
                     viewModelOrderOutCreateUpdate(orderOut, viewModel);
 
@@ -391,7 +392,7 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Controllers
                     var orderOut = await _orderOutFramework.Details(viewModel.OrderOut_Id);
                     viewModel.Employee_Id = orderOut.Employee.Id;
                     viewModel.OrderStatus_Id = orderOut.OrderStatus.Id;
-                    viewModel.Date = Convert.ToDateTime(viewModel.Date.ToString("MM/dd/yyyy") + " " + DateTime.Now.ToString("HH:mm:ss"));
+                    viewModel.Date = Convert.ToDateTime(viewModel.Date.ToString("MM/dd/yyyy", CultureInfo.InvariantCulture) + " " + DateTime.Now.ToString("HH:mm:ss", CultureInfo.InvariantCulture), CultureInfo.InvariantCulture);
                     viewModel.Adjustment_Id = viewModel.IsAnAdjustment == false ? 0 : viewModel.Adjustment_Id;
                     viewModelOrderOutCreateUpdate(orderOut, viewModel);
 

@@ -5,6 +5,7 @@ using lorvaVex.Facade.UI.Web.SS.Models.Models;
 using lorvaVex.Facade.UI.Web.SS.Models.ViewModels;
 using Microsoft.AspNet.Identity;
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
@@ -141,6 +142,7 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Controllers
         }
 
         [HttpPost]
+        [ValidateAntiForgeryToken]
         public async Task<ActionResult> AddReceipt(OrderOutPayment_ViewModel viewModel)
         {
             try
@@ -159,7 +161,8 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Controllers
                     orderTotal = orderTotal + (sub - (sub * details.Descuento_Id / 100));
                 }
                 orderTotal = orderTotal - (orderTotal * purchaseOrder.Descuento_cliente / 100);
-                viewModel.TotalRecive = orderTotal ?? 0;
+                // The order is paid in cents, as its page shows its total.
+                viewModel.TotalRecive = Math.Round(orderTotal ?? 0, 2);
 
                 if (viewModel.Qty <= 0) return Json(new
                 {
@@ -177,7 +180,7 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Controllers
 
                 double totalReceipt = recipts.Sum(x => x.Qyt);
 
-                if (totalReceipt + viewModel.Qty > viewModel.TotalRecive) return Json(new
+                if (Math.Round(totalReceipt + viewModel.Qty, 2) > viewModel.TotalRecive) return Json(new
                 {
                     success = false,
                     message = "La cantidad es mayor que la cantidad solicitada.",
@@ -189,9 +192,9 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Controllers
                 var employee = await _employeeFramework.FindEmployeeByAspNetUserId(User.Identity.GetUserId());
 
                 viewModel.ReceiptStatus_Id = 1;
-                viewModel.Total = totalReceipt == 0 ? viewModel.Qty : totalReceipt + viewModel.Qty;
+                viewModel.Total = totalReceipt == 0 ? viewModel.Qty : Math.Round(totalReceipt + viewModel.Qty, 2);
                 viewModel.Employee_Id = employee.Id;
-                viewModel.Date = Convert.ToDateTime(viewModel.Date.ToString("MM/dd/yyyy")).AddTicks(DateTime.Now.TimeOfDay.Ticks);
+                viewModel.Date = Convert.ToDateTime(viewModel.Date.ToString("MM/dd/yyyy", CultureInfo.InvariantCulture), CultureInfo.InvariantCulture).AddTicks(DateTime.Now.TimeOfDay.Ticks);
                 viewModel.Balance = viewModel.TotalRecive - viewModel.Total;
 
                 viewModelOrderOutPaymentCreateUpdate(orderOut, viewModel);
@@ -199,7 +202,7 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Controllers
 
                 if (viewModel.Balance == 0) await _orderOutFramework.ChangePaymentStatus(viewModel.OrderOut_Id, true);
 
-                var listItems = await _orderDetailsFramework.ListItemsPendingOrderOut(User.Identity.GetUserId(), 0);
+                var listItems = await _orderDetailsFramework.ListItemsPendingOrderOut(User.Identity.GetUserId(), viewModel.OrderOut_Id);
                 await _orderDetailsFramework.AcceptedItems(listItems, viewModel.OrderOut_Id, 2); //2 SALIDA PENDIENTE
 
                 var details1 = await _orderDetailsFramework.GetDetailsOrderOut(viewModel.OrderOut_Id);
@@ -227,6 +230,7 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Controllers
         }
 
         [HttpPost]
+        [ValidateAntiForgeryToken]
         public async Task<ActionResult> CancelReceipt(int paymentId)
         {
             var details = await _receiptorderpayment.Details(paymentId);

@@ -87,6 +87,7 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Controllers
         // POST: TypeEgreso/Create
         [ActionAuthorize]
         [HttpPost]
+        [ValidateAntiForgeryToken]
         public async Task<ActionResult> Create(TypeEgreso_ViewModel viewModel)
         {
             try
@@ -121,6 +122,7 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Controllers
         // POST: TypeEgreso/Edit/5
         [ActionAuthorize]
         [HttpPost]
+        [ValidateAntiForgeryToken]
         public async Task<ActionResult> Edit(TypeEgreso_ViewModel viewModel)
         {
             try

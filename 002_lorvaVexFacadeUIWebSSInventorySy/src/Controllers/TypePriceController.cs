@@ -59,6 +59,7 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Controllers
         }
 
         [HttpPost]
+        [ValidateAntiForgeryToken]
         public async Task<ActionResult> BulkLoad(System.Web.HttpPostedFileBase file)
         {
             try
@@ -71,7 +72,7 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Controllers
                         "application/vnd.openxmlformats-officedocument.spreadsheetml.sheet"
                     };
 
-                    if (!validFileTypes.Contains(file.ContentType))
+                    if (!validFileTypes.Contains(file.ContentType) && !validFileTypes.Contains(System.IO.Path.GetExtension(file.FileName).TrimStart('.').ToLower()))
                         return Json(new { success = false, message = "El formato del archivo no es válido." }, JsonRequestBehavior.DenyGet);
 
                     var response = await _productprice.BulkLoadAsync(file);

@@ -57,6 +57,7 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Areas.VelvoNo.Controllers
         }
 
         [HttpPost]
+        [ValidateAntiForgeryToken]
         [ActionAuthorize]
         public async Task<JsonResult> CreateJson(Deliver_ViewModel viewModel)
         {

@@ -54,13 +54,13 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Areas.VelvoNo.Controllers
             var data = _orderDetails.ListItemsPendingEntryCopier(User.Identity.GetUserId(), orderTransfer_Id);
 
             var filteredData = data.Where(_item =>
-             (_item.Serie ?? "").ToLower().Contains(request.Search.Value)
-            || (_item.Model ?? "").ToLower().Contains(request.Search.Value)
-            || (_item.Conditions ?? "").ToLower().Contains(request.Search.Value)
-            || (_item.Meter ?? "").ToLower().Contains(request.Search.Value)
-            || (_item.Accesories ?? "").ToLower().Contains(request.Search.Value)
-            || (_item.SubLocation ?? "").ToLower().Contains(request.Search.Value)
-            || (_item.Notes ?? "").ToLower().Contains(request.Search.Value));
+             (_item.Serie ?? "").ToLower().Contains(request.Search.Value.ToLower())
+            || (_item.Model ?? "").ToLower().Contains(request.Search.Value.ToLower())
+            || (_item.Conditions ?? "").ToLower().Contains(request.Search.Value.ToLower())
+            || (_item.Meter ?? "").ToLower().Contains(request.Search.Value.ToLower())
+            || (_item.Accesories ?? "").ToLower().Contains(request.Search.Value.ToLower())
+            || (_item.SubLocation ?? "").ToLower().Contains(request.Search.Value.ToLower())
+            || (_item.Notes ?? "").ToLower().Contains(request.Search.Value.ToLower()));
 
             var dataResults = await _sortDataTable.SortDataByColumn(filteredData, request);
             var dataPage = dataResults.Skip(request.Start).Take(request.Length);
@@ -73,12 +73,12 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Areas.VelvoNo.Controllers
             var data = _orderDetails.ListItemsPendingShippingCopier(User.Identity.GetUserId(), orderTransfer_Id);
 
             var filteredData = data.Where(_item =>
-             (_item.Serie ?? "").ToLower().Contains(request.Search.Value)
-            || (_item.Model ?? "").ToLower().Contains(request.Search.Value)
-            || (_item.Conditions ?? "").ToLower().Contains(request.Search.Value)
-            || (_item.Meter ?? "").ToLower().Contains(request.Search.Value)
-            || (_item.Accesories ?? "").ToLower().Contains(request.Search.Value)
-            || (_item.Notes ?? "").ToLower().Contains(request.Search.Value));
+             (_item.Serie ?? "").ToLower().Contains(request.Search.Value.ToLower())
+            || (_item.Model ?? "").ToLower().Contains(request.Search.Value.ToLower())
+            || (_item.Conditions ?? "").ToLower().Contains(request.Search.Value.ToLower())
+            || (_item.Meter ?? "").ToLower().Contains(request.Search.Value.ToLower())
+            || (_item.Accesories ?? "").ToLower().Contains(request.Search.Value.ToLower())
+            || (_item.Notes ?? "").ToLower().Contains(request.Search.Value.ToLower()));
 
             var dataResults = await _sortDataTable.SortDataByColumn(filteredData, request);
             var dataPage = dataResults.Skip(request.Start).Take(request.Length);
@@ -247,6 +247,8 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Areas.VelvoNo.Controllers
                     viewModel.Qty = orderDetils.Qty;
                     viewModel.IsVerified = orderDetils.IsVerified;
                     viewModel.Register = orderDetils.Register;
+                    viewModel.Employee_Id = employee.Id;
+                    viewModel.OrderDetailsStatus_Id = orderDetils.OrderDetailsStatus.Id;
                     viewModel.LastUpdate = DateTime.Now;
 
                     viewModelLZOrderDetailsCreateUpdate(orderDetils, viewModel);
@@ -268,6 +270,7 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Areas.VelvoNo.Controllers
 
 
         [HttpPost]
+        [ValidateAntiForgeryToken]
         [ActionAuthorize]
         public async Task<JsonResult> InsertData(string barcode, int shippingOrder_Id)
         {
@@ -446,6 +449,8 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Areas.VelvoNo.Controllers
                     viewModel.Qty = orderDetils.Qty;
                     viewModel.IsVerified = orderDetils.IsVerified;
                     viewModel.Register = orderDetils.Register;
+                    viewModel.Employee_Id = employee.Id;
+                    viewModel.OrderDetailsStatus_Id = orderDetils.OrderDetailsStatus.Id;
                     viewModel.LastUpdate = DateTime.Now;
 
                     viewModelLZOrderDetailsCreateUpdate(orderDetils, viewModel);
@@ -465,6 +470,8 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Areas.VelvoNo.Controllers
             }
         }
         [ActionAuthorize]
+        [HttpPost]
+        [ValidateAntiForgeryToken]
         public async Task<JsonResult> DeleteItemTable(int id)
         {
             try
@@ -488,6 +495,7 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Areas.VelvoNo.Controllers
         }
 
         [HttpPost]
+        [ValidateAntiForgeryToken]
         [ActionAuthorize]
         public async Task<JsonResult> EditRowColumn(Editable_ViewModel viewModel)
         {
@@ -545,7 +553,7 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Areas.VelvoNo.Controllers
                 Accesories = orderDetails.Product.Accesories,
                 Price = orderDetails.Product.Price,
                 SubLocation = orderDetails.Product.ProductWarehouse == null ? "" :
-                               orderDetails.Product.ProductWarehouse.FirstOrDefault(x => x.IsDefaultWarehouse == true).SubLocation,
+                               orderDetails.Product.ProductWarehouse.FirstOrDefault(x => x.IsDefaultWarehouse == true)?.SubLocation,
                 Notes = orderDetails.Product.Notes_VelvoNo,
             };
             return viewModel;

@@ -76,6 +76,7 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Areas.VelvoNo.Controllers
 
 
         [HttpPost]
+        [ValidateAntiForgeryToken]
         [ActionAuthorize]
         public async Task<ActionResult> CreateJson(Prefix_ViewModel viewModel)
         {

@@ -68,7 +68,7 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Areas.VelvoNo.Controllers
             {
                 // Se guarda en el log de errores
                 _Logger.LogTexto("LZProductPartController : AddItemPart => " + ex.Message + " : " + ex.Source + " : " + ex.StackTrace);
-                return Json(new { success = false, message = ex.Message, JsonRequestBehavior.DenyGet });
+                return Json(new { success = false, message = ex.Message }, JsonRequestBehavior.AllowGet);
             }
         }
 
@@ -114,7 +114,7 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Areas.VelvoNo.Controllers
             {
                 // Se guarda en el log de errores
                 _Logger.LogTexto("LZProductPartController : RemovetemPart => " + ex.Message + " : " + ex.Source + " : " + ex.StackTrace);
-                return Json(new { success = false, message = ex.Message, JsonRequestBehavior.DenyGet });
+                return Json(new { success = false, message = ex.Message }, JsonRequestBehavior.AllowGet);
             }
         }
 

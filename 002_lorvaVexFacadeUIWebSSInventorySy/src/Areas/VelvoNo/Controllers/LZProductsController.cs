@@ -657,6 +657,7 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Areas.VelvoNo.Controllers
 
         //[POST] /LZProducts/UpdateProductImage
         [HttpPost]
+        [ValidateAntiForgeryToken]
         [ActionAuthorize]
         public async Task<JsonResult> UpdateProductImage(HttpPostedFileBase productImage, string serie)
         {

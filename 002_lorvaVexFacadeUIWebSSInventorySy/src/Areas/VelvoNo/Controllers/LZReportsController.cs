@@ -59,8 +59,8 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Areas.VelvoNo.Controllers
             var filteredData = dataFilter
                 .Where(_item => _item.Date.ToString().ToLower().Contains(request.Search.Value.ToLower()) ||
                                 (_item.ModelNumber ?? "").ToLower().Contains(request.Search.Value.ToLower()) ||
-                                (_item.Location ?? "").Contains(request.Search.Value.ToLower()) ||
-                                (_item.SubLocation ?? "").Contains(request.Search.Value.ToLower()) ||
+                                (_item.Location ?? "").ToLower().Contains(request.Search.Value.ToLower()) ||
+                                (_item.SubLocation ?? "").ToLower().Contains(request.Search.Value.ToLower()) ||
                                 (_item.Serial ?? "").ToLower().Contains(request.Search.Value.ToLower()) ||
                                 (_item.Meter ?? "").ToString().Contains(request.Search.Value.ToLower()) ||
                                 (_item.ProductConditions ?? "").ToLower().Contains(request.Search.Value.ToLower()));
@@ -123,9 +123,9 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Areas.VelvoNo.Controllers
             }
             var filteredData = dataFilterDates
                 .Where(_item => _item.Order_Id.ToString().Contains(request.Search.Value) ||
-                                (_item.Item ?? "").Contains(request.Search.Value.ToLower()) ||
+                                (_item.Item ?? "").ToLower().Contains(request.Search.Value.ToLower()) ||
                                 (_item.Description ?? "").ToLower().Contains(request.Search.Value.ToLower()) ||
-                                (_item.ReferenceNumber ?? "").Contains(request.Search.Value.ToLower()) ||
+                                (_item.ReferenceNumber ?? "").ToLower().Contains(request.Search.Value.ToLower()) ||
                                 _item.PurchasePrice.ToString().Contains(request.Search.Value.ToLower()) ||
                                 _item.Qty.ToString().Contains(request.Search.Value.ToLower()) ||
                                 (_item.Serial ?? "").ToLower().Contains(request.Search.Value.ToLower()) ||
@@ -160,7 +160,7 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Areas.VelvoNo.Controllers
                                 (_item.Supplier_Name ?? "").ToLower().Contains(request.Search.Value.ToLower()) ||
                                 (_item.Serial ?? "").ToLower().Contains(request.Search.Value.ToLower()) ||
                                 (_item.Description ?? "").ToLower().Contains(request.Search.Value.ToLower()) ||
-                                (_item.ReferenceNumber ?? "").Contains(request.Search.Value.ToLower()) ||
+                                (_item.ReferenceNumber ?? "").ToLower().Contains(request.Search.Value.ToLower()) ||
                                 _item.Deliver.ToString().Contains(request.Search.Value.ToLower()) ||
                                 _item.Qty.ToString().Contains(request.Search.Value.ToLower()) ||
                                 _item.PurchasePrice.ToString().Contains(request.Search.Value.ToLower()) ||

@@ -9,6 +9,7 @@ using lorvaVex.Facade.UI.Web.SS.Models.ViewModels;
 using lorvaVex.Models.Identity;
 using Microsoft.AspNet.Identity;
 using System;
+using System.Globalization;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Web.Hosting;
@@ -82,7 +83,7 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Areas.VelvoNo.Controllers
                     LZShippingOrder shippingOrder = new LZShippingOrder();
                     viewModel.OrderStatus_Id = (int)StatusOrder.Pending;
                     viewModel.Register = DateTime.Now;
-                    viewModel.Date = Convert.ToDateTime($"{viewModel.Date.ToString("MM/dd/yyyy")} {viewModel.Register.Value.ToString("HH:mm:ss")}");
+                    viewModel.Date = Convert.ToDateTime($"{viewModel.Date.ToString("MM/dd/yyyy", CultureInfo.InvariantCulture)} {viewModel.Register.Value.ToString("HH:mm:ss", CultureInfo.InvariantCulture)}", CultureInfo.InvariantCulture);
                     viewModelLZShippingOrderCreateUpdate(shippingOrder, viewModel);
                     await _shippingOrderFramework.Create(shippingOrder);
                     var listItems = _orderDetails.ListItemsPendingShippingCopier(User.Identity.GetUserId(), 0);
@@ -146,7 +147,7 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Areas.VelvoNo.Controllers
                     var shippingOrder = await _shippingOrderFramework.Details(viewModel.LZShippingOrder_Id);
                     viewModel.Employee_Id = viewModel.Employee_Id;
                     viewModel.OrderStatus_Id = shippingOrder.OrderStatus.Id;
-                    viewModel.Date = Convert.ToDateTime($"{viewModel.Date.ToString("MM/dd/yyyy")} {shippingOrder.Register.Value.ToString("HH:mm:ss")}");
+                    viewModel.Date = Convert.ToDateTime($"{viewModel.Date.ToString("MM/dd/yyyy", CultureInfo.InvariantCulture)} {shippingOrder.Register.Value.ToString("HH:mm:ss", CultureInfo.InvariantCulture)}", CultureInfo.InvariantCulture);
                     viewModel.Register = shippingOrder.Register;
                     viewModel.LastUpdate = DateTime.Now;
                     viewModelLZShippingOrderCreateUpdate(shippingOrder, viewModel);
@@ -164,6 +165,7 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Areas.VelvoNo.Controllers
         }
 
         [HttpPost]
+        [ValidateAntiForgeryToken]
         [ActionAuthorize]
         public async Task<JsonResult> ConfirmOrder(int orderId)
         {
@@ -191,6 +193,7 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Areas.VelvoNo.Controllers
         }
 
         [HttpPost]
+        [ValidateAntiForgeryToken]
         [ActionAuthorize]
         public async Task<JsonResult> CancelOrder(int orderId)
         {

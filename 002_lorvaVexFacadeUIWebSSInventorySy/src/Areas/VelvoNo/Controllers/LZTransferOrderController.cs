@@ -8,6 +8,7 @@ using lorvaVex.Facade.UI.Web.SS.Models.Models;
 using lorvaVex.Facade.UI.Web.SS.Models.ViewModels;
 using Microsoft.AspNet.Identity;
 using System;
+using System.Globalization;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
@@ -83,9 +84,9 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Areas.VelvoNo.Controllers
             IEnumerable<DataTableOrderTransfer_ViewModel> filteredData = data.Where(_item =>
                 _item.OrderTransfer_Id.ToString().Contains(request.Search.Value) ||
                 (_item.Date.ToString("MM/dd/yyyy") ?? "").Contains(request.Search.Value) ||
-                (_item.TrackingNumber ?? "").ToLower().Contains(request.Search.Value) ||
+                (_item.TrackingNumber ?? "").ToLower().Contains(request.Search.Value.ToLower()) ||
                 (_item.Responsible ?? "").ToLower().Contains(request.Search.Value.ToLower()) ||
-                (_item.FromWarehouse ?? "").ToLower().Contains(request.Search.Value) ||
+                (_item.FromWarehouse ?? "").ToLower().Contains(request.Search.Value.ToLower()) ||
                 (_item.ToWarehouse ?? "").ToLower().Contains(request.Search.Value.ToLower())
             );
             IEnumerable<DataTableOrderTransfer_ViewModel> dataResults = await _sortDataTable.SortDataByColumn(filteredData, request);
@@ -121,7 +122,7 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Areas.VelvoNo.Controllers
                     OrderTransfer orderTransfer = new OrderTransfer();
                     viewModel.OrderStatus_Id = (int)StatusOrder.Pending;
                     viewModel.Register = DateTime.Now;
-                    DateTime dateTime = Convert.ToDateTime(viewModel.Date.ToString("MM/dd/yyyy") + " " + viewModel.Register.Value.ToString("HH:mm:ss"));
+                    DateTime dateTime = Convert.ToDateTime(viewModel.Date.ToString("MM/dd/yyyy", CultureInfo.InvariantCulture) + " " + viewModel.Register.Value.ToString("HH:mm:ss", CultureInfo.InvariantCulture), CultureInfo.InvariantCulture);
                     viewModelLZTransferOrderCreateUpdate(orderTransfer, viewModel);
 
                     await _orderTransferFramework.Create(orderTransfer);
@@ -204,7 +205,7 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Areas.VelvoNo.Controllers
                     viewModel.Employee_Id = viewModel.Employee_Id;
                     viewModel.OrderStatus_Id = order.OrderStatus.Id;
                     viewModel.FromWareHouse_Id = order.FromWarehouse.Id;
-                    viewModel.Date = Convert.ToDateTime(viewModel.Date.ToString("MM/dd/yyyy") + " " + order.Register.Value.ToString("HH:mm:ss"));
+                    viewModel.Date = Convert.ToDateTime(viewModel.Date.ToString("MM/dd/yyyy", CultureInfo.InvariantCulture) + " " + order.Register.Value.ToString("HH:mm:ss", CultureInfo.InvariantCulture), CultureInfo.InvariantCulture);
                     viewModel.Register = order.Register;
                     viewModel.LastUpdate = DateTime.Now;
 
@@ -228,6 +229,7 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Areas.VelvoNo.Controllers
         }
 
         [HttpPost]
+        [ValidateAntiForgeryToken]
         [ActionAuthorize]
         public async Task<JsonResult> ConfirmOrder(int orderId)
         {
@@ -263,6 +265,7 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Areas.VelvoNo.Controllers
         }
 
         [HttpPost]
+        [ValidateAntiForgeryToken]
         [ActionAuthorize]
         public async Task<JsonResult> CancelOrder(int orderId)
         {

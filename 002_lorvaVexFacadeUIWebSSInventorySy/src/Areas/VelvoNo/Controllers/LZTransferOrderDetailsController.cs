@@ -49,12 +49,12 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Areas.VelvoNo.Controllers
             var data = await _orderTransferDetails.ListPendingTransferItems(User.Identity.GetUserId(), orderTransfer_Id);
             var filteredData = data
                     .Where(_item =>
-                    (_item.Serie ?? "").ToLower().Contains(request.Search.Value) ||
-                    (_item.Model ?? "").ToLower().Contains(request.Search.Value) ||
-                    (_item.Conditions ?? "").ToLower().Contains(request.Search.Value) ||
-                    (_item.Meter ?? "").ToLower().Contains(request.Search.Value) ||
-                    (_item.Accesories ?? "").ToLower().Contains(request.Search.Value) ||
-                    (_item.Notes ?? "").ToLower().Contains(request.Search.Value));
+                    (_item.Serie ?? "").ToLower().Contains(request.Search.Value.ToLower()) ||
+                    (_item.Model ?? "").ToLower().Contains(request.Search.Value.ToLower()) ||
+                    (_item.Conditions ?? "").ToLower().Contains(request.Search.Value.ToLower()) ||
+                    (_item.Meter ?? "").ToLower().Contains(request.Search.Value.ToLower()) ||
+                    (_item.Accesories ?? "").ToLower().Contains(request.Search.Value.ToLower()) ||
+                    (_item.Notes ?? "").ToLower().Contains(request.Search.Value.ToLower()));
 
             var dataResults = await _sortDataTable.SortDataByColumn(filteredData, request);
             var dataPage = dataResults.Skip(request.Start).Take(request.Length);
@@ -74,6 +74,7 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Areas.VelvoNo.Controllers
 
         [ActionAuthorize]
         [HttpPost]
+        [ValidateAntiForgeryToken]
         public async Task<JsonResult> InsertData(string barcode, int transferOrder_Id, int fromTransferOrder_Id = 0)
         {
             try
@@ -261,6 +262,10 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Areas.VelvoNo.Controllers
 
                     viewModel.Qty = orderTransferDetails.Qty;
                     viewModel.IsVerified = orderTransferDetails.IsVerified;
+                    viewModel.Employee_Id = employee.Id;
+                    viewModel.Product_Id = product.Id;
+                    viewModel.OrderDetailsStatus_Id = orderTransferDetails.OrderDetailsStatus.Id;
+                    viewModel.OrderType_Id = orderTransferDetails.OrderType.Id;
                     viewModelLZOrderDetailsCreateUpdate(orderTransferDetails, viewModel);
 
                     await _orderTransferDetails.EditItem(orderTransferDetails);
@@ -281,6 +286,7 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Areas.VelvoNo.Controllers
 
         [ActionAuthorize]
         [HttpPost]
+        [ValidateAntiForgeryToken]
         public async Task<JsonResult> DeleteTransferItem(int id)
         {
             try
