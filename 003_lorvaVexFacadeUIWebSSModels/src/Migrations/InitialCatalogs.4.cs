@@ -40,6 +40,7 @@ namespace lorvaVex.Facade.UI.Web.SS.Models.Migrations
                         EntidadFinancieraId = c.Int(nullable: false, identity: true),
                         FechaCreacion = c.DateTime(nullable: false, precision: 7, storeType: "datetime2"),
                         UsuarioCreacion = c.String(maxLength: 128),
+                        FechaModificacion = c.DateTime(nullable: false, precision: 7, storeType: "datetime2"),
                         UsuarioModificacion = c.String(maxLength: 128),
                         TenantId = c.String(maxLength: 128),
                         Estatus = c.Int(),
