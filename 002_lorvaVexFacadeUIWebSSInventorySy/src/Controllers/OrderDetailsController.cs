@@ -503,10 +503,13 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Controllers
             {
                 var details = await _orderInDetailsFramework.Details(id);
                 // A scanned line has moved no stock yet: its order moves it when saved (IsVerified).
-                if (details.IsVerified && details.OrderType.Id == (int)OrderDetailsType.OrderIn)
-                    await _inventoryManagement.RemoveQtyToStock(details);
-                else if (details.IsVerified)
-                    await _inventoryManagement.AddQtyToStock(details);
+                if (details.IsVerified)
+                {
+                    if (details.OrderType.Id == (int)OrderDetailsType.OrderIn)
+                        await _inventoryManagement.RemoveQtyToStock(details);
+                    else
+                        await _inventoryManagement.AddQtyToStock(details);
+                }
                 await _orderInDetailsFramework.DeleteItem(id);
                 return Json(new { success = true, message = "Producto eliminado de la tabla correctamente." });
             }
