@@ -95,21 +95,21 @@ namespace lorvaVex.Facade.UI.Web.SS.Framework
         {
             // The projection is deferred and is only executed when enumerated, which has to happen
             // while the context is still undisposed.
-            return await Task.Run(() => _context.AttributeEnable.Select(category => new Basic_DataTable()
+            return await Task.Run(() => _context.AttributeEnable.Select(attributeEnable => new Basic_DataTable()
             {
-                Id = category.Id,
-                Name = category.Name,
-                Description = category.Description,
-                Register = category.SystemFields.CreationDate,
-                LastUpdate = category.SystemFields.ModificationDate,
-                Enable = category.Enable,
+                Id = attributeEnable.Id,
+                Name = attributeEnable.Name,
+                Description = attributeEnable.Description,
+                Register = attributeEnable.SystemFields.CreationDate,
+                LastUpdate = attributeEnable.SystemFields.ModificationDate,
+                Enable = attributeEnable.Enable,
             }));
         }
 
         public async Task<IQueryable<AttributeEnable>> ListCategory()
         {
             // Filters to enabled attributes, with the same deferred execution.
-            return await Task.Run(() => _context.AttributeEnable.Where(category => category.Enable == true));
+            return await Task.Run(() => _context.AttributeEnable.Where(attributeEnable => attributeEnable.Enable == true));
         }
 
         public async Task<IQueryable<AttributeEnable>> GetList()
@@ -117,30 +117,30 @@ namespace lorvaVex.Facade.UI.Web.SS.Framework
             return await Task.Run(() => _context.AttributeEnable.Select(AttributeEnable => AttributeEnable));
         }
 
-        public async Task Create(AttributeEnable category)
+        public async Task Create(AttributeEnable attributeEnable)
         {
-            _context.AttributeEnable.Add(category);
+            _context.AttributeEnable.Add(attributeEnable);
             await _context.SaveChangesAsync();
         }
 
         public async Task<AttributeEnable> Details(int id)
         {
-            return await _context.AttributeEnable.Where(category => category.Id == id).FirstOrDefaultAsync();
+            return await _context.AttributeEnable.Where(attributeEnable => attributeEnable.Id == id).FirstOrDefaultAsync();
         }
 
-        public async Task Edit(AttributeEnable category)
+        public async Task Edit(AttributeEnable attributeEnable)
         {
             // Setting the state to Modified attaches the detached entity and updates all of its
             // columns. Fields the caller leaves unset replace what is stored.
-            _context.Entry(category).State = EntityState.Modified;
+            _context.Entry(attributeEnable).State = EntityState.Modified;
             await _context.SaveChangesAsync();
         }
 
         public async Task Delete(int id)
         {
             // Details gives null when no attribute matches the id.
-            AttributeEnable category = await Details(id);
-            _context.AttributeEnable.Remove(category);
+            AttributeEnable attributeEnable = await Details(id);
+            _context.AttributeEnable.Remove(attributeEnable);
             await _context.SaveChangesAsync();
         }
 

@@ -82,11 +82,9 @@ namespace lorvaVex.Facade.UI.Web.SS.Framework
         public async Task Create(Costos costos)
         {
 
-            var c = costos;
             // TypeEgreso must not be null. The type is reloaded by Id from this context so the
             // cost points at the existing row; an unknown Id saves the cost with no type.
-            var g = await _context.TypeEgreso.FirstOrDefaultAsync(x => x.Id == costos.TypeEgreso.Id);
-            c.TypeEgreso = g;
+            costos.TypeEgreso = await _context.TypeEgreso.FirstOrDefaultAsync(x => x.Id == costos.TypeEgreso.Id);
 
             _context.Costos.Add(costos);
             await _context.SaveChangesAsync();
@@ -99,9 +97,7 @@ namespace lorvaVex.Facade.UI.Web.SS.Framework
         }
         public async Task Edit(Costos costos)
         {
-            var c = costos;
-            var g = await _context.TypeEgreso.FirstOrDefaultAsync(x => x.Id == costos.TypeEgreso.Id);
-            c.TypeEgreso = g;
+            costos.TypeEgreso = await _context.TypeEgreso.FirstOrDefaultAsync(x => x.Id == costos.TypeEgreso.Id);
             // Marks every column as changed, so all stored values are overwritten with the
             // incoming ones.
             _context.Entry(costos).State = EntityState.Modified;

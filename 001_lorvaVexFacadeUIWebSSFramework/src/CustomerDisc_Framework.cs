@@ -80,15 +80,15 @@ namespace lorvaVex.Facade.UI.Web.SS.Framework
             {
                 // Name carries the discount number as text and Description the discount name, to
                 // fit the generic data table columns. The query is deferred until enumerated.
-                return from category in _context.CustomerDisc
+                return from customerDisc in _context.CustomerDisc
                        select new Basic_DataTable
                        {
-                           Id = category.Id,
-                           Name = category.Discount.ToString(),
-                           Description = category.Name,
-                           Register = category.SystemFields.CreationDate,
-                           LastUpdate = category.SystemFields.ModificationDate,
-                           Enable = category.Enable
+                           Id = customerDisc.Id,
+                           Name = customerDisc.Discount.ToString(),
+                           Description = customerDisc.Name,
+                           Register = customerDisc.SystemFields.CreationDate,
+                           LastUpdate = customerDisc.SystemFields.ModificationDate,
+                           Enable = customerDisc.Enable
                        };
             });
         }
@@ -98,36 +98,36 @@ namespace lorvaVex.Facade.UI.Web.SS.Framework
             return await Task.Run(() =>
             {
                 // Only enabled discounts are listed.
-                return from category in _context.CustomerDisc
-                       where category.Enable == true
-                       select category;
+                return from customerDisc in _context.CustomerDisc
+                       where customerDisc.Enable == true
+                       select customerDisc;
             });
         }      
-        public async Task Create(CustomerDisc category)
+        public async Task Create(CustomerDisc customerDisc)
         {
-            _context.CustomerDisc.Add(category);
+            _context.CustomerDisc.Add(customerDisc);
             await _context.SaveChangesAsync();
         }
 
         public async Task<CustomerDisc> Details(int id)
         {
             return await _context.CustomerDisc
-                .Where(category => category.Id == id)
+                .Where(customerDisc => customerDisc.Id == id)
                 .FirstOrDefaultAsync();
         }
 
-        public async Task Edit(CustomerDisc category)
+        public async Task Edit(CustomerDisc customerDisc)
         {
             // The entity is attached and every column overwritten; it need not be loaded first.
-            _context.Entry(category).State = EntityState.Modified;
+            _context.Entry(customerDisc).State = EntityState.Modified;
             await _context.SaveChangesAsync();
         }
 
         public async Task Delete(int id)
         {
             // An unknown id gives null here, which Remove rejects.
-            var category = await Details(id);
-            _context.CustomerDisc.Remove(category);
+            var customerDisc = await Details(id);
+            _context.CustomerDisc.Remove(customerDisc);
             await _context.SaveChangesAsync();
         }
 

@@ -25,11 +25,9 @@ namespace lorvaVex.Facade.UI.Web.SS.Framework
                // A product counts only if it is enabled and has a default-flagged row for
                // warehouse 2. A missing price counts as zero, so the value is Price × Qty summed,
                // e.g. 10 × 3 + 5 × 2 = 40.
-               var inventoryValue = _context.ProductWarehouse
+               return _context.ProductWarehouse
                   .Where(prodWare => prodWare.Warehouse.Id == 2 && prodWare.IsDefaultWarehouse == true && prodWare.Product.Enable == true)
                   .Sum(prodWare => (double?)((prodWare.Product.Price ?? 0) * prodWare.Qty)) ?? 0;
-
-               return inventoryValue;
            });
         }
         private async Task<int> GetTotalEntryCopiers()
@@ -38,24 +36,21 @@ namespace lorvaVex.Facade.UI.Web.SS.Framework
             {
                 // Only orders with status id 5 are counted here, while the monthly series also
                 // include status id 1.
-                var entryCopiers = _context.LZEntryOrder.Where(entryCopiers => entryCopiers.OrderStatus.Id == 5).Count();
-                return entryCopiers;
+                return _context.LZEntryOrder.Where(entryOrder => entryOrder.OrderStatus.Id == 5).Count();
             });
         }
         private async Task<int> GetTotalShippingCopiers()
         {
             return await Task.Run(() =>
             {
-                var shippingCopiers = _context.LZShippingOrder.Where(entryCopiers => entryCopiers.OrderStatus.Id == 5).Count();
-                return shippingCopiers;
+                return _context.LZShippingOrder.Where(shippingOrder => shippingOrder.OrderStatus.Id == 5).Count();
             });
         }
         private async Task<int> GetTotalTransfers()
         {
             return await Task.Run(() =>
             {
-                var transfers = _context.OrderTransfer.Where(entryCopiers => entryCopiers.OrderStatus.Id == 5).Count();
-                return transfers;
+                return _context.OrderTransfer.Where(transfer => transfer.OrderStatus.Id == 5).Count();
             });
         }
 

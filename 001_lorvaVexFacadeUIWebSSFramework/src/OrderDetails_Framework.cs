@@ -169,7 +169,7 @@ namespace lorvaVex.Facade.UI.Web.SS.Framework
                     Qty = h.orderDetails.AmountSent ?? 0,
                     SalePrice = h.orderDetails.SalePrice ?? 0,
                     SubTotal = (((h.orderDetails.AmountSent) ?? 0) * (h.orderDetails.SalePrice ?? 0)),
-                    Discount = (double)h.orderDetails.Descuento_Id,
+                    Discount = h.orderDetails.Descuento_Id,
                     Total = ((((h.orderDetails.AmountSent) ?? 0) * (h.orderDetails.SalePrice ?? 0)) - ((((((h.orderDetails.AmountSent) ?? 0) * (h.orderDetails.SalePrice ?? 0))) * h.orderDetails.Descuento_Id) / 100))
                 });
             });
@@ -215,7 +215,7 @@ namespace lorvaVex.Facade.UI.Web.SS.Framework
                     Date = (order.Date ?? DateTime.Now),
                     Descripcion = (order.ReferenciaT ?? "---"),
                     Empleado = (order.Employee.Name + " " + order.Employee.LastName),
-                    Monto = (double)order.TotalRecive,
+                    Monto = order.TotalRecive,
                     Referencia = (order.Referencia ?? "---"),
                     TipoPago = (order.PaymentTypes.Name),
                     Vendedor = (order.OrderOut == null ? "N/A" : order.OrderOut.Seller == null ? "N/A" : (order.OrderOut.Seller.Name )),
@@ -253,10 +253,10 @@ namespace lorvaVex.Facade.UI.Web.SS.Framework
         public List<OrderDetails> DetailsList()
         {
             IEnumerable<OrderDetails> orderDetails = _context.OrderConsignacion.SelectMany(consig => consig.OrderDetails,
-                                                  (consg, consig) => new { consig = consg, details = consig })
+                                                  (consig, details) => new { consig = consig, details = details })
                                                   .Where(details => details.details.OrderDetailsStatus.Id == 2)
-                                                  .Where(detatils => detatils.details.OrderConsignacion != null
-                                                  && (detatils.consig.OrderStatus.Id != 11 && detatils.consig.OrderStatus.Id != 3))
+                                                  .Where(details => details.details.OrderConsignacion != null
+                                                  && (details.consig.OrderStatus.Id != 11 && details.consig.OrderStatus.Id != 3))
                                                   .Select(details => details.details);
 
             return orderDetails.ToList();
@@ -304,7 +304,7 @@ namespace lorvaVex.Facade.UI.Web.SS.Framework
             var to = endDate?.Date.AddDays(1) ?? DateTime.MaxValue;
             return await _context.OrderDetails
                     .Where(details => details.OrderDetailsStatus.Id == 1 || details.OrderDetailsStatus.Id == 2)
-                    .Where(detatils => detatils.OrderOut != null)
+                    .Where(details => details.OrderOut != null)
                     .Where(details => details.OrderOut.OrderStatus.Id == 1 || details.OrderOut.OrderStatus.Id == 5)
                     .Where(details => details.OrderOut.Date >= from && details.OrderOut.Date < to)
                     .GroupBy(details => details.Product)

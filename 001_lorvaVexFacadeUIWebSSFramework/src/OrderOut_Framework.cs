@@ -46,7 +46,7 @@ namespace lorvaVex.Facade.UI.Web.SS.Framework
                     DeliverName = g.Key.CompanyName,
                     Date = g.Key.Date,
                     Qty = g.Sum(x => x.AmountSent) ?? 0,
-                    Total = (double?)(g.Sum(x => x.SalePrice * (double?)x.AmountSent) ?? 0),
+                    Total = g.Sum(x => x.SalePrice * (double?)x.AmountSent) ?? 0,
                     OrderStatus_Name = g.Key.StatusName,
                     AdjustmentName = g.Key.Adjustment,
                     Employee_Id = g.Key.Eployeeid,
@@ -55,8 +55,7 @@ namespace lorvaVex.Facade.UI.Web.SS.Framework
 
             // Task.Run only hands back the unexecuted query; it runs when the caller enumerates
             // it, so this object must not be disposed before then.
-            var result = await Task.Run(() => list);
-            return result;
+            return await Task.Run(() => list);
 
         }
 

@@ -75,21 +75,21 @@ namespace lorvaVex.Facade.UI.Web.SS.Framework
 			// The query is deferred and runs only when the caller enumerates it, so the context
 			// must still be alive then.
 			return await Task.Run(() => _context.PaymentTypes
-				.Select(boxConditions => new Basic_DataTable()
+				.Select(paymentType => new Basic_DataTable()
 				{
-					Id = boxConditions.Id,
-					Name = boxConditions.Name,
-					Description = boxConditions.Description,
-					Register = boxConditions.SystemFields.CreationDate,
-					LastUpdate = boxConditions.SystemFields.ModificationDate,
-					Enable = boxConditions.Enable,
+					Id = paymentType.Id,
+					Name = paymentType.Name,
+					Description = paymentType.Description,
+					Register = paymentType.SystemFields.CreationDate,
+					LastUpdate = paymentType.SystemFields.ModificationDate,
+					Enable = paymentType.Enable,
 				}));
 		}
 
 
 		public async Task<IQueryable<PaymentTypes>> GetList()
 		{
-			return await Task.Run(() => _context.PaymentTypes.Select(paymenttype => paymenttype));
+			return await Task.Run(() => _context.PaymentTypes.Select(paymentType => paymentType));
 		}
 
 		public async Task Create(PaymentTypes payment)
@@ -100,14 +100,14 @@ namespace lorvaVex.Facade.UI.Web.SS.Framework
 
 		public async Task<PaymentTypes> Details(int id)
 		{
-			return await _context.PaymentTypes.Where(paymenttypes => paymenttypes.Id == id).FirstOrDefaultAsync();
+			return await _context.PaymentTypes.Where(paymentType => paymentType.Id == id).FirstOrDefaultAsync();
 		}
 
-		public async Task Edit(PaymentTypes pay)
+		public async Task Edit(PaymentTypes paymentType)
 		{
-			// Marking the whole entity Modified writes every column, so fields left unset on pay
+			// Marking the whole entity Modified writes every column, so fields left unset on paymentType
 			// overwrite the stored values.
-			_context.Entry(pay).State = EntityState.Modified;
+			_context.Entry(paymentType).State = EntityState.Modified;
 			await _context.SaveChangesAsync();
 		}
 

@@ -29,35 +29,35 @@ namespace lorvaVex.Facade.UI.Web.SS.Framework
             // enumerates it, so the caller must do that before disposing this object.
             return await Task.Run(() =>
             {
-                return _context.ProductAttribute.Select(producttypeprice => producttypeprice);
+                return _context.ProductAttribute.Select(productAttribute => productAttribute);
             });
         }
 
-        public async Task Create(ProductAttribute producttypeprice)
+        public async Task Create(ProductAttribute productAttribute)
         {
 
             // Replaces the incoming references with entities loaded by id, so Add links to the
             // existing Product and AttributeEnable rows instead of inserting new ones. An id with
             // no matching row leaves the reference null.
-            producttypeprice.Product = _context.Product.FirstOrDefault((p) => p.Id == producttypeprice.Product.Id);
-            producttypeprice.AttributeEnable = _context.AttributeEnable.FirstOrDefault((p) => p.Id == producttypeprice.AttributeEnable.Id);
+            productAttribute.Product = _context.Product.FirstOrDefault((p) => p.Id == productAttribute.Product.Id);
+            productAttribute.AttributeEnable = _context.AttributeEnable.FirstOrDefault((p) => p.Id == productAttribute.AttributeEnable.Id);
 
-            _context.ProductAttribute.Add(producttypeprice);
+            _context.ProductAttribute.Add(productAttribute);
             await _context.SaveChangesAsync();
         }
 
-        public async Task CreateRange(List<ProductAttribute> producttypeprice)
+        public async Task CreateRange(List<ProductAttribute> productAttribute)
         {
             // Does two lookups per item, all before a single save, so the whole list is inserted
             // in one SaveChanges.
-            producttypeprice.ForEach(x => {
+            productAttribute.ForEach(x => {
 
                 x.Product = _context.Product.FirstOrDefault((p) => p.Id == x.Product.Id);
                 x.AttributeEnable = _context.AttributeEnable.FirstOrDefault((p) => p.Id == x.AttributeEnable.Id);
             });
 
 
-            _context.ProductAttribute.AddRange(producttypeprice);
+            _context.ProductAttribute.AddRange(productAttribute);
             await _context.SaveChangesAsync();
         }
 
@@ -67,31 +67,31 @@ namespace lorvaVex.Facade.UI.Web.SS.Framework
         public ProductAttribute Details(int id)
         {
 
-            return _context.ProductAttribute.Where(producttypeprice => producttypeprice.Id == id)
+            return _context.ProductAttribute.Where(productAttribute => productAttribute.Id == id)
                 .FirstOrDefault();
         }
 
         public async Task<ProductAttribute> DetailsAsync(int id)
         {
 
-            return await _context.ProductAttribute.Where(prefixCopierStatus => prefixCopierStatus.Id == id)
+            return await _context.ProductAttribute.Where(productAttribute => productAttribute.Id == id)
                 .FirstOrDefaultAsync();
         }
 
-        public async Task Edit(ProductAttribute producttypeprice)
+        public async Task Edit(ProductAttribute productAttribute)
         {
             // Marks every scalar property as modified, so the row is overwritten with exactly the
             // values passed in.
-            _context.Entry(producttypeprice).State = EntityState.Modified;
+            _context.Entry(productAttribute).State = EntityState.Modified;
             await _context.SaveChangesAsync();
         }
 
 
-        public async Task RemoveList(List<ProductAttribute> producttypeprice)
+        public async Task RemoveList(List<ProductAttribute> productAttribute)
         {
             // Only Id is read from each item. Each row is reloaded and saved on its own, so rows
             // removed before a failure stay removed.
-            foreach (var d in producttypeprice)
+            foreach (var d in productAttribute)
             {
                 ProductAttribute prefixStatus = Details(d.Id);
                 _context.ProductAttribute.Remove(prefixStatus);

@@ -108,34 +108,34 @@ namespace lorvaVex.Facade.UI.Web.SS.Framework
             return await Task.Run(() =>
             {
                 // Only enabled discounts; the query runs when the caller enumerates it.
-                return _context.ProductDiscount.Where(typediscount => typediscount.Enable == true);
+                return _context.ProductDiscount.Where(productDiscount => productDiscount.Enable == true);
             });
         }
 
-        public async Task Create(ProductDiscount box)
+        public async Task Create(ProductDiscount productDiscount)
         {
-            _context.ProductDiscount.Add(box);
+            _context.ProductDiscount.Add(productDiscount);
             await _context.SaveChangesAsync();
         }
 
         public async Task<ProductDiscount> Details(int id)
         {
             // Returns null when no discount has this id.
-            return await _context.ProductDiscount.Where(boxConditions => boxConditions.Id == id)
+            return await _context.ProductDiscount.Where(productDiscount => productDiscount.Id == id)
                 .FirstOrDefaultAsync();
         }
 
-        public async Task Edit(ProductDiscount box)
+        public async Task Edit(ProductDiscount productDiscount)
         {
-            _context.Entry(box).State = EntityState.Modified;
+            _context.Entry(productDiscount).State = EntityState.Modified;
             await _context.SaveChangesAsync();
         }
 
         public async Task Delete(int id)
         {
             // Loads the entity first because Remove needs a tracked instance.
-            var box  = await Details(id);
-            _context.ProductDiscount.Remove(box);
+            var productDiscount  = await Details(id);
+            _context.ProductDiscount.Remove(productDiscount);
             await _context.SaveChangesAsync();
         }
 

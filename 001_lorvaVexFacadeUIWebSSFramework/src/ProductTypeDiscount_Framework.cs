@@ -35,35 +35,35 @@ namespace lorvaVex.Facade.UI.Web.SS.Framework
 
         public async Task<IQueryable<ProductTypeDiscount>> GetList()
         {
-            return await Task.Run(() => _context.ProductTypeDiscount.Select(producttypeprice => producttypeprice));
+            return await Task.Run(() => _context.ProductTypeDiscount.Select(productTypeDiscount => productTypeDiscount));
         }
 
         /// <summary>
         /// Create async.
         /// </summary>
-        /// <param name="producttypeprice">to create.</param>
+        /// <param name="productTypeDiscount">to create.</param>
         /// <returns>The <see cref="Task"/>.</returns>
-        public async Task Create(ProductTypeDiscount producttypeprice)
+        public async Task Create(ProductTypeDiscount productTypeDiscount)
         {
             // The incoming references are replaced with instances tracked by this context, so Add
             // links to existing rows instead of inserting new ones. Both references must be
             // non-null. An id that is not found leaves the reference null.
-            producttypeprice.Product = _context.Product.FirstOrDefault(p => p.Id == producttypeprice.Product.Id);
-            producttypeprice.ProductDiscount = _context.ProductDiscount.FirstOrDefault(p => p.Id == producttypeprice.ProductDiscount.Id);
-            _context.ProductTypeDiscount.Add(producttypeprice);
+            productTypeDiscount.Product = _context.Product.FirstOrDefault(p => p.Id == productTypeDiscount.Product.Id);
+            productTypeDiscount.ProductDiscount = _context.ProductDiscount.FirstOrDefault(p => p.Id == productTypeDiscount.ProductDiscount.Id);
+            _context.ProductTypeDiscount.Add(productTypeDiscount);
             await _context.SaveChangesAsync();
         }
-        public async Task CreateRange(List<ProductTypeDiscount> producttypeprice)
+        public async Task CreateRange(List<ProductTypeDiscount> productTypeDiscount)
         {
             // Two lookups per item run before saving. For example, 10 items cost 20 queries.
-            producttypeprice.ForEach(x =>
+            productTypeDiscount.ForEach(x =>
             {
                 x.Product = _context.Product.FirstOrDefault(p => p.Id == x.Product.Id);
                 x.ProductDiscount = _context.ProductDiscount.FirstOrDefault(p => p.Id == x.ProductDiscount.Id);
             });
 
             // The whole list is saved in one transaction.
-            _context.ProductTypeDiscount.AddRange(producttypeprice);
+            _context.ProductTypeDiscount.AddRange(productTypeDiscount);
             await _context.SaveChangesAsync();
         }
 
@@ -74,7 +74,7 @@ namespace lorvaVex.Facade.UI.Web.SS.Framework
         /// <returns>The <see cref="ProductTypeDiscount"/>.</returns>
         public ProductTypeDiscount Details(int id)
         {
-            return  _context.ProductTypeDiscount.Where(producttypeprice => producttypeprice.Id == id).FirstOrDefault();
+            return  _context.ProductTypeDiscount.Where(productTypeDiscount => productTypeDiscount.Id == id).FirstOrDefault();
         }
 
         /// <summary>
@@ -86,35 +86,35 @@ namespace lorvaVex.Facade.UI.Web.SS.Framework
         {
             // Runs immediately and returns every discount whose product has this id. With no
             // match, the list is empty.
-            return _context.ProductTypeDiscount.Where(discou => discou.Product.Id == id).ToList();
+            return _context.ProductTypeDiscount.Where(productTypeDiscount => productTypeDiscount.Product.Id == id).ToList();
         }
 
         public async Task<ProductTypeDiscount> DetailsAsync(int id)
         {
-            return await _context.ProductTypeDiscount.Where(prefixCopierStatus => prefixCopierStatus.Id == id).FirstOrDefaultAsync();
+            return await _context.ProductTypeDiscount.Where(productTypeDiscount => productTypeDiscount.Id == id).FirstOrDefaultAsync();
         }
 
         /// <summary>
         /// Edit async.
         /// </summary>
-        /// <param name="producttypeprice">to edit.</param>
+        /// <param name="productTypeDiscount">to edit.</param>
         /// <returns>The <see cref="Task"/>.</returns>
-        public async Task Edit(ProductTypeDiscount producttypeprice)
+        public async Task Edit(ProductTypeDiscount productTypeDiscount)
         {
-            _context.Entry(producttypeprice).State = EntityState.Modified;
+            _context.Entry(productTypeDiscount).State = EntityState.Modified;
             await _context.SaveChangesAsync();
         }
 
         /// <summary>
         /// Delete async.
         /// </summary>
-        /// <param name="producttypeprice">to delete.</param>
+        /// <param name="productTypeDiscount">to delete.</param>
         /// <returns>The <see cref="Task"/>.</returns>
-        public async Task RemoveList(List<ProductTypeDiscount> producttypeprice)
+        public async Task RemoveList(List<ProductTypeDiscount> productTypeDiscount)
         {
             // Each removal is saved on its own. If the loop stops partway, items already removed
             // stay deleted.
-            foreach (var item in producttypeprice)
+            foreach (var item in productTypeDiscount)
             {
                 var prefixStatus = Details(item.Id);
                 _context.ProductTypeDiscount.Remove(prefixStatus);

@@ -82,7 +82,7 @@ namespace lorvaVex.Facade.UI.Web.SS.Framework
            await _context.ProductTypePrice.Where(product => product.Id == id).FirstOrDefaultAsync();
 
         public async Task<ProductTypePrice> DetailsAsync(int id) =>
-            await _context.ProductTypePrice.Where(prefixCopierStatus => prefixCopierStatus.Id == id).FirstOrDefaultAsync();
+            await _context.ProductTypePrice.Where(productTypePrice => productTypePrice.Id == id).FirstOrDefaultAsync();
 
         public async Task Edit(ProductTypePrice producttypeprice)
         {

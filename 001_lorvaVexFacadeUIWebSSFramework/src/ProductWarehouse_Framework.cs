@@ -45,7 +45,7 @@ namespace lorvaVex.Facade.UI.Web.SS.Framework
         public List<ProductWarehouse> Detailsfilter(int id) // id product
         {
             return _context.ProductWarehouse
-                                .Where(discou => discou.Product.Id == id).ToList();
+                                .Where(prodWare => prodWare.Product.Id == id).ToList();
         }
 
         public async Task Create(ProductWarehouse productWarehouse)

@@ -81,14 +81,12 @@ namespace lorvaVex.Facade.UI.Web.SS.Framework
         public async Task<ReturnOrderDetails> Details(int returnOrderId)
         {
             // Returns null when no line matches, and the callers below then throw.
-            var orderDetails = await _context.ReturnOrderDetails.Where(orderDetails => orderDetails.Id == returnOrderId).FirstOrDefaultAsync();
-            return orderDetails;
+            return await _context.ReturnOrderDetails.Where(orderDetails => orderDetails.Id == returnOrderId).FirstOrDefaultAsync();
         }
 
         public async Task<List<ReturnOrderDetails>> DetailsByReturnOrder(int returnOrderId)
         {
-            var orderDetails = await _context.ReturnOrderDetails.Where(orderDetails => orderDetails.ReturnOrder.Id == returnOrderId).ToListAsync();
-            return orderDetails;
+            return await _context.ReturnOrderDetails.Where(orderDetails => orderDetails.ReturnOrder.Id == returnOrderId).ToListAsync();
         }
 
         public async Task AcceptedItems(IEnumerable<OrderTempItems> listItems, int orderId)

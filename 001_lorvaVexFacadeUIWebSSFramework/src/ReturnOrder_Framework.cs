@@ -39,39 +39,39 @@ namespace lorvaVex.Facade.UI.Web.SS.Framework
         /// </summary>
         public async Task<IQueryable<ReturnOrder>> GetListReturnOrder()
         {
-            return await Task.Run(() => _context.ReturnOrder.Select(purchaseOrder => purchaseOrder));
+            return await Task.Run(() => _context.ReturnOrder.Select(returnOrder => returnOrder));
         }
         /// <summary>
         /// Each incoming reference is replaced by the row this context tracks with the same Id, so
         /// Add links existing rows instead of inserting copies. All four must be non-null on input,
         /// and an Id with no match leaves that reference null.
         /// </summary>
-        public async Task Create(ReturnOrder purchaseOrder)
+        public async Task Create(ReturnOrder returnOrder)
         {
-            purchaseOrder.Deliver = (await _context.Deliver.FirstOrDefaultAsync(x => x.Id == purchaseOrder.Deliver.Id));
-            purchaseOrder.Employee = (await _context.Employee.FirstOrDefaultAsync(x => x.Id == purchaseOrder.Employee.Id));
-            purchaseOrder.OrderStatus = (await _context.OrderStatus.FirstOrDefaultAsync(x => x.Id == purchaseOrder.OrderStatus.Id));
-            purchaseOrder.SalesChannel = (await _context.SalesChannel.FirstOrDefaultAsync(x => x.Id == purchaseOrder.SalesChannel.Id));
-            _context.ReturnOrder.Add(purchaseOrder);
+            returnOrder.Deliver = (await _context.Deliver.FirstOrDefaultAsync(x => x.Id == returnOrder.Deliver.Id));
+            returnOrder.Employee = (await _context.Employee.FirstOrDefaultAsync(x => x.Id == returnOrder.Employee.Id));
+            returnOrder.OrderStatus = (await _context.OrderStatus.FirstOrDefaultAsync(x => x.Id == returnOrder.OrderStatus.Id));
+            returnOrder.SalesChannel = (await _context.SalesChannel.FirstOrDefaultAsync(x => x.Id == returnOrder.SalesChannel.Id));
+            _context.ReturnOrder.Add(returnOrder);
             await _context.SaveChangesAsync();
         }
 
         public async Task<ReturnOrder> Details(int id)
         {
-            return await _context.ReturnOrder.Where(purchaseOrder => purchaseOrder.Id == id).FirstOrDefaultAsync();
+            return await _context.ReturnOrder.Where(returnOrder => returnOrder.Id == id).FirstOrDefaultAsync();
         }
 
         /// <summary>
         /// The lookups happen before attaching so the attached graph holds tracked instances.
         /// Modified then writes every scalar column of the order.
         /// </summary>
-        public async Task Edit(ReturnOrder purchaseOrder)
+        public async Task Edit(ReturnOrder returnOrder)
         {
-            purchaseOrder.Deliver = (await _context.Deliver.FirstOrDefaultAsync(x => x.Id == purchaseOrder.Deliver.Id));
-            purchaseOrder.Employee = (await _context.Employee.FirstOrDefaultAsync(x => x.Id == purchaseOrder.Employee.Id));
-            purchaseOrder.OrderStatus = (await _context.OrderStatus.FirstOrDefaultAsync(x => x.Id == purchaseOrder.OrderStatus.Id));
-            purchaseOrder.SalesChannel = (await _context.SalesChannel.FirstOrDefaultAsync(x => x.Id == purchaseOrder.SalesChannel.Id));
-            _context.Entry(purchaseOrder).State = EntityState.Modified;
+            returnOrder.Deliver = (await _context.Deliver.FirstOrDefaultAsync(x => x.Id == returnOrder.Deliver.Id));
+            returnOrder.Employee = (await _context.Employee.FirstOrDefaultAsync(x => x.Id == returnOrder.Employee.Id));
+            returnOrder.OrderStatus = (await _context.OrderStatus.FirstOrDefaultAsync(x => x.Id == returnOrder.OrderStatus.Id));
+            returnOrder.SalesChannel = (await _context.SalesChannel.FirstOrDefaultAsync(x => x.Id == returnOrder.SalesChannel.Id));
+            _context.Entry(returnOrder).State = EntityState.Modified;
             await _context.SaveChangesAsync();
         }
 

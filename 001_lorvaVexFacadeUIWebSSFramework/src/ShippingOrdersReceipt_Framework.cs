@@ -94,7 +94,7 @@ namespace lorvaVex.Facade.UI.Web.SS.Framework
         }
 
         public async Task<OrderOutPayment> Details(int id) => 
-            await _context.OrderOutPayment.Where(ShippinOrders => ShippinOrders.Id == id).FirstOrDefaultAsync();
+            await _context.OrderOutPayment.Where(payment => payment.Id == id).FirstOrDefaultAsync();
         
 
         /// <summary>

@@ -99,27 +99,27 @@ namespace lorvaVex.Facade.UI.Web.SS.Framework
                                         where typeprice.Enable == (true)
                                         select typeprice);
         }
-        public async Task Create(TypePrice box)
+        public async Task Create(TypePrice typePrice)
         {
-            _context.TypePrice.Add(box);
+            _context.TypePrice.Add(typePrice);
             await _context.SaveChangesAsync();
         }
         public async Task<TypePrice> Details(int id)
         {
-            return await _context.TypePrice.Where(boxConditions => boxConditions.Id == id).FirstOrDefaultAsync();
+            return await _context.TypePrice.Where(typePrice => typePrice.Id == id).FirstOrDefaultAsync();
         }
-        public async Task Edit(TypePrice box)
+        public async Task Edit(TypePrice typePrice)
         {
-            // Marks every column modified, so box must carry all values and its Id.
-            _context.Entry(box).State = EntityState.Modified;
+            // Marks every column modified, so typePrice must carry all values and its Id.
+            _context.Entry(typePrice).State = EntityState.Modified;
             await _context.SaveChangesAsync();
         }
         public async Task Delete(int id)
         {
             // Loads the entity through this context so Remove acts on a tracked instance. The id
             // must match an existing row.
-            var box = await Details(id);
-            _context.TypePrice.Remove(box);
+            var typePrice = await Details(id);
+            _context.TypePrice.Remove(typePrice);
             await _context.SaveChangesAsync();
         }
         #endregion
@@ -154,15 +154,15 @@ namespace lorvaVex.Facade.UI.Web.SS.Framework
         #endregion
         private IQueryable<Basic_DataTable> GetBasicDataTable()
         {
-            return from boxConditions in _context.TypePrice
+            return from typePrice in _context.TypePrice
                    select (new Basic_DataTable()
                    {
-                       Id = boxConditions.Id,
-                       Name = boxConditions.Name,
-                       Description = boxConditions.Description,
-                       Register = boxConditions.SystemFields.CreationDate,
-                       LastUpdate = boxConditions.SystemFields.ModificationDate,
-                       Enable = boxConditions.Enable,
+                       Id = typePrice.Id,
+                       Name = typePrice.Name,
+                       Description = typePrice.Description,
+                       Register = typePrice.SystemFields.CreationDate,
+                       LastUpdate = typePrice.SystemFields.ModificationDate,
+                       Enable = typePrice.Enable,
                    });
         }
     }
