@@ -58,8 +58,7 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Controllers
             _inventoryManagement = new InventoryManagement_Framework();
             _sortDataTable = new SortDataTable();
             _seller_Framewor = new Seller_Framework();
-            var _logPath = System.Web.Hosting.HostingEnvironment.MapPath("~/Logs/Log.txt");
-            _Logger = new Logger(_logPath);
+            _Logger = new Logger(System.Web.Hosting.HostingEnvironment.MapPath("~/Logs/Log.txt"));
             products_Framework = new Products_Framework();
             _orderOutFramework = new OrderOut_Framework();
         }

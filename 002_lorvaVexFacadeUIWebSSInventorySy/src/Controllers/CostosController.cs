@@ -23,8 +23,7 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Controllers
             typeegresos = new TypeEgreso_Framework();
             costos_Framework = new Costos_Framework();
             _sortDataTable = new SortDataTable();
-            string path = System.Web.Hosting.HostingEnvironment.MapPath("~/Logs/Log.txt");
-            _Logger = new GS1Mx.Framework.Generic.Logger(path);
+            _Logger = new GS1Mx.Framework.Generic.Logger(System.Web.Hosting.HostingEnvironment.MapPath("~/Logs/Log.txt"));
         }
 
         [GS1Mx.Framework.Generic.Attributes.ActionAuthorizeAttribute]

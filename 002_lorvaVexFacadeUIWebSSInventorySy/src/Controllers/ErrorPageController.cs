@@ -23,8 +23,7 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Controllers
         {
             // MapPath turns the app-relative path into a physical file path. A new logger is built
             // for each controller instance, and MVC creates one per request.
-            string path = HostingEnvironment.MapPath("~/Logs/SystemErrorLog.txt");
-            _Logger = new GS1Mx.Framework.Generic.Logger(path);
+            _Logger = new GS1Mx.Framework.Generic.Logger(HostingEnvironment.MapPath("~/Logs/SystemErrorLog.txt"));
         }
         #endregion [Ctors]
 

@@ -45,8 +45,7 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Controllers
             _orderInDetailsFramework = new OrderDetails_Framework();            
             _inventoryManagement = new InventoryManagement_Framework();
             _sortDataTable = new SortDataTable();
-            string path = System.Web.Hosting.HostingEnvironment.MapPath("~/Logs/Log.txt");
-            _Logger = new Logger(path);
+            _Logger = new Logger(System.Web.Hosting.HostingEnvironment.MapPath("~/Logs/Log.txt"));
             
         }
 
@@ -287,9 +286,9 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Controllers
 
                     viewModelOrderDetailsCreateEdit(orderDetails, viewModel);
 
-                    var price = await _producttyprice.GetPrice((int)viewModel.TypePrice_Id);
+                    var price = await _producttyprice.GetPrice(viewModel.TypePrice_Id);
                     orderDetails.SalePrice = price == null ? 0 : price.Value;
-                    var discount = await _productdiscount.GetDiscount((int)viewModel.TypeDiscount_Id);
+                    var discount = await _productdiscount.GetDiscount(viewModel.TypeDiscount_Id);
                     orderDetails.Descuento_Id = discount == null ? 0 : discount.Value;
                     await _orderInDetailsFramework.AddItem(orderDetails);
                     
@@ -455,9 +454,9 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Controllers
                     viewModel.IsVerified = currentOrderDetails.IsVerified;
                     viewModelOrderDetailsCreateEdit(orderDetails, viewModel);
 
-                    var price = await _producttyprice.GetPrice((int)viewModel.TypePrice_Id);
+                    var price = await _producttyprice.GetPrice(viewModel.TypePrice_Id);
                     orderDetails.SalePrice = price == null ? 0 : price.Value;
-                    var discount = await _productdiscount.GetDiscount((int)viewModel.TypeDiscount_Id);
+                    var discount = await _productdiscount.GetDiscount(viewModel.TypeDiscount_Id);
                     orderDetails.Descuento_Id = discount == null ? 0 : discount.Value;
                     await _orderInDetailsFramework.EditItem(orderDetails);
 

@@ -36,8 +36,7 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Controllers
             _sortDataTable = new SortDataTable();
             // The log path is resolved against the application root on every construction, so
             // every request shares the same Logs/Log.txt file.
-            string m = HostingEnvironment.MapPath("~/Logs/Log.txt");
-            _Logger = new Logger(m);
+            _Logger = new Logger(HostingEnvironment.MapPath("~/Logs/Log.txt"));
         }
         /// <summary>
         /// Invoca la funcion del framework que consulta la información para mostrarse en los datatables, posterior a esto se realiza 

@@ -35,8 +35,7 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Controllers
             _manufacturerFramework = new Manufacturer_Framework();
             _purchaseOrderDetails = new PurchaseOrderDetails_Framework();
             // The log file path is resolved under the application root.
-            string rute = HostingEnvironment.MapPath("~/Logs/Log.txt");
-            _Logger = new Logger(rute);
+            _Logger = new Logger(HostingEnvironment.MapPath("~/Logs/Log.txt"));
         }
         // [VSTS:Epic vNext:Feature Excepciones - Obsolete Product - Crear nuevo producto]
         [ActionAuthorize]

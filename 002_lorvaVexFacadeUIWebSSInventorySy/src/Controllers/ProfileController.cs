@@ -30,9 +30,7 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Controllers
             _employeeFramework = new Employee_Framework();
             _saveImages = new SaveImages();
 
-            var path = HostingEnvironment.MapPath("~/Logs/Log.txt");
-
-            _Logger = new Logger(path);
+            _Logger = new Logger(HostingEnvironment.MapPath("~/Logs/Log.txt"));
         }
 
         private ApplicationSignInManager _signInManager;

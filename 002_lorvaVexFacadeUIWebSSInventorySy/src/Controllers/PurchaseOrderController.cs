@@ -47,8 +47,7 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Controllers
             _inventoryManagement = new InventoryManagement_Framework();
             _receiptsFramework = new PurchaseOrderReceipts_Framework();
             _purchaseOrderDetailsFramework = new PurchaseOrderDetails_Framework();
-            var LogPath = HostingEnvironment.MapPath("~/Logs/Log.txt");
-            _Logger = new GS1Mx.Framework.Generic.Logger(LogPath);
+            _Logger = new GS1Mx.Framework.Generic.Logger(HostingEnvironment.MapPath("~/Logs/Log.txt"));
         }
 
         /// <summary>

@@ -34,8 +34,7 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Controllers
         public PurchaseOrderDetailsController()
         {
             _typediscount = new ProductTypeDiscount_Framework();
-            var path = HostingEnvironment.MapPath("~/Logs/Log.txt");
-            _Logger = new Logger(path);
+            _Logger = new Logger(HostingEnvironment.MapPath("~/Logs/Log.txt"));
             _sortDataTable = new SortDataTable();
             _producttyprice = new ProductTypePrice_Framework();
             _productsFramework = new Products_Framework();
@@ -306,7 +305,7 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Controllers
             orderDetails.RequestedAmount = viewModel.RequestedAmount.GetValueOrDefault();
             orderDetails.ReceivedAmount = viewModel.ReceivedAmount.GetValueOrDefault();
             orderDetails.PurchasePrice = viewModel.PurchasePrice;
-            orderDetails.Discount = (decimal)viewModel.TypeDiscount_Id;
+            orderDetails.Discount = viewModel.TypeDiscount_Id;
             orderDetails.Notes = viewModel.Notes;
             orderDetails.IsVerified = viewModel.IsVerified;
             orderDetails.IsNewProduct = viewModel.IsNewProduct;

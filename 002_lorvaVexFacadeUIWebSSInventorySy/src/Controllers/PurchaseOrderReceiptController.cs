@@ -38,8 +38,7 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Controllers
         /// </summary>
         public PurchaseOrderReceiptController()
         {
-            var pathLog = HostingEnvironment.MapPath($"~/Logs/Log.txt");
-            _Logger = new Logger(pathLog);
+            _Logger = new Logger(HostingEnvironment.MapPath("~/Logs/Log.txt"));
 
             _sortDataTable = new SortDataTable();
             _employeeFramework = new Employee_Framework();

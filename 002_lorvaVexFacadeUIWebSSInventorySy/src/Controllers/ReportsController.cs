@@ -517,9 +517,9 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Controllers
         {
             var data = await this._orderDetailsFramework.ProductsIn(Id);
 
-            // Only rows with Status 1 or 2 are kept. The ToList means the total count sent back
+            // Only pending or accepted rows are kept. The ToList means the total count sent back
             // already excludes the others.
-            data = data.Where(x => x.Status == 2 || x.Status == 1).ToList();
+            data = data.Where(x => x.Status == (int)StatusOrderDetails.Accepted || x.Status == (int)StatusOrderDetails.Pending).ToList();
             IEnumerable<ProductInandOut_DataTable> dataFilterDates = data;
 
             if (startDate != "" && endDate != "")
@@ -558,8 +558,8 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Controllers
         {
             var data = await this._orderDetailsFramework.ProductsOut(Id);
 
-            // Same Status 1 or 2 rule as ProductsIn, applied before the total is counted.
-            data = data.Where(x => x.Status == 2||x.Status==1).ToList();
+            // Same pending or accepted rule as ProductsIn, applied before the total is counted.
+            data = data.Where(x => x.Status == (int)StatusOrderDetails.Accepted || x.Status == (int)StatusOrderDetails.Pending).ToList();
             IEnumerable<ProductInandOut_DataTable> dataFilterDates = data;
 
             if (startDateout != "" && endDateout != "")

@@ -42,8 +42,7 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Controllers
             _returnOrderDetailsFramework = new ReturnOrderDetails_Framework();
             _returnOrderFramework = new ReturnOrder_Framework();
             _deliverFramework = new Deliver_Framework();
-            var logPath = HostingEnvironment.MapPath("~/Logs/Log.txt");
-            _Logger = new Logger(logPath);
+            _Logger = new Logger(HostingEnvironment.MapPath("~/Logs/Log.txt"));
         }
 
         #region Métodos

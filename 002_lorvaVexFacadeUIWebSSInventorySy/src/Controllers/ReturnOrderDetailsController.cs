@@ -40,8 +40,7 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Controllers
             _returnOrderDetailsFramework = new ReturnOrderDetails_Framework();
             _returnOrderFramework = new ReturnOrder_Framework();
             // LOGGER
-            string route = HostingEnvironment.MapPath("~/Logs/Log.txt");
-            _Logger = new Logger(route);
+            _Logger = new Logger(HostingEnvironment.MapPath("~/Logs/Log.txt"));
         }
 
         public async Task<JsonResult> ListItemsPendientes(IDataTablesRequest request, int? orderIn_Id)

@@ -26,8 +26,7 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Controllers
 
         public SalesChannelController()
         {
-            string pathFull = HostingEnvironment.MapPath("~/Logs/Log.txt");
-            _Logger = new Logger(pathFull);
+            _Logger = new Logger(HostingEnvironment.MapPath("~/Logs/Log.txt"));
             _sortDataTable = new SortDataTable();
             _salesChannelFramework = new SalesChannel_Framework();
         }

@@ -58,8 +58,7 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Controllers
             _sortDataTable = new SortDataTable();
             _seller_Framewor = new Seller_Framework();
             
-            var strPathAndQuery = HostingEnvironment.MapPath("~/Logs/Log.txt");
-            _Logger = new Logger(strPathAndQuery);
+            _Logger = new Logger(HostingEnvironment.MapPath("~/Logs/Log.txt"));
         }
 
         [ActionAuthorize]

@@ -40,8 +40,7 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Controllers
             this._adjutmentTypesFramework = new AdjustmentTypes_Framework();
             this._inventoryManagement = new InventoryManagement_Framework();
             this._sortDataTable = new SortDataTable();
-            string urlLog = HostingEnvironment.MapPath("~/Logs/Log.txt");
-            this._Logger = new Logger(urlLog);
+            this._Logger = new Logger(HostingEnvironment.MapPath("~/Logs/Log.txt"));
         }
         public ActionResult Index()
         {

@@ -32,8 +32,7 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Controllers
             typeEgreso_Framework = new TypeEgreso_Framework();
             _sortDataTable = new SortDataTable();
 
-            var _logPath = HostingEnvironment.MapPath("~/Logs/Log.txt");
-            _Logger = new Logger(_logPath);
+            _Logger = new Logger(HostingEnvironment.MapPath("~/Logs/Log.txt"));
         }
 
 

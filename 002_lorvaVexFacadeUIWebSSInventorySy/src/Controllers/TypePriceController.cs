@@ -34,8 +34,7 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Controllers
             _productprice = new TypePrice_Framework();
             _sortDataTable = new SortDataTable();
 
-            var _logPath = HostingEnvironment.MapPath("~/Logs/Log.txt");
-            _Logger = new Logger(_logPath);
+            _Logger = new Logger(HostingEnvironment.MapPath("~/Logs/Log.txt"));
         }
 
         public async Task<JsonResult> GetDataTable(IDataTablesRequest request)

@@ -35,8 +35,7 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Areas.Sales.Controllers
             _employeeFramework = new Employee_Framework();
             _saveImages = new SaveImages();
 
-            var fullPath = HostingEnvironment.MapPath("~/Logs/Log.txt");
-            _Logger = new Logger(fullPath);
+            _Logger = new Logger(HostingEnvironment.MapPath("~/Logs/Log.txt"));
         }
         public ApplicationSignInManager SignInManager
         {

@@ -29,8 +29,7 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Areas.VelvoNo.Controllers
         {
             // The log path is resolved against the hosted app root, so every request writes to the
             // same Logs/Log.txt.
-            string path = HostingEnvironment.MapPath("~/Logs/Log.txt");
-            _Logger = new Logger(path);
+            _Logger = new Logger(HostingEnvironment.MapPath("~/Logs/Log.txt"));
             _deliverFramework = new Deliver_Framework();
         }
 

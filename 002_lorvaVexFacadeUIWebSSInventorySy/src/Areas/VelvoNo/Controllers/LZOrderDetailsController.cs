@@ -35,8 +35,7 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Areas.VelvoNo.Controllers
 
         public LZOrderDetailsController()
         {
-            var path = HostingEnvironment.MapPath("~/Logs/Log.txt");
-            _Logger = new Logger(path);
+            _Logger = new Logger(HostingEnvironment.MapPath("~/Logs/Log.txt"));
             _sortDataTable = new SortDataTable();
             _prefixFramework = new Prefix_Framework();
             _productsFramework = new Products_Framework();

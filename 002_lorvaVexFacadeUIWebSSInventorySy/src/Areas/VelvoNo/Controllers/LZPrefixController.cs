@@ -24,8 +24,7 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Areas.VelvoNo.Controllers
 
             // The log path is resolved against the application root each time a controller is
             // built, which MVC does once per request.
-            string logPath = HostingEnvironment.MapPath("~/Logs/Log.txt");
-            _Logger = new Logger(logPath);
+            _Logger = new Logger(HostingEnvironment.MapPath("~/Logs/Log.txt"));
         }
 
         /// <summary>

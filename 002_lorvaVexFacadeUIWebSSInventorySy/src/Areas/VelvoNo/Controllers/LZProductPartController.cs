@@ -31,8 +31,7 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Areas.VelvoNo.Controllers
 
         public LZProductPartController()
         {
-            string path = HostingEnvironment.MapPath("~/Logs/Log.txt");
-            _Logger = new Logger(path);
+            _Logger = new Logger(HostingEnvironment.MapPath("~/Logs/Log.txt"));
             _productPartFramework = new ProductPart_Framework();
         }
 

@@ -41,8 +41,7 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Areas.VelvoNo.Controllers
 
         public LZProductsController()
         {
-            var strLogFile = HostingEnvironment.MapPath("~/Logs/Log.txt");
-            _Logger = new Logger(strLogFile);
+            _Logger = new Logger(HostingEnvironment.MapPath("~/Logs/Log.txt"));
 
             _saveImages = new SaveImages();
             _productsFramework = new Products_Framework();
@@ -151,19 +150,17 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Areas.VelvoNo.Controllers
             //Buscar la serie en entradas o envios si se quiere crear un traspaso
             switch (orderType)
             {
-                case 3: //Entry
-                    // The orderType values 3, 4 and 5 are the same ids as EntryCopier,
-                    // ShippingCopiers and Transfer in OrderDetailsType. The source warehouse only
-                    // matters for a transfer, so the other two pass 0.
-                    enumTypeWhenSearchingSerie = await _productsFramework.FindSearialInOrderDetails(barcode, 3, 0);
+                case (int)OrderDetailsType.EntryCopier:
+                    // The source warehouse only matters for a transfer, so the other two pass 0.
+                    enumTypeWhenSearchingSerie = await _productsFramework.FindSearialInOrderDetails(barcode, (int)OrderDetailsType.EntryCopier, 0);
                     break;
 
-                case 4: //Shipping
-                    enumTypeWhenSearchingSerie = await _productsFramework.FindSearialInOrderDetails(barcode, 4, 0);
+                case (int)OrderDetailsType.ShippingCopiers:
+                    enumTypeWhenSearchingSerie = await _productsFramework.FindSearialInOrderDetails(barcode, (int)OrderDetailsType.ShippingCopiers, 0);
                     break;
 
-                case 5: //Tranfer
-                    enumTypeWhenSearchingSerie = await _productsFramework.FindSearialInOrderDetails(barcode, 5, fromWarehouse);
+                case (int)OrderDetailsType.Transfer:
+                    enumTypeWhenSearchingSerie = await _productsFramework.FindSearialInOrderDetails(barcode, (int)OrderDetailsType.Transfer, fromWarehouse);
                     break;
             }
 
@@ -196,7 +193,7 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Areas.VelvoNo.Controllers
                 case (int)ReturnTypeWhenSearchingSerialNumber.Error_NotFoundSerial:
                     // For an entry order, an unknown serial is an expected case, so no message is
                     // returned and the client can treat it as a new unit.
-                    if (orderType == 3) return Json(new { IsValid = false, IsEntry = IsEntry }, JsonRequestBehavior.AllowGet);
+                    if (orderType == (int)OrderDetailsType.EntryCopier) return Json(new { IsValid = false, IsEntry = IsEntry }, JsonRequestBehavior.AllowGet);
                     return Json(new { IsValid = false, IsEntry = IsEntry, Message = enumTypeWhenSearchingSerie.Item2 }, JsonRequestBehavior.AllowGet);
 
                 //Para cuando existe pero fue eliminado (solo pueden entrar a las copiadoras físicas, no a las unidades de recogida ni a entradas, ni a traspasos

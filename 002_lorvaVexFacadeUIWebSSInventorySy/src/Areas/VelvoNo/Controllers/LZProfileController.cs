@@ -32,8 +32,7 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Areas.VelvoNo.Controllers
         {
             _employeeFramework = new Employee_Framework();
             _saveImages = new SaveImages();
-            string logPath = HostingEnvironment.MapPath(@"~/Logs/Log.txt");
-            _Logger = new Logger(logPath);
+            _Logger = new Logger(HostingEnvironment.MapPath("~/Logs/Log.txt"));
         }
 
         public ApplicationSignInManager SignInManager

@@ -30,8 +30,7 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Areas.VelvoNo.Controllers
 
         public LZShippingOrderController()
         {
-            string pathFile = HostingEnvironment.MapPath("~/Logs/Log.txt");
-            _Logger = new Logger(pathFile);
+            _Logger = new Logger(HostingEnvironment.MapPath("~/Logs/Log.txt"));
             _sortDataTable = new SortDataTable();
             _deliverFramework = new Deliver_Framework();
             _employeeFramework = new Employee_Framework();

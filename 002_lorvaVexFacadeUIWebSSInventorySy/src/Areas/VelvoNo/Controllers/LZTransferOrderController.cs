@@ -67,8 +67,7 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Areas.VelvoNo.Controllers
 
         public LZTransferOrderController()
         {
-            string path = HostingEnvironment.MapPath("~/Logs/Log.txt");
-            _Logger = new Logger(path);
+            _Logger = new Logger(HostingEnvironment.MapPath("~/Logs/Log.txt"));
             _sortDataTable = new SortDataTable();
             _employeeFramework = new Employee_Framework();
             _warehouseFramework = new Warehouse_Framework();
@@ -177,7 +176,7 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Areas.VelvoNo.Controllers
         {
             OrderTransfer OrderTransfer = await _orderTransferFramework.Details(id);
 
-            if (OrderTransfer == null || OrderTransfer.OrderStatus.Id == 5)
+            if (OrderTransfer == null || OrderTransfer.OrderStatus.Id == (int)StatusOrder.Confirmed)
             {
                 return RedirectToAction(actionName: "Index");
             }

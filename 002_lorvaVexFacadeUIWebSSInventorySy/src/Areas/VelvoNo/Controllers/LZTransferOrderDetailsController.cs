@@ -31,8 +31,7 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Areas.VelvoNo.Controllers
 
         public LZTransferOrderDetailsController()
         {
-            string logger = HostingEnvironment.MapPath("~/Logs/Log.txt");
-            _Logger = new Logger(logger);
+            _Logger = new Logger(HostingEnvironment.MapPath("~/Logs/Log.txt"));
             _sortDataTable = new SortDataTable();
             _prefixFramework = new Prefix_Framework();
             _productsFramework = new Products_Framework();
