@@ -14,7 +14,7 @@ namespace lorvaVex.Facade.UI.Web.SS.Models.Models
         /// </summary>
         public int RequestedAmount { get; set; } = 0;
         public int ReceivedAmount { get; set; } = 0;
-        private decimal vm;
+        private decimal _purchasePrice;
         public PurchaseOrderDetails()
         {
             this.PurchaseOrderReceipts = new HashSet<PurchaseOrderReceipts>();
@@ -27,18 +27,18 @@ namespace lorvaVex.Facade.UI.Web.SS.Models.Models
         public string Notes { get; set; }
 
         /// <summary>
-        /// PurchasePrice is a pass-through to the vm field. Under the default decimal(18,2)
+        /// PurchasePrice is a pass-through to the _purchasePrice field. Under the default decimal(18,2)
         /// mapping, only two decimal places are stored.
         /// </summary>
         public decimal PurchasePrice
         {
             get
             {
-                return vm;
+                return _purchasePrice;
             }
             set
             {
-                vm = value;
+                _purchasePrice = value;
             }
         }
 

@@ -13,12 +13,12 @@ namespace lorvaVex.Facade.UI.Web.SS.Models.ViewModels
         /// Plain backing field with default 0. Decimal keeps prices exact, unlike the double Price
         /// on the product.
         /// </summary>
-        private decimal vl = 0;
+        private decimal _value = 0;
         [Display(Name = "Precio:")]
         public decimal Value
         {
-            get { return vl; }
-            set { vl = value; }
+            get { return _value; }
+            set { _value = value; }
         }
 
     }
