@@ -138,7 +138,7 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Controllers
                     return Json(new
                     {
                         success = true,
-                        message = $"¡El costo ha sido creado correctamente!",
+                        message = "¡El costo ha sido creado correctamente!",
                         JsonRequestBehavior.AllowGet
                     });
                 }
@@ -228,7 +228,7 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Controllers
                     return Json(new
                     {
                         success = true,
-                        message = $"¡El costo ha sido actualizado correctamente!",
+                        message = "¡El costo ha sido actualizado correctamente!",
                         JsonRequestBehavior.AllowGet
                     });
                 }

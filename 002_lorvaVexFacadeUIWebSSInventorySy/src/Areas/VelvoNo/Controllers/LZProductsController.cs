@@ -346,7 +346,7 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Areas.VelvoNo.Controllers
                         tableDescription.AddCell(new PdfPCell
                         {
                             HorizontalAlignment = Element.ALIGN_RIGHT,
-                            Phrase = new Phrase($"", detailsFont),
+                            Phrase = new Phrase("", detailsFont),
                             BorderColor = BaseColor.White,
                             BorderWidth = 0
                         });
