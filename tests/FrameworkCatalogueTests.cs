@@ -51,22 +51,22 @@ namespace lorvaVex.Facade.UI.Web.SS.Tests
             await Cycle(new AdjustmentTypes { Name = "Merma", Enable = true }, adjustments.Create, adjustments.GetListAdjustmentTypesDataTable,
                 adjustments.Details, x => x.Name = "Robo", adjustments.Edit, adjustments.Delete, x => x.Id);
             var payments = new PaymentTypes_Framework();
-            await Cycle(new PaymentTypes { Name = "Efectivo", Enable = true }, payments.Create, payments.GetListBoxConditionsDataTable,
+            await Cycle(new PaymentTypes { Name = "Efectivo", Enable = true }, payments.Create, payments.GetListPaymentTypesDataTable,
                 payments.Details, x => x.Name = "Tarjeta", payments.Edit, payments.Delete, x => x.Id);
             var delivers = new Deliver_Framework();
             await Cycle(new Deliver { CompanyName = "Fletes", Enable = true }, delivers.Create, delivers.GetListDeliversDataTable,
                 delivers.Details, x => x.CompanyName = "Fletes 2", delivers.Edit, delivers.Delete, x => x.Id);
             var discounts = new CustomerDisc_Framework();
-            await Cycle(new CustomerDisc { Name = "Mayoreo", Discount = 10, Enable = true }, discounts.Create, async () => (await discounts.GetListCategoryesDataTable()).ToList(),
+            await Cycle(new CustomerDisc { Name = "Mayoreo", Discount = 10, Enable = true }, discounts.Create, async () => (await discounts.GetListCustomerDiscDataTable()).ToList(),
                 discounts.Details, x => x.Discount = 15, discounts.Edit, discounts.Delete, x => x.Id);
             var attributes = new AttributeEnable_Framework();
-            await Cycle(new AttributeEnable { Name = "Color", Enable = true }, attributes.Create, attributes.GetListCategoryesDataTable,
+            await Cycle(new AttributeEnable { Name = "Color", Enable = true }, attributes.Create, attributes.GetListAttributeEnableDataTable,
                 attributes.Details, x => x.Name = "Talla", attributes.Edit, attributes.Delete, x => x.Id);
             var conditions = new ProductConditions_Framework();
             await Cycle(new ProductConditions { Name = "Nueva", Enable = true }, conditions.Create, conditions.GetListProductConditionsDataTable,
                 conditions.Details, x => x.Name = "Usada", conditions.Edit, conditions.Delete, x => x.Id);
             var prefixes = new Prefix_Framework();
-            await Cycle(new Prefix { Name = "MX-1", Enable = true }, prefixes.Create, prefixes.GetListProductConditionsDataTable,
+            await Cycle(new Prefix { Name = "MX-1", Enable = true }, prefixes.Create, prefixes.GetListPrefixDataTable,
                 prefixes.Details, x => x.Name = "MX-2", prefixes.Edit, prefixes.Delete, x => x.Id);
             var subcategories = new CategorySub_Framework();
             await Cycle(new CategorySub { Name = "Tóner", Enable = true, Category = new Category { Name = "Consumibles", Enable = true } },

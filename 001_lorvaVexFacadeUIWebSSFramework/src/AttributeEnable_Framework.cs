@@ -91,7 +91,7 @@ namespace lorvaVex.Facade.UI.Web.SS.Framework
             }
         }
 
-        public async Task<IEnumerable<Basic_DataTable>> GetListCategoryesDataTable()
+        public async Task<IEnumerable<Basic_DataTable>> GetListAttributeEnableDataTable()
         {
             // The projection is deferred and is only executed when enumerated, which has to happen
             // while the context is still undisposed.
@@ -106,7 +106,7 @@ namespace lorvaVex.Facade.UI.Web.SS.Framework
             }));
         }
 
-        public async Task<IQueryable<AttributeEnable>> ListCategory()
+        public async Task<IQueryable<AttributeEnable>> ListAttributeEnable()
         {
             // Filters to enabled attributes, with the same deferred execution.
             return await Task.Run(() => _context.AttributeEnable.Where(attributeEnable => attributeEnable.Enable == true));

@@ -74,7 +74,7 @@ namespace lorvaVex.Facade.UI.Web.SS.Framework
             }
         }
 
-        public async Task<IQueryable<Basic_DataTable>> GetListCategoryesDataTable()
+        public async Task<IQueryable<Basic_DataTable>> GetListCustomerDiscDataTable()
         {
             return await Task.Run(() =>
             {

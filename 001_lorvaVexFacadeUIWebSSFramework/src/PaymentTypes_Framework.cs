@@ -70,7 +70,7 @@ namespace lorvaVex.Facade.UI.Web.SS.Framework
 			}
 		}
 
-		public async Task<IEnumerable<Basic_DataTable>> GetListBoxConditionsDataTable()
+		public async Task<IEnumerable<Basic_DataTable>> GetListPaymentTypesDataTable()
 		{
 			// The query is deferred and runs only when the caller enumerates it, so the context
 			// must still be alive then.

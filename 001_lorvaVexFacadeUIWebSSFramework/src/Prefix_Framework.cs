@@ -75,7 +75,7 @@ namespace lorvaVex.Facade.UI.Web.SS.Framework
 		/// <summary>
 		/// Obtiene un DataTable de prefijos.
 		/// </summary>
-		public async Task<IEnumerable<Basic_DataTable>> GetListProductConditionsDataTable()
+		public async Task<IEnumerable<Basic_DataTable>> GetListPrefixDataTable()
 		{
 			// The query is deferred and runs only when enumerated, while the context is still
 			// alive.

@@ -81,7 +81,7 @@ namespace lorvaVex.Facade.UI.Web.SS.Framework
             }
         }
 
-        public async Task<IEnumerable<Basic_DataTable>> GetListBoxConditionsDataTable()
+        public async Task<IEnumerable<Basic_DataTable>> GetListProductDiscountDataTable()
         {
             return await Task.Run(() =>
             {

@@ -51,7 +51,7 @@ namespace lorvaVex.Facade.UI.Web.SS.Framework
         #endregion
 
         #region Methods
-        #region Methods SelectsBoxConditions
+        #region Methods SelectsTypeEgreso
         public async Task<IEnumerable<Basic_DataTable>> GetListTypeEgreso()
         {
             return await Task.Run(() => GetBasicDataTable());

@@ -78,12 +78,12 @@ namespace lorvaVex.Facade.UI.Web.SS.Framework
         #endregion
 
         #region Methods
-        #region Methods SelectsBoxConditions
+        #region Methods SelectsTypePrice
         /// <summary>
         /// lee los tipos de precio para la tabla
         /// </summary>
         /// <returns></returns>
-        public async Task<IEnumerable<Basic_DataTable>> GetListBoxConditionsDataTable()
+        public async Task<IEnumerable<Basic_DataTable>> GetListTypePriceDataTable()
         {
             // Task.Run only builds the query. The projection runs in the database when the result
             // is enumerated, which needs this context still open.

@@ -47,7 +47,7 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Controllers
         public async Task<JsonResult> GetDataTable(IDataTablesRequest request)
         {
             // Invoca el framework ProductDiscount_Framework, para consultar el tipo de Descuento
-            IEnumerable<Basic_DataTable> data = await _productdiscount.GetListBoxConditionsDataTable();
+            IEnumerable<Basic_DataTable> data = await _productdiscount.GetListProductDiscountDataTable();
 
             // Filtra el dataset en base a los parametros solicitados en la busqueda en el datatable, cuando se escibe en el input de busqueda 
             IEnumerable<Basic_DataTable> filteredData = data.Where(_item =>
@@ -150,13 +150,13 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Controllers
                 if (ModelState.IsValid)
                 {
                     //Instancia el tipo de Descuento para asignar los valores.
-                    ProductDiscount box = new ProductDiscount();
+                    ProductDiscount productDiscount = new ProductDiscount();
 
                     // Asigna los valores del viewmodel al modelo de tipos de Descuentos
-                    viewModelBoxConditionsCreateUpdate(box, viewModel);
+                    viewModelProductDiscountCreateUpdate(productDiscount, viewModel);
 
                     // Envia el modelo tipo componente para registrarlo en el framework y base de datos.
-                    await _productdiscount.Create(box);
+                    await _productdiscount.Create(productDiscount);
 
                     // JsonRequestBehavior inside the anonymous object becomes a serialized
                     // property, not the GET policy; Json(object) keeps its default that refuses
@@ -194,15 +194,15 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Controllers
         /// <returns>ActionResult</returns>
         public async Task<ActionResult> Edit(int id)
         {
-            ProductDiscount box = await _productdiscount.Details(id);
+            ProductDiscount productDiscount = await _productdiscount.Details(id);
 
             // A missing id answers with JSON instead of the partial view, so the client must check
             // which kind of response came back before inserting it into the modal.
-            if (box == null) return Json(new { success = false, responseText = "El contenido no está disponible."  }, JsonRequestBehavior.AllowGet);
+            if (productDiscount == null) return Json(new { success = false, responseText = "El contenido no está disponible."  }, JsonRequestBehavior.AllowGet);
 
             // The view model carries the creation and modification dates for display only; they
             // are not copied back when the form is posted.
-            return PartialView("_Edit", viewModelBoxConditions(box));
+            return PartialView("_Edit", viewModelProductDiscount(productDiscount));
         }
 
         // POST: ProductDiscount/Edit/5 <summary>
@@ -222,14 +222,14 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Controllers
                     // The stored record is reloaded by id and only the editable fields are
                     // overwritten, so audit fields and anything not on the form keep their stored
                     // values.
-                    ProductDiscount box = await _productdiscount.Details(viewModel.ProductDiscount_Id);
+                    ProductDiscount productDiscount = await _productdiscount.Details(viewModel.ProductDiscount_Id);
 
                     // Asigna los valores del viewmodel al modelo del tipo de Descuentos
-                    viewModelBoxConditionsCreateUpdate(box, viewModel); 
+                    viewModelProductDiscountCreateUpdate(productDiscount, viewModel); 
                     
                     // If Details returned null the mapping above throws and the catch returns the
                     // exception message.
-                    await _productdiscount.Edit(box);
+                    await _productdiscount.Edit(productDiscount);
                     return Json(new { success = true, responseText = "¡El tipo de Descuento ha sido editado correctamente!" , JsonRequestBehavior.AllowGet });
                 }
                 return Json(new { success = false, responseText = "Asegúrese de completar los datos." , JsonRequestBehavior.DenyGet });
@@ -259,18 +259,18 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Controllers
         /// Convertimos el objeto usado en la DB a nuestro objeto del ViewModel <summary>
         /// Asignación de la información a vista del tipo de Descuentos.
         /// </summary>
-        /// <param name="box">Modelo del tipo de Descuentos</param>
+        /// <param name="productDiscount">Modelo del tipo de Descuentos</param>
         /// <returns>Retorna la información a la vista del lado del front-end</returns>
-        private ProductDiscount_ViewModel viewModelBoxConditions(ProductDiscount box)
+        private ProductDiscount_ViewModel viewModelProductDiscount(ProductDiscount productDiscount)
         {
             ProductDiscount_ViewModel viewModel = new ProductDiscount_ViewModel
             {
-                ProductDiscount_Id = box.Id,
-                Name = box.Name,
-                Description = box.Description,
-                Register = box.SystemFields.CreationDate,
-                LastUpdate = box.SystemFields.ModificationDate,
-                Enable = box.Enable
+                ProductDiscount_Id = productDiscount.Id,
+                Name = productDiscount.Name,
+                Description = productDiscount.Description,
+                Register = productDiscount.SystemFields.CreationDate,
+                LastUpdate = productDiscount.SystemFields.ModificationDate,
+                Enable = productDiscount.Enable
             };
             return viewModel;
         }
@@ -278,15 +278,15 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Controllers
         /// Convertimos el objeto viewModel a nuestro objeto del modelo para actualizar el sistema <summary>
         /// Asignación de la información a la vista del tipo de Descuentos.
         /// </summary>
-        /// <param name="box">Modelo del tipo de Descuentos</param>
+        /// <param name="productDiscount">Modelo del tipo de Descuentos</param>
         /// <param name="viewModel">ViewModel del tipo de Descuentos</param>
-        private void viewModelBoxConditionsCreateUpdate(ProductDiscount box, ProductDiscount_ViewModel viewModel)
+        private void viewModelProductDiscountCreateUpdate(ProductDiscount productDiscount, ProductDiscount_ViewModel viewModel)
         {
             // Only Name, Description and Enable are copied; the Id and system dates stay as
             // loaded, or unset for a new record so the framework can assign them.
-            box.Name = viewModel.Name;
-            box.Description = viewModel.Description;
-            box.Enable = viewModel.Enable;
+            productDiscount.Name = viewModel.Name;
+            productDiscount.Description = viewModel.Description;
+            productDiscount.Enable = viewModel.Enable;
         }
     }
 }

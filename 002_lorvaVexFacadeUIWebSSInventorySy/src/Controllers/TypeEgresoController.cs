@@ -144,11 +144,11 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Controllers
         }
 
 
-        private void viewModelTypeEgresosCreateUpdate(TypeEgreso box, TypeEgreso_ViewModel viewModel)
+        private void viewModelTypeEgresosCreateUpdate(TypeEgreso typeEgreso, TypeEgreso_ViewModel viewModel)
         {
-            box.Name = viewModel.Name;
-            box.Description = viewModel.Description;
-            box.Enable = viewModel.Enable;
+            typeEgreso.Name = viewModel.Name;
+            typeEgreso.Description = viewModel.Description;
+            typeEgreso.Enable = viewModel.Enable;
         }
 
         private TypeEgreso_ViewModel viewModelTypeEgreso(TypeEgreso egreso)

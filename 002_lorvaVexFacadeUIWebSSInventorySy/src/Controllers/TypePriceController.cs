@@ -23,7 +23,7 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Controllers
 {
     public class TypePriceController : Controller
     {
-        private readonly TypePrice_Framework _productprice;
+        private readonly TypePrice_Framework _typePrice;
         private readonly SortDataTable _sortDataTable;
         private readonly Logger _Logger;
         private readonly ServerDbContext _context;
@@ -31,7 +31,7 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Controllers
         public TypePriceController()
         {
             _context = new ServerDbContext();
-            _productprice = new TypePrice_Framework();
+            _typePrice = new TypePrice_Framework();
             _sortDataTable = new SortDataTable();
 
             _Logger = new Logger(HostingEnvironment.MapPath("~/Logs/Log.txt"));
@@ -39,7 +39,7 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Controllers
 
         public async Task<JsonResult> GetDataTable(IDataTablesRequest request)
         {
-            var data = await _productprice.GetListBoxConditionsDataTable();
+            var data = await _typePrice.GetListTypePriceDataTable();
             var filteredData = data.Where(_item => ((_item.Name ?? "").ToLower().Contains(request.Search.Value.ToLower())
                                                         || (_item.Description ?? "").ToLower().Contains(request.Search.Value.ToLower())
                                                         || _item.Register.ToString().ToLower().Contains(request.Search.Value.ToLower())
@@ -74,7 +74,7 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Controllers
                     if (!validFileTypes.Contains(file.ContentType) && !validFileTypes.Contains(System.IO.Path.GetExtension(file.FileName).TrimStart('.').ToLower()))
                         return Json(new { success = false, message = "El formato del archivo no es válido." }, JsonRequestBehavior.DenyGet);
 
-                    var response = await _productprice.BulkLoadAsync(file);
+                    var response = await _typePrice.BulkLoadAsync(file);
                     if (response.Success)
                         return Json(new { response.Success, response.Message }, JsonRequestBehavior.DenyGet);
                     else
@@ -101,9 +101,9 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Controllers
             {
                 if (ModelState.IsValid)
                 {
-                    TypePrice productprice = new TypePrice();
-                    viewModelBoxConditionsCreateUpdate(productprice, viewModel);
-                    await _productprice.Create(productprice);
+                    TypePrice typePrice = new TypePrice();
+                    viewModelTypePriceCreateUpdate(typePrice, viewModel);
+                    await _typePrice.Create(typePrice);
                     return Json(new { success = true, message = "Tipo de Precio ha sido creado correctamente!", JsonRequestBehavior.AllowGet });
                 }
                 else
@@ -118,12 +118,12 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Controllers
 
         public async Task<ActionResult> Edit(int id)
         {
-            TypePrice productprice = await _productprice.Details(id);
+            TypePrice typePrice = await _typePrice.Details(id);
 
-            if (productprice == null)
+            if (typePrice == null)
                 return Json(new { success = false, message = "El contenido no está disponible." }, JsonRequestBehavior.AllowGet);
             else
-                return PartialView("_Edit", viewModelBoxConditions(productprice));
+                return PartialView("_Edit", viewModelTypePrice(typePrice));
         }
 
         [HttpPost]
@@ -135,9 +135,9 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Controllers
             {
                 if (ModelState.IsValid)
                 {
-                    TypePrice productprice = await _productprice.Details(viewModel.TypePrice_Id);
-                    viewModelBoxConditionsCreateUpdate(productprice, viewModel);
-                    await _productprice.Edit(productprice);
+                    TypePrice typePrice = await _typePrice.Details(viewModel.TypePrice_Id);
+                    viewModelTypePriceCreateUpdate(typePrice, viewModel);
+                    await _typePrice.Edit(typePrice);
                     return Json(new { success = true, message = "¡Tipo de Precio ha sido actualizadas correctamente!", JsonRequestBehavior.AllowGet });
                 }
                 else
@@ -150,26 +150,26 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Controllers
             }
         }
 
-        private TypePrice_ViewModel viewModelBoxConditions(TypePrice productprice)
+        private TypePrice_ViewModel viewModelTypePrice(TypePrice typePrice)
         {
 
             TypePrice_ViewModel viewModel = new TypePrice_ViewModel
             {
-                TypePrice_Id = productprice.Id,
-                Name = productprice.Name,
-                Description = productprice.Description,
-                Register = productprice.SystemFields.CreationDate,
-                LastUpdate = productprice.SystemFields.ModificationDate,
-                Enable = productprice.Enable
+                TypePrice_Id = typePrice.Id,
+                Name = typePrice.Name,
+                Description = typePrice.Description,
+                Register = typePrice.SystemFields.CreationDate,
+                LastUpdate = typePrice.SystemFields.ModificationDate,
+                Enable = typePrice.Enable
             };
             return viewModel;
         }
 
-        private void viewModelBoxConditionsCreateUpdate(TypePrice productprice, TypePrice_ViewModel viewModel)
+        private void viewModelTypePriceCreateUpdate(TypePrice typePrice, TypePrice_ViewModel viewModel)
         {
-            productprice.Name = viewModel.Name;
-            productprice.Description = viewModel.Description;
-            productprice.Enable = viewModel.Enable;
+            typePrice.Name = viewModel.Name;
+            typePrice.Description = viewModel.Description;
+            typePrice.Enable = viewModel.Enable;
         }
     }
 }
