@@ -150,14 +150,14 @@ namespace lorvaVex.Facade.UI.Web.SS.Framework
                               && (details.OrderDetailsStatus.Id == 1 || details.OrderDetailsStatus.Id == 2)
                           select details;
 
-            SalesPerDates cat = new SalesPerDates();
+            SalesPerDates salesPerDates = new SalesPerDates();
             // Sum over a nullable product gives null when no detail matches, so the fallback turns
             // an empty month into 0. For example, 3 sent at 12.50 adds 37.50.
-            cat.WeeklySales = retlist.Where(x => x.OrderOut.Date >= startCurrentWeek && x.OrderOut.Date <= endCurrentWeek).Sum(x => x.AmountSent * x.SalePrice) ?? 0;
-            cat.AnnualSales = retlist.Where(x => x.OrderOut.Date >= startCurrentYear && x.OrderOut.Date <= endCurrentYear).Sum(x => x.AmountSent * x.SalePrice) ?? 0;
-            cat.TotalSales = retlist.Sum(x => x.AmountSent * x.SalePrice) ?? 0;
+            salesPerDates.WeeklySales = retlist.Where(x => x.OrderOut.Date >= startCurrentWeek && x.OrderOut.Date <= endCurrentWeek).Sum(x => x.AmountSent * x.SalePrice) ?? 0;
+            salesPerDates.AnnualSales = retlist.Where(x => x.OrderOut.Date >= startCurrentYear && x.OrderOut.Date <= endCurrentYear).Sum(x => x.AmountSent * x.SalePrice) ?? 0;
+            salesPerDates.TotalSales = retlist.Sum(x => x.AmountSent * x.SalePrice) ?? 0;
 
-            return cat;
+            return salesPerDates;
         }
 
         public IEnumerable<LastProductsAdd> GetLastProductsAdd()

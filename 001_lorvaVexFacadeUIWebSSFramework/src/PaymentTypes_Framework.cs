@@ -113,8 +113,8 @@ namespace lorvaVex.Facade.UI.Web.SS.Framework
 
 		public async Task Delete(int id)
 		{
-			PaymentTypes box = await Details(id);
-			_context.PaymentTypes.Remove(box);
+			PaymentTypes paymentType = await Details(id);
+			_context.PaymentTypes.Remove(paymentType);
 			await _context.SaveChangesAsync();
 		}
 

@@ -46,18 +46,18 @@ namespace lorvaVex.Facade.UI.Web.SS.Framework
             await _context.SaveChangesAsync();
         }
 
-        public async Task CreateRange(List<ProductAttribute> productAttribute)
+        public async Task CreateRange(List<ProductAttribute> productAttributes)
         {
             // Does two lookups per item, all before a single save, so the whole list is inserted
             // in one SaveChanges.
-            productAttribute.ForEach(x => {
+            productAttributes.ForEach(x => {
 
                 x.Product = _context.Product.FirstOrDefault((p) => p.Id == x.Product.Id);
                 x.AttributeEnable = _context.AttributeEnable.FirstOrDefault((p) => p.Id == x.AttributeEnable.Id);
             });
 
 
-            _context.ProductAttribute.AddRange(productAttribute);
+            _context.ProductAttribute.AddRange(productAttributes);
             await _context.SaveChangesAsync();
         }
 
@@ -87,14 +87,14 @@ namespace lorvaVex.Facade.UI.Web.SS.Framework
         }
 
 
-        public async Task RemoveList(List<ProductAttribute> productAttribute)
+        public async Task RemoveList(List<ProductAttribute> productAttributes)
         {
             // Only Id is read from each item. Each row is reloaded and saved on its own, so rows
             // removed before a failure stay removed.
-            foreach (var d in productAttribute)
+            foreach (var d in productAttributes)
             {
-                ProductAttribute prefixStatus = Details(d.Id);
-                _context.ProductAttribute.Remove(prefixStatus);
+                ProductAttribute productAttribute = Details(d.Id);
+                _context.ProductAttribute.Remove(productAttribute);
                 await _context.SaveChangesAsync();
             }
         }

@@ -53,17 +53,17 @@ namespace lorvaVex.Facade.UI.Web.SS.Framework
             _context.ProductTypeDiscount.Add(productTypeDiscount);
             await _context.SaveChangesAsync();
         }
-        public async Task CreateRange(List<ProductTypeDiscount> productTypeDiscount)
+        public async Task CreateRange(List<ProductTypeDiscount> productTypeDiscounts)
         {
             // Two lookups per item run before saving. For example, 10 items cost 20 queries.
-            productTypeDiscount.ForEach(x =>
+            productTypeDiscounts.ForEach(x =>
             {
                 x.Product = _context.Product.FirstOrDefault(p => p.Id == x.Product.Id);
                 x.ProductDiscount = _context.ProductDiscount.FirstOrDefault(p => p.Id == x.ProductDiscount.Id);
             });
 
             // The whole list is saved in one transaction.
-            _context.ProductTypeDiscount.AddRange(productTypeDiscount);
+            _context.ProductTypeDiscount.AddRange(productTypeDiscounts);
             await _context.SaveChangesAsync();
         }
 
@@ -108,13 +108,13 @@ namespace lorvaVex.Facade.UI.Web.SS.Framework
         /// <summary>
         /// Delete async.
         /// </summary>
-        /// <param name="productTypeDiscount">to delete.</param>
+        /// <param name="productTypeDiscounts">to delete.</param>
         /// <returns>The <see cref="Task"/>.</returns>
-        public async Task RemoveList(List<ProductTypeDiscount> productTypeDiscount)
+        public async Task RemoveList(List<ProductTypeDiscount> productTypeDiscounts)
         {
             // Each removal is saved on its own. If the loop stops partway, items already removed
             // stay deleted.
-            foreach (var item in productTypeDiscount)
+            foreach (var item in productTypeDiscounts)
             {
                 var prefixStatus = Details(item.Id);
                 _context.ProductTypeDiscount.Remove(prefixStatus);

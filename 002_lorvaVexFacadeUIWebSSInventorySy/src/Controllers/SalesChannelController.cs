@@ -123,10 +123,10 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Controllers
         // GET: SalesChannel/Edit/5
         public async Task<ActionResult> Edit(int id)
         {
-            SalesChannel retrievalMethods = await _salesChannelFramework.Details(id);
-            if (retrievalMethods == null) return Json(new { estatus = false, Message = "El contenido no está disponible." }, JsonRequestBehavior.AllowGet);
+            SalesChannel salesChannel = await _salesChannelFramework.Details(id);
+            if (salesChannel == null) return Json(new { estatus = false, Message = "El contenido no está disponible." }, JsonRequestBehavior.AllowGet);
 
-            return PartialView("_Edit", viewModelSalesChannel(retrievalMethods));
+            return PartialView("_Edit", viewModelSalesChannel(salesChannel));
         }
 
         // POST: SalesChannel/Edit/5
@@ -138,10 +138,10 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Controllers
             {
                 if (ModelState.IsValid)
                 {
-                    SalesChannel category = await _salesChannelFramework.Details(viewModel.SalesChannel_Id);
-                    viewModelSalesChannelCreateUpdate(category, viewModel);
+                    SalesChannel salesChannel = await _salesChannelFramework.Details(viewModel.SalesChannel_Id);
+                    viewModelSalesChannelCreateUpdate(salesChannel, viewModel);
 
-                    await _salesChannelFramework.Edit(category);
+                    await _salesChannelFramework.Edit(salesChannel);
                     return Json(new { estatus = true, Message = "¡Tu canal de ventas ha sido editado correctamente!", JsonRequestBehavior.AllowGet });
                 }
                 else

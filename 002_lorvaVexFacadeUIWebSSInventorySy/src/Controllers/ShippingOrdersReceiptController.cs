@@ -185,7 +185,7 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Controllers
                     message = "La cantidad es mayor que la cantidad solicitada.",
                 }, JsonRequestBehavior.AllowGet);
 
-                var orderOut = new OrderOutPayment();
+                var payment = new OrderOutPayment();
 
                 viewModel.OrderStatus_Id = 1;
                 var employee = await _employeeFramework.FindEmployeeByAspNetUserId(User.Identity.GetUserId());
@@ -196,8 +196,8 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Controllers
                 viewModel.Date = Convert.ToDateTime(viewModel.Date.ToString("MM/dd/yyyy", CultureInfo.InvariantCulture), CultureInfo.InvariantCulture).AddTicks(DateTime.Now.TimeOfDay.Ticks);
                 viewModel.Balance = viewModel.TotalRecive - viewModel.Total;
 
-                viewModelOrderOutPaymentCreateUpdate(orderOut, viewModel);
-                await _receiptorderpayment.Create(orderOut);
+                viewModelOrderOutPaymentCreateUpdate(payment, viewModel);
+                await _receiptorderpayment.Create(payment);
 
                 if (viewModel.Balance == 0) await _orderOutFramework.ChangePaymentStatus(viewModel.OrderOut_Id, true);
 
@@ -272,31 +272,30 @@ namespace lorvaVex.Facade.UI.Web.SS.InventorySystem.Controllers
             }
         }
 
-        private OrderOutPayment_ViewModel viewModelCategory(OrderOutPayment orderout)
+        private OrderOutPayment_ViewModel viewModelOrderOutPayment(OrderOutPayment payment)
         {
-            OrderOutPayment_ViewModel cvm = new OrderOutPayment_ViewModel
+            return new OrderOutPayment_ViewModel
             {
-                Reference = orderout.Referencia,
-                ReferenceT = orderout.ReferenciaT,
-                Qty = orderout.Qty ?? default(double),
-                Employee_Id = orderout.Employee == null ? 0 : orderout.Employee.Id
+                Reference = payment.Referencia,
+                ReferenceT = payment.ReferenciaT,
+                Qty = payment.Qty ?? default(double),
+                Employee_Id = payment.Employee == null ? 0 : payment.Employee.Id
             };
-            return cvm;
         }
 
-        private void viewModelOrderOutPaymentCreateUpdate(OrderOutPayment orderOut, OrderOutPayment_ViewModel viewModel)
+        private void viewModelOrderOutPaymentCreateUpdate(OrderOutPayment payment, OrderOutPayment_ViewModel viewModel)
         {
-            orderOut.Date = viewModel.Date;
-            orderOut.Employee = new Employee { Id = viewModel.Employee_Id };
-            orderOut.Qty = viewModel.Qty;
-            orderOut.Referencia = viewModel.Reference;
-            orderOut.ReferenciaT = viewModel.ReferenceT;
-            orderOut.PaymentTypes = new PaymentTypes { Id = viewModel.Payment_Id };
-            orderOut.ReceiptStatus = new ReceiptStatus { Id = viewModel.ReceiptStatus_Id };
-            orderOut.OrderOut = new OrderOut { Id = viewModel.OrderOut_Id};
-            orderOut.Total = viewModel.Total;
-            orderOut.Balance = viewModel.Balance;
-            orderOut.TotalRecive = viewModel.TotalRecive;
+            payment.Date = viewModel.Date;
+            payment.Employee = new Employee { Id = viewModel.Employee_Id };
+            payment.Qty = viewModel.Qty;
+            payment.Referencia = viewModel.Reference;
+            payment.ReferenciaT = viewModel.ReferenceT;
+            payment.PaymentTypes = new PaymentTypes { Id = viewModel.Payment_Id };
+            payment.ReceiptStatus = new ReceiptStatus { Id = viewModel.ReceiptStatus_Id };
+            payment.OrderOut = new OrderOut { Id = viewModel.OrderOut_Id};
+            payment.Total = viewModel.Total;
+            payment.Balance = viewModel.Balance;
+            payment.TotalRecive = viewModel.TotalRecive;
         }
     }
 }
