@@ -4,169 +4,62 @@ namespace lorvaVex.Facade.UI.Web.SS.Models.Migrations
     using System.CodeDom.Compiler;
     public sealed partial class InitialCatalogs : System.Data.Entity.Migrations.DbMigration, System.Data.Entity.Migrations.Infrastructure.IMigrationMetadata
     {
-        private sealed partial class ao
+        private sealed partial class TableColumns
         {
-            internal ah<System.Data.Entity.Migrations.Model.ColumnModel, System.Data.Entity.Migrations.Model.ColumnModel, System.Data.Entity.Migrations.Model.ColumnModel, System.Data.Entity.Migrations.Model.ColumnModel, System.Data.Entity.Migrations.Model.ColumnModel, System.Data.Entity.Migrations.Model.ColumnModel, System.Data.Entity.Migrations.Model.ColumnModel, System.Data.Entity.Migrations.Model.ColumnModel, System.Data.Entity.Migrations.Model.ColumnModel, System.Data.Entity.Migrations.Model.ColumnModel, System.Data.Entity.Migrations.Model.ColumnModel, System.Data.Entity.Migrations.Model.ColumnModel, System.Data.Entity.Migrations.Model.ColumnModel, System.Data.Entity.Migrations.Model.ColumnModel, System.Data.Entity.Migrations.Model.ColumnModel, System.Data.Entity.Migrations.Model.ColumnModel, System.Data.Entity.Migrations.Model.ColumnModel, System.Data.Entity.Migrations.Model.ColumnModel, System.Data.Entity.Migrations.Model.ColumnModel> zi(System.Data.Entity.Migrations.Builders.ColumnBuilder c)
+            internal ah<System.Data.Entity.Migrations.Model.ColumnModel, System.Data.Entity.Migrations.Model.ColumnModel, System.Data.Entity.Migrations.Model.ColumnModel, System.Data.Entity.Migrations.Model.ColumnModel, System.Data.Entity.Migrations.Model.ColumnModel, System.Data.Entity.Migrations.Model.ColumnModel, System.Data.Entity.Migrations.Model.ColumnModel, System.Data.Entity.Migrations.Model.ColumnModel, System.Data.Entity.Migrations.Model.ColumnModel, System.Data.Entity.Migrations.Model.ColumnModel, System.Data.Entity.Migrations.Model.ColumnModel, System.Data.Entity.Migrations.Model.ColumnModel, System.Data.Entity.Migrations.Model.ColumnModel, System.Data.Entity.Migrations.Model.ColumnModel, System.Data.Entity.Migrations.Model.ColumnModel, System.Data.Entity.Migrations.Model.ColumnModel, System.Data.Entity.Migrations.Model.ColumnModel, System.Data.Entity.Migrations.Model.ColumnModel, System.Data.Entity.Migrations.Model.ColumnModel> FirstTableColumns(System.Data.Entity.Migrations.Builders.ColumnBuilder c)
             {
-                System.Data.Entity.Migrations.Builders.ColumnBuilder c1 = c;
-                System.Nullable<bool> c3 = new System.Nullable<bool>(false);
-                bool b1 = true;
-                System.Nullable<int> c5; c5 = default(System.Nullable<int>);
-                System.Data.Entity.Migrations.Model.ColumnModel c2 = c1.Int(c3, b1, c5, default(string), default(string), default(string), default(System.Collections.Generic.IDictionary<string, System.Data.Entity.Infrastructure.Annotations.AnnotationValues>));
-                System.Data.Entity.Migrations.Model.ColumnModel c4 = c.DateTime(new System.Nullable<bool>(false), new System.Nullable<byte>(((byte)(7))), default(System.Nullable<System.DateTime>), default(string), default(string), "datetime2", default(System.Collections.Generic.IDictionary<string, System.Data.Entity.Infrastructure.Annotations.AnnotationValues>));
-                System.Data.Entity.Migrations.Builders.ColumnBuilder c6 = c;
-                System.Nullable<byte> b2 = new System.Nullable<byte>(((byte)(7)));
-                System.Data.Entity.Migrations.Model.ColumnModel c8 = c6.DateTime(default(System.Nullable<bool>), b2, default(System.Nullable<System.DateTime>), default(string), default(string), "datetime2", default(System.Collections.Generic.IDictionary<string, System.Data.Entity.Infrastructure.Annotations.AnnotationValues>));
-                System.Data.Entity.Migrations.Builders.ColumnBuilder c10 = c;
-                b2 = new System.Nullable<byte>(((byte)(7)));
-                System.Data.Entity.Migrations.Model.ColumnModel c12 = c10.DateTime(default(System.Nullable<bool>), b2, default(System.Nullable<System.DateTime>), default(string), default(string), "datetime2", default(System.Collections.Generic.IDictionary<string, System.Data.Entity.Infrastructure.Annotations.AnnotationValues>));
-                System.Data.Entity.Migrations.Builders.ColumnBuilder c14 = c;
-                c5 = new System.Nullable<int>(128);
-                System.Data.Entity.Migrations.Model.ColumnModel c16 = c14.String(default(System.Nullable<bool>), c5, default(System.Nullable<bool>), default(System.Nullable<bool>), default(string), default(string), default(string), default(string), default(System.Collections.Generic.IDictionary<string, System.Data.Entity.Infrastructure.Annotations.AnnotationValues>));
-                System.Data.Entity.Migrations.Builders.ColumnBuilder c18 = c;
-                c5 = new System.Nullable<int>(128);
-                System.Data.Entity.Migrations.Model.ColumnModel c20 = c18.String(default(System.Nullable<bool>), c5, default(System.Nullable<bool>), default(System.Nullable<bool>), default(string), default(string), default(string), default(string), default(System.Collections.Generic.IDictionary<string, System.Data.Entity.Infrastructure.Annotations.AnnotationValues>));
-                System.Data.Entity.Migrations.Builders.ColumnBuilder c22 = c;
-                System.Nullable<bool> c23;
-                c23 = default(System.Nullable<bool>);
-                System.Nullable<bool> c24 = c23;
-                bool b3 = false;
-                c5 = default(System.Nullable<int>);
-                System.Data.Entity.Migrations.Model.ColumnModel c25 = c22.Int(c24, b3, c5, default(string), default(string), default(string), default(System.Collections.Generic.IDictionary<string, System.Data.Entity.Infrastructure.Annotations.AnnotationValues>));
-                System.Data.Entity.Migrations.Builders.ColumnBuilder c26 = c;
-                c5 = new System.Nullable<int>(128);
-                System.Data.Entity.Migrations.Model.ColumnModel c28 = c26.String(default(System.Nullable<bool>), c5, default(System.Nullable<bool>), default(System.Nullable<bool>), default(string), default(string), default(string), default(string), default(System.Collections.Generic.IDictionary<string, System.Data.Entity.Infrastructure.Annotations.AnnotationValues>));
-                System.Data.Entity.Migrations.Builders.ColumnBuilder c30 = c;
-                c5 = new System.Nullable<int>(300);
-                System.Data.Entity.Migrations.Model.ColumnModel c32 = c30.String(default(System.Nullable<bool>), c5, default(System.Nullable<bool>), default(System.Nullable<bool>), default(string), default(string), default(string), default(string), default(System.Collections.Generic.IDictionary<string, System.Data.Entity.Infrastructure.Annotations.AnnotationValues>));
-                System.Data.Entity.Migrations.Builders.ColumnBuilder c34 = c;
-                c23 = default(System.Nullable<bool>);
-                System.Nullable<bool> c35 = c23;
-                c5 = default(System.Nullable<int>);
-                System.Data.Entity.Migrations.Model.ColumnModel c36 = c34.String(c35, c5, default(System.Nullable<bool>), default(System.Nullable<bool>), default(string), default(string), default(string), default(string), default(System.Collections.Generic.IDictionary<string, System.Data.Entity.Infrastructure.Annotations.AnnotationValues>));
-                System.Data.Entity.Migrations.Model.ColumnModel c37 = c.Boolean(new System.Nullable<bool>(false), default(System.Nullable<bool>), default(string), default(string), default(string), default(System.Collections.Generic.IDictionary<string, System.Data.Entity.Infrastructure.Annotations.AnnotationValues>));
-                System.Data.Entity.Migrations.Builders.ColumnBuilder c38 = c;
-                b2 = new System.Nullable<byte>(((byte)(7)));
-                System.Data.Entity.Migrations.Model.ColumnModel c40 = c38.DateTime(default(System.Nullable<bool>), b2, default(System.Nullable<System.DateTime>), default(string), default(string), "datetime2", default(System.Collections.Generic.IDictionary<string, System.Data.Entity.Infrastructure.Annotations.AnnotationValues>));
-                System.Data.Entity.Migrations.Builders.ColumnBuilder c42 = c;
-                c23 = default(System.Nullable<bool>);
-                System.Nullable<bool> c43 = c23;
-                c5 = default(System.Nullable<int>);
-                System.Data.Entity.Migrations.Model.ColumnModel c44 = c42.String(c43, c5, default(System.Nullable<bool>), default(System.Nullable<bool>), default(string), default(string), default(string), default(string), default(System.Collections.Generic.IDictionary<string, System.Data.Entity.Infrastructure.Annotations.AnnotationValues>));
-                System.Data.Entity.Migrations.Builders.ColumnBuilder c45 = c;
-                b2 = new System.Nullable<byte>(((byte)(7)));
-                System.Data.Entity.Migrations.Model.ColumnModel c46 = c45.DateTime(default(System.Nullable<bool>), b2, default(System.Nullable<System.DateTime>), default(string), default(string), "datetime2", default(System.Collections.Generic.IDictionary<string, System.Data.Entity.Infrastructure.Annotations.AnnotationValues>));
-                System.Data.Entity.Migrations.Builders.ColumnBuilder c47 = c;
-                c23 = default(System.Nullable<bool>);
-                System.Nullable<bool> c48 = c23;
-                c5 = default(System.Nullable<int>);
-                System.Data.Entity.Migrations.Model.ColumnModel c49 = c47.String(c48, c5, default(System.Nullable<bool>), default(System.Nullable<bool>), default(string), default(string), default(string), default(string), default(System.Collections.Generic.IDictionary<string, System.Data.Entity.Infrastructure.Annotations.AnnotationValues>));
-                System.Data.Entity.Migrations.Builders.ColumnBuilder c50 = c;
-                c23 = default(System.Nullable<bool>);
-                System.Nullable<bool> c51 = c23;
-                bool b4 = false;
-                c5 = default(System.Nullable<int>);
-                System.Data.Entity.Migrations.Model.ColumnModel c52 = c50.Int(c51, b4, c5, default(string), default(string), default(string), default(System.Collections.Generic.IDictionary<string, System.Data.Entity.Infrastructure.Annotations.AnnotationValues>));
-                System.Data.Entity.Migrations.Builders.ColumnBuilder c53 = c;
-                c23 = default(System.Nullable<bool>);
-                System.Nullable<bool> c54 = c23;
-                bool b5 = false;
-                c5 = default(System.Nullable<int>);
-                System.Data.Entity.Migrations.Model.ColumnModel c55 = c53.Int(c54, b5, c5, default(string), default(string), default(string), default(System.Collections.Generic.IDictionary<string, System.Data.Entity.Infrastructure.Annotations.AnnotationValues>));
-                System.Data.Entity.Migrations.Builders.ColumnBuilder c56 = c;
-                c23 = default(System.Nullable<bool>);
-                System.Nullable<bool> c57 = c23;
-                bool b6 = false;
-                c5 = default(System.Nullable<int>);
-                System.Data.Entity.Migrations.Model.ColumnModel c58 = c56.Int(c57, b6, c5, default(string), default(string), default(string), default(System.Collections.Generic.IDictionary<string, System.Data.Entity.Infrastructure.Annotations.AnnotationValues>));
-                System.Data.Entity.Migrations.Builders.ColumnBuilder c59 = c;
-                c23 = default(System.Nullable<bool>);
-                System.Nullable<bool> c60 = c23;
-                bool b7 = false;
-                c5 = default(System.Nullable<int>);
-                return new ah<System.Data.Entity.Migrations.Model.ColumnModel, System.Data.Entity.Migrations.Model.ColumnModel, System.Data.Entity.Migrations.Model.ColumnModel, System.Data.Entity.Migrations.Model.ColumnModel, System.Data.Entity.Migrations.Model.ColumnModel, System.Data.Entity.Migrations.Model.ColumnModel, System.Data.Entity.Migrations.Model.ColumnModel, System.Data.Entity.Migrations.Model.ColumnModel, System.Data.Entity.Migrations.Model.ColumnModel, System.Data.Entity.Migrations.Model.ColumnModel, System.Data.Entity.Migrations.Model.ColumnModel, System.Data.Entity.Migrations.Model.ColumnModel, System.Data.Entity.Migrations.Model.ColumnModel, System.Data.Entity.Migrations.Model.ColumnModel, System.Data.Entity.Migrations.Model.ColumnModel, System.Data.Entity.Migrations.Model.ColumnModel, System.Data.Entity.Migrations.Model.ColumnModel, System.Data.Entity.Migrations.Model.ColumnModel, System.Data.Entity.Migrations.Model.ColumnModel>(c2, c4, c8, c12, c16, c20, c25, c28, c32, c36, c37, c40, c44, c46, c49, c52, c55, c58, c59.Int(c60, b7, c5, default(string), default(string), default(string), default(System.Collections.Generic.IDictionary<string, System.Data.Entity.Infrastructure.Annotations.AnnotationValues>)));
+                return
+                    new ah<System.Data.Entity.Migrations.Model.ColumnModel, System.Data.Entity.Migrations.Model.ColumnModel, System.Data.Entity.Migrations.Model.ColumnModel, System.Data.Entity.Migrations.Model.ColumnModel, System.Data.Entity.Migrations.Model.ColumnModel, System.Data.Entity.Migrations.Model.ColumnModel, System.Data.Entity.Migrations.Model.ColumnModel, System.Data.Entity.Migrations.Model.ColumnModel, System.Data.Entity.Migrations.Model.ColumnModel, System.Data.Entity.Migrations.Model.ColumnModel, System.Data.Entity.Migrations.Model.ColumnModel, System.Data.Entity.Migrations.Model.ColumnModel, System.Data.Entity.Migrations.Model.ColumnModel, System.Data.Entity.Migrations.Model.ColumnModel, System.Data.Entity.Migrations.Model.ColumnModel, System.Data.Entity.Migrations.Model.ColumnModel, System.Data.Entity.Migrations.Model.ColumnModel, System.Data.Entity.Migrations.Model.ColumnModel, System.Data.Entity.Migrations.Model.ColumnModel>(
+                        c.Int(nullable: false, identity: true),
+                        c.DateTime(nullable: false, precision: 7, storeType: "datetime2"),
+                        c.DateTime(precision: 7, storeType: "datetime2"),
+                        c.DateTime(precision: 7, storeType: "datetime2"),
+                        c.String(maxLength: 128),
+                        c.String(maxLength: 128),
+                        c.Int(),
+                        c.String(maxLength: 128),
+                        c.String(maxLength: 300),
+                        c.String(),
+                        c.Boolean(nullable: false),
+                        c.DateTime(precision: 7, storeType: "datetime2"),
+                        c.String(),
+                        c.DateTime(precision: 7, storeType: "datetime2"),
+                        c.String(),
+                        c.Int(),
+                        c.Int(),
+                        c.Int(),
+                        c.Int());
             }
 
-            internal ai<System.Data.Entity.Migrations.Model.ColumnModel, System.Data.Entity.Migrations.Model.ColumnModel, System.Data.Entity.Migrations.Model.ColumnModel, System.Data.Entity.Migrations.Model.ColumnModel, System.Data.Entity.Migrations.Model.ColumnModel, System.Data.Entity.Migrations.Model.ColumnModel, System.Data.Entity.Migrations.Model.ColumnModel, System.Data.Entity.Migrations.Model.ColumnModel, System.Data.Entity.Migrations.Model.ColumnModel, System.Data.Entity.Migrations.Model.ColumnModel, System.Data.Entity.Migrations.Model.ColumnModel, System.Data.Entity.Migrations.Model.ColumnModel, System.Data.Entity.Migrations.Model.ColumnModel, System.Data.Entity.Migrations.Model.ColumnModel, System.Data.Entity.Migrations.Model.ColumnModel, System.Data.Entity.Migrations.Model.ColumnModel, System.Data.Entity.Migrations.Model.ColumnModel, System.Data.Entity.Migrations.Model.ColumnModel, System.Data.Entity.Migrations.Model.ColumnModel, System.Data.Entity.Migrations.Model.ColumnModel, System.Data.Entity.Migrations.Model.ColumnModel, System.Data.Entity.Migrations.Model.ColumnModel, System.Data.Entity.Migrations.Model.ColumnModel, System.Data.Entity.Migrations.Model.ColumnModel, System.Data.Entity.Migrations.Model.ColumnModel> zj(System.Data.Entity.Migrations.Builders.ColumnBuilder c)
+            internal ai<System.Data.Entity.Migrations.Model.ColumnModel, System.Data.Entity.Migrations.Model.ColumnModel, System.Data.Entity.Migrations.Model.ColumnModel, System.Data.Entity.Migrations.Model.ColumnModel, System.Data.Entity.Migrations.Model.ColumnModel, System.Data.Entity.Migrations.Model.ColumnModel, System.Data.Entity.Migrations.Model.ColumnModel, System.Data.Entity.Migrations.Model.ColumnModel, System.Data.Entity.Migrations.Model.ColumnModel, System.Data.Entity.Migrations.Model.ColumnModel, System.Data.Entity.Migrations.Model.ColumnModel, System.Data.Entity.Migrations.Model.ColumnModel, System.Data.Entity.Migrations.Model.ColumnModel, System.Data.Entity.Migrations.Model.ColumnModel, System.Data.Entity.Migrations.Model.ColumnModel, System.Data.Entity.Migrations.Model.ColumnModel, System.Data.Entity.Migrations.Model.ColumnModel, System.Data.Entity.Migrations.Model.ColumnModel, System.Data.Entity.Migrations.Model.ColumnModel, System.Data.Entity.Migrations.Model.ColumnModel, System.Data.Entity.Migrations.Model.ColumnModel, System.Data.Entity.Migrations.Model.ColumnModel, System.Data.Entity.Migrations.Model.ColumnModel, System.Data.Entity.Migrations.Model.ColumnModel, System.Data.Entity.Migrations.Model.ColumnModel> SecondTableColumns(System.Data.Entity.Migrations.Builders.ColumnBuilder c)
             {
-                System.Data.Entity.Migrations.Builders.ColumnBuilder c1 = c;
-                System.Nullable<bool> c3 = new System.Nullable<bool>(false);
-                bool b1 = true;
-                System.Nullable<int> c5; c5 = default(System.Nullable<int>);
-                System.Data.Entity.Migrations.Model.ColumnModel c2 = c1.Int(c3, b1, c5, default(string), default(string), default(string), default(System.Collections.Generic.IDictionary<string, System.Data.Entity.Infrastructure.Annotations.AnnotationValues>));
-                System.Data.Entity.Migrations.Model.ColumnModel c4 = c.String(new System.Nullable<bool>(false), new System.Nullable<int>(100), default(System.Nullable<bool>), default(System.Nullable<bool>), default(string), default(string), default(string), default(string), default(System.Collections.Generic.IDictionary<string, System.Data.Entity.Infrastructure.Annotations.AnnotationValues>));
-                System.Data.Entity.Migrations.Builders.ColumnBuilder c6 = c;
-                c5 = new System.Nullable<int>(100);
-                System.Data.Entity.Migrations.Model.ColumnModel c8 = c6.String(default(System.Nullable<bool>), c5, default(System.Nullable<bool>), default(System.Nullable<bool>), default(string), default(string), default(string), default(string), default(System.Collections.Generic.IDictionary<string, System.Data.Entity.Infrastructure.Annotations.AnnotationValues>));
-                System.Data.Entity.Migrations.Builders.ColumnBuilder c10 = c;
-                c5 = new System.Nullable<int>(100);
-                System.Data.Entity.Migrations.Model.ColumnModel c12 = c10.String(default(System.Nullable<bool>), c5, default(System.Nullable<bool>), default(System.Nullable<bool>), default(string), default(string), default(string), default(string), default(System.Collections.Generic.IDictionary<string, System.Data.Entity.Infrastructure.Annotations.AnnotationValues>));
-                System.Data.Entity.Migrations.Builders.ColumnBuilder c14 = c;
-                c5 = new System.Nullable<int>(20);
-                System.Data.Entity.Migrations.Model.ColumnModel c16 = c14.String(default(System.Nullable<bool>), c5, default(System.Nullable<bool>), default(System.Nullable<bool>), default(string), default(string), default(string), default(string), default(System.Collections.Generic.IDictionary<string, System.Data.Entity.Infrastructure.Annotations.AnnotationValues>));
-                System.Data.Entity.Migrations.Builders.ColumnBuilder c18 = c;
-                c5 = new System.Nullable<int>(20);
-                System.Data.Entity.Migrations.Model.ColumnModel c20 = c18.String(default(System.Nullable<bool>), c5, default(System.Nullable<bool>), default(System.Nullable<bool>), default(string), default(string), default(string), default(string), default(System.Collections.Generic.IDictionary<string, System.Data.Entity.Infrastructure.Annotations.AnnotationValues>));
-                System.Data.Entity.Migrations.Builders.ColumnBuilder c22 = c;
-                c5 = new System.Nullable<int>(30);
-                System.Data.Entity.Migrations.Model.ColumnModel c24 = c22.String(default(System.Nullable<bool>), c5, default(System.Nullable<bool>), default(System.Nullable<bool>), default(string), default(string), default(string), default(string), default(System.Collections.Generic.IDictionary<string, System.Data.Entity.Infrastructure.Annotations.AnnotationValues>));
-                System.Data.Entity.Migrations.Builders.ColumnBuilder c26 = c;
-                c5 = new System.Nullable<int>(100);
-                System.Data.Entity.Migrations.Model.ColumnModel c28 = c26.String(default(System.Nullable<bool>), c5, default(System.Nullable<bool>), default(System.Nullable<bool>), default(string), default(string), default(string), default(string), default(System.Collections.Generic.IDictionary<string, System.Data.Entity.Infrastructure.Annotations.AnnotationValues>));
-                System.Data.Entity.Migrations.Builders.ColumnBuilder c30 = c;
-                c5 = new System.Nullable<int>(100);
-                System.Data.Entity.Migrations.Model.ColumnModel c32 = c30.String(default(System.Nullable<bool>), c5, default(System.Nullable<bool>), default(System.Nullable<bool>), default(string), default(string), default(string), default(string), default(System.Collections.Generic.IDictionary<string, System.Data.Entity.Infrastructure.Annotations.AnnotationValues>));
-                System.Data.Entity.Migrations.Builders.ColumnBuilder c34 = c;
-                c5 = new System.Nullable<int>(100);
-                System.Data.Entity.Migrations.Model.ColumnModel c36 = c34.String(default(System.Nullable<bool>), c5, default(System.Nullable<bool>), default(System.Nullable<bool>), default(string), default(string), default(string), default(string), default(System.Collections.Generic.IDictionary<string, System.Data.Entity.Infrastructure.Annotations.AnnotationValues>));
-                System.Data.Entity.Migrations.Builders.ColumnBuilder c38 = c;
-                System.Nullable<bool> c39;
-                c39 = default(System.Nullable<bool>);
-                System.Nullable<bool> c40 = c39;
-                bool b2 = false;
-                c5 = default(System.Nullable<int>);
-                System.Data.Entity.Migrations.Model.ColumnModel c41 = c38.Int(c40, b2, c5, default(string), default(string), default(string), default(System.Collections.Generic.IDictionary<string, System.Data.Entity.Infrastructure.Annotations.AnnotationValues>));
-                System.Data.Entity.Migrations.Builders.ColumnBuilder c42 = c;
-                c5 = new System.Nullable<int>(20);
-                System.Data.Entity.Migrations.Model.ColumnModel c44 = c42.String(default(System.Nullable<bool>), c5, default(System.Nullable<bool>), default(System.Nullable<bool>), default(string), default(string), default(string), default(string), default(System.Collections.Generic.IDictionary<string, System.Data.Entity.Infrastructure.Annotations.AnnotationValues>));
-                System.Data.Entity.Migrations.Builders.ColumnBuilder c46 = c;
-                c5 = new System.Nullable<int>(100);
-                System.Data.Entity.Migrations.Model.ColumnModel c48 = c46.String(default(System.Nullable<bool>), c5, default(System.Nullable<bool>), default(System.Nullable<bool>), default(string), default(string), default(string), default(string), default(System.Collections.Generic.IDictionary<string, System.Data.Entity.Infrastructure.Annotations.AnnotationValues>));
-                System.Data.Entity.Migrations.Builders.ColumnBuilder c50 = c;
-                c5 = new System.Nullable<int>(300);
-                System.Data.Entity.Migrations.Model.ColumnModel c52 = c50.String(default(System.Nullable<bool>), c5, default(System.Nullable<bool>), default(System.Nullable<bool>), default(string), default(string), default(string), default(string), default(System.Collections.Generic.IDictionary<string, System.Data.Entity.Infrastructure.Annotations.AnnotationValues>));
-                System.Data.Entity.Migrations.Model.ColumnModel c53 = c.Boolean(new System.Nullable<bool>(false), default(System.Nullable<bool>), default(string), default(string), default(string), default(System.Collections.Generic.IDictionary<string, System.Data.Entity.Infrastructure.Annotations.AnnotationValues>));
-                System.Data.Entity.Migrations.Model.ColumnModel c54 = c.Boolean(new System.Nullable<bool>(false), default(System.Nullable<bool>), default(string), default(string), default(string), default(System.Collections.Generic.IDictionary<string, System.Data.Entity.Infrastructure.Annotations.AnnotationValues>));
-                System.Data.Entity.Migrations.Model.ColumnModel c55 = c.Boolean(new System.Nullable<bool>(false), default(System.Nullable<bool>), default(string), default(string), default(string), default(System.Collections.Generic.IDictionary<string, System.Data.Entity.Infrastructure.Annotations.AnnotationValues>));
-                System.Data.Entity.Migrations.Model.ColumnModel c56 = c.Boolean(new System.Nullable<bool>(false), default(System.Nullable<bool>), default(string), default(string), default(string), default(System.Collections.Generic.IDictionary<string, System.Data.Entity.Infrastructure.Annotations.AnnotationValues>));
-                System.Data.Entity.Migrations.Builders.ColumnBuilder c57 = c;
-                System.Nullable<bool> c58;
-                c58 = default(System.Nullable<bool>);
-                System.Nullable<bool> c59 = c58;
-                c5 = default(System.Nullable<int>);
-                System.Data.Entity.Migrations.Model.ColumnModel c60 = c57.String(c59, c5, default(System.Nullable<bool>), default(System.Nullable<bool>), default(string), default(string), default(string), default(string), default(System.Collections.Generic.IDictionary<string, System.Data.Entity.Infrastructure.Annotations.AnnotationValues>));
-                System.Data.Entity.Migrations.Builders.ColumnBuilder c61 = c;
-                c5 = new System.Nullable<int>(128);
-                System.Data.Entity.Migrations.Model.ColumnModel c63 = c61.String(default(System.Nullable<bool>), c5, default(System.Nullable<bool>), default(System.Nullable<bool>), default(string), default(string), default(string), default(string), default(System.Collections.Generic.IDictionary<string, System.Data.Entity.Infrastructure.Annotations.AnnotationValues>));
-                System.Data.Entity.Migrations.Builders.ColumnBuilder c65 = c;
-                c5 = new System.Nullable<int>(80);
-                System.Data.Entity.Migrations.Model.ColumnModel c67 = c65.String(default(System.Nullable<bool>), c5, default(System.Nullable<bool>), default(System.Nullable<bool>), default(string), default(string), default(string), default(string), default(System.Collections.Generic.IDictionary<string, System.Data.Entity.Infrastructure.Annotations.AnnotationValues>));
-                System.Data.Entity.Migrations.Builders.ColumnBuilder c69 = c;
-                System.Nullable<byte> b3 = new System.Nullable<byte>(((byte)(7)));
-                System.Data.Entity.Migrations.Model.ColumnModel c71 = c69.DateTime(default(System.Nullable<bool>), b3, default(System.Nullable<System.DateTime>), default(string), default(string), "datetime2", default(System.Collections.Generic.IDictionary<string, System.Data.Entity.Infrastructure.Annotations.AnnotationValues>));
-                System.Data.Entity.Migrations.Builders.ColumnBuilder c73 = c;
-                c58 = default(System.Nullable<bool>);
-                System.Nullable<bool> c74 = c58;
-                c5 = default(System.Nullable<int>);
-                System.Data.Entity.Migrations.Model.ColumnModel c75 = c73.String(c74, c5, default(System.Nullable<bool>), default(System.Nullable<bool>), default(string), default(string), default(string), default(string), default(System.Collections.Generic.IDictionary<string, System.Data.Entity.Infrastructure.Annotations.AnnotationValues>));
-                System.Data.Entity.Migrations.Builders.ColumnBuilder c76 = c;
-                b3 = new System.Nullable<byte>(((byte)(7)));
-                System.Data.Entity.Migrations.Model.ColumnModel c77 = c76.DateTime(default(System.Nullable<bool>), b3, default(System.Nullable<System.DateTime>), default(string), default(string), "datetime2", default(System.Collections.Generic.IDictionary<string, System.Data.Entity.Infrastructure.Annotations.AnnotationValues>));
-                System.Data.Entity.Migrations.Builders.ColumnBuilder c78 = c;
-                c58 = default(System.Nullable<bool>);
-                System.Nullable<bool> c79 = c58;
-                c5 = default(System.Nullable<int>);
-                return new ai<System.Data.Entity.Migrations.Model.ColumnModel, System.Data.Entity.Migrations.Model.ColumnModel, System.Data.Entity.Migrations.Model.ColumnModel, System.Data.Entity.Migrations.Model.ColumnModel, System.Data.Entity.Migrations.Model.ColumnModel, System.Data.Entity.Migrations.Model.ColumnModel, System.Data.Entity.Migrations.Model.ColumnModel, System.Data.Entity.Migrations.Model.ColumnModel, System.Data.Entity.Migrations.Model.ColumnModel, System.Data.Entity.Migrations.Model.ColumnModel, System.Data.Entity.Migrations.Model.ColumnModel, System.Data.Entity.Migrations.Model.ColumnModel, System.Data.Entity.Migrations.Model.ColumnModel, System.Data.Entity.Migrations.Model.ColumnModel, System.Data.Entity.Migrations.Model.ColumnModel, System.Data.Entity.Migrations.Model.ColumnModel, System.Data.Entity.Migrations.Model.ColumnModel, System.Data.Entity.Migrations.Model.ColumnModel, System.Data.Entity.Migrations.Model.ColumnModel, System.Data.Entity.Migrations.Model.ColumnModel, System.Data.Entity.Migrations.Model.ColumnModel, System.Data.Entity.Migrations.Model.ColumnModel, System.Data.Entity.Migrations.Model.ColumnModel, System.Data.Entity.Migrations.Model.ColumnModel, System.Data.Entity.Migrations.Model.ColumnModel>(c2, c4, c8, c12, c16, c20, c24, c28, c32, c36, c41, c44, c48, c52, c53, c54, c55, c56, c60, c63, c67, c71, c75, c77, c78.String(c79, c5, default(System.Nullable<bool>), default(System.Nullable<bool>), default(string), default(string), default(string), default(string), default(System.Collections.Generic.IDictionary<string, System.Data.Entity.Infrastructure.Annotations.AnnotationValues>)));
+                return
+                    new ai<System.Data.Entity.Migrations.Model.ColumnModel, System.Data.Entity.Migrations.Model.ColumnModel, System.Data.Entity.Migrations.Model.ColumnModel, System.Data.Entity.Migrations.Model.ColumnModel, System.Data.Entity.Migrations.Model.ColumnModel, System.Data.Entity.Migrations.Model.ColumnModel, System.Data.Entity.Migrations.Model.ColumnModel, System.Data.Entity.Migrations.Model.ColumnModel, System.Data.Entity.Migrations.Model.ColumnModel, System.Data.Entity.Migrations.Model.ColumnModel, System.Data.Entity.Migrations.Model.ColumnModel, System.Data.Entity.Migrations.Model.ColumnModel, System.Data.Entity.Migrations.Model.ColumnModel, System.Data.Entity.Migrations.Model.ColumnModel, System.Data.Entity.Migrations.Model.ColumnModel, System.Data.Entity.Migrations.Model.ColumnModel, System.Data.Entity.Migrations.Model.ColumnModel, System.Data.Entity.Migrations.Model.ColumnModel, System.Data.Entity.Migrations.Model.ColumnModel, System.Data.Entity.Migrations.Model.ColumnModel, System.Data.Entity.Migrations.Model.ColumnModel, System.Data.Entity.Migrations.Model.ColumnModel, System.Data.Entity.Migrations.Model.ColumnModel, System.Data.Entity.Migrations.Model.ColumnModel, System.Data.Entity.Migrations.Model.ColumnModel>(
+                        c.Int(nullable: false, identity: true),
+                        c.String(nullable: false, maxLength: 100),
+                        c.String(maxLength: 100),
+                        c.String(maxLength: 100),
+                        c.String(maxLength: 20),
+                        c.String(maxLength: 20),
+                        c.String(maxLength: 30),
+                        c.String(maxLength: 100),
+                        c.String(maxLength: 100),
+                        c.String(maxLength: 100),
+                        c.Int(),
+                        c.String(maxLength: 20),
+                        c.String(maxLength: 100),
+                        c.String(maxLength: 300),
+                        c.Boolean(nullable: false),
+                        c.Boolean(nullable: false),
+                        c.Boolean(nullable: false),
+                        c.Boolean(nullable: false),
+                        c.String(),
+                        c.String(maxLength: 128),
+                        c.String(maxLength: 80),
+                        c.DateTime(precision: 7, storeType: "datetime2"),
+                        c.String(),
+                        c.DateTime(precision: 7, storeType: "datetime2"),
+                        c.String());
             }
         }
     }
